@@ -9,5 +9,7 @@ public enum BuildType {
   Paid,
   Freemium_Android_v1,
   Freemium_Android_v2,
-  Freemium_iOS
+  Freemium_iOS,
+  FullAd,
+  Premium
 };

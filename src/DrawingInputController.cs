@@ -503,7 +503,7 @@ public class DrawingInputController : MonoBehaviour
         {
             if(lineaArea[i] != null)
             {
-                if (lineaArea[i].lineData.lineType == ShapeTypes.standardShape)
+                if (lineaArea[i].lineData.lineType == ShapeData.LineData.LineType.STRAIGHT)
                 {
                     if (lineaArea[i].innerPlane.GetSide(inputPosition) && lineaArea[i].outerPlane.GetSide(inputPosition) && lineaArea[i].verticalInnerPlane.GetSide(inputPosition)
                        && lineaArea[i].verticalOuterPlane.GetSide(inputPosition))

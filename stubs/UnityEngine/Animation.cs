@@ -1,0 +1,159 @@
+// Stand-in for the Unity engine's Animator and audio. The Animator keeps parameters, the current
+// state of each layer (from Play/CrossFade), layer weights and a normalized time that grows by one
+// each second of play; animation events, which the engine takes from clips, are registered by
+// the host on a state and sent like SendMessage. Audio keeps its values; nothing is heard. Not Unity.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public enum AnimatorUpdateMode { Normal, AnimatePhysics, UnscaledTime }
+
+    public struct AnimatorStateInfo
+    {
+        internal string state;
+        public float normalizedTime { get; internal set; }
+        public float length => 1;
+        public float speed => 1;
+        public bool loop => false;
+        public bool IsName(string name) => state == name || (state != null && state.EndsWith("." + name)) || (name != null && name.EndsWith("." + state));
+        public int shortNameHash => state?.GetHashCode() ?? 0;
+        public int fullPathHash => shortNameHash;
+    }
+
+    public class RuntimeAnimatorController : Object { }
+
+    public class Animator : Behaviour
+    {
+        class Event { public string state, method; public float time; public object arg; }
+        static readonly Dictionary<string, List<Event>> events = new Dictionary<string, List<Event>>();
+
+        public float speed = 1;
+        public AnimatorUpdateMode updateMode;
+        public RuntimeAnimatorController runtimeAnimatorController;
+        public bool applyRootMotion;
+        [NonSerialized] readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
+        [NonSerialized] readonly Dictionary<int, string> states = new Dictionary<int, string>();
+        [NonSerialized] readonly Dictionary<int, float> times = new Dictionary<int, float>();
+        [NonSerialized] readonly Dictionary<int, float> weights = new Dictionary<int, float>();
+        /// <summary>Every state played, oldest first, "layer:state" (for the host's show command).</summary>
+        [NonSerialized] public readonly List<string> played = new List<string>();
+
+        /// <summary>The host's registration of a clip event: at time (0..1) of a state played on
+        /// an object of this name (or any object when objectName is null), method(arg) is sent.</summary>
+        public static void RegisterEvent(string objectName, string state, float time, string method, object arg = null)
+        {
+            string key = (objectName ?? "*") + "|" + state;
+            if (!events.TryGetValue(key, out var list)) events[key] = list = new List<Event>();
+            list.Add(new Event { state = state, time = time, method = method, arg = arg });
+        }
+        public static void ClearEvents() => events.Clear();
+
+        public void Play(string state) => Play(state, -1, 0);
+        public void Play(string state, int layer) => Play(state, layer, 0);
+        public void Play(string state, int layer, float normalizedTime)
+        {
+            int l = layer < 0 ? 0 : layer;
+            states[l] = state;
+            times[l] = float.IsNegativeInfinity(normalizedTime) ? 0 : normalizedTime;
+            played.Add(l + ":" + state);
+            if (played.Count > 200) played.RemoveAt(0);
+            if (times[l] == 0) Fire(state, -1e-6f, 0);
+        }
+        public void CrossFade(string state, float duration) => Play(state, -1, 0);
+        public void CrossFade(string state, float duration, int layer) => Play(state, layer, 0);
+        public void CrossFade(string state, float duration, int layer, float normalizedTime) => Play(state, layer, normalizedTime);
+        public void CrossFadeInFixedTime(string state, float duration) => Play(state, -1, 0);
+
+        public void SetBool(string n, bool v) => parameters[n] = v;
+        public bool GetBool(string n) => parameters.TryGetValue(n, out var v) && v is bool b && b;
+        public void SetInteger(string n, int v) => parameters[n] = v;
+        public int GetInteger(string n) => parameters.TryGetValue(n, out var v) && v is int i ? i : 0;
+        public void SetFloat(string n, float v) => parameters[n] = v;
+        public float GetFloat(string n) => parameters.TryGetValue(n, out var v) && v is float f ? f : 0;
+        public void SetTrigger(string n) => parameters[n] = true;
+        public void ResetTrigger(string n) => parameters.Remove(n);
+        public void SetLayerWeight(int layer, float w) => weights[layer] = w;
+        public float GetLayerWeight(int layer) => weights.TryGetValue(layer, out var w) ? w : layer == 0 ? 1 : 0;
+        public int layerCount => Math.Max(1, states.Keys.DefaultIfEmpty(0).Max() + 1);
+        public void StopPlayback() { }
+        public void Rebind() { states.Clear(); times.Clear(); }
+        public void Update(float dt) => Tick(dt);
+
+        /// <summary>The state playing on a layer (the host's show command reads it).</summary>
+        public string CurrentState(int layer = 0) => states.TryGetValue(layer, out var s) ? s : null;
+
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) =>
+            new AnimatorStateInfo { state = CurrentState(layer), normalizedTime = times.TryGetValue(layer, out var t) ? t : 0 };
+
+        internal void Tick(float dt)
+        {
+            foreach (var l in states.Keys.ToList())
+            {
+                float before = times[l], after = before + dt * speed;
+                times[l] = after;
+                Fire(states[l], before, after);
+            }
+        }
+
+        void Fire(string state, float before, float after)
+        {
+            var list = new List<Event>();
+            if (events.TryGetValue(gameObject.name + "|" + state, out var own)) list.AddRange(own);
+            if (events.TryGetValue("*|" + state, out var any)) list.AddRange(any);
+            foreach (var e in list)
+                for (float k = Mathf.Floor(Math.Max(before, 0)); k <= after; k++)
+                {
+                    float at = k + e.time;
+                    if (at > before && at <= after && states.ContainsValue(state))
+                        gameObject.SendMessage(e.method, e.arg, SendMessageOptions.DontRequireReceiver);
+                }
+        }
+
+        internal static void TickAll()
+        {
+            foreach (var a in Engine.AllObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Animator>().ToList())
+                if (!a.destroyed && a.isEnabled && a.gameObject.activeInHierarchy)
+                    a.Tick(a.updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime);
+        }
+    }
+
+    public class AudioClip : Object
+    {
+        public float length = 1;
+        public int samples => (int)(length * frequency);
+        public int frequency = 44100;
+        /// <summary>A blank placeholder clip with a name.</summary>
+        public static AudioClip Placeholder(string name, float length = 1) => new AudioClip { name = name, length = length };
+    }
+
+    public class AudioListener : Behaviour
+    {
+        public static float volume { get; set; } = 1;
+        public static bool pause { get; set; }
+    }
+
+    public enum AudioRolloffMode { Logarithmic, Linear, Custom }
+
+    public class AudioSource : Behaviour
+    {
+        public AudioRolloffMode rolloffMode;
+        public float minDistance = 1, maxDistance = 500;
+        public AudioClip clip;
+        public float volume = 1, pitch = 1, time, spatialBlend, panStereo;
+        public bool loop, mute, playOnAwake = true;
+        public int priority = 128;
+        [NonSerialized] bool playing;
+        [NonSerialized] public readonly List<string> oneShots = new List<string>();
+        public bool isPlaying => playing;
+        public void Play() { playing = clip != null; time = 0; }
+        public void Play(ulong delay) => Play();
+        public void PlayDelayed(float delay) => Play();
+        public void PlayOneShot(AudioClip c) => PlayOneShot(c, 1);
+        public void PlayOneShot(AudioClip c, float volumeScale) { if (c != null) oneShots.Add(c.name); if (oneShots.Count > 100) oneShots.RemoveAt(0); }
+        public void Stop() => playing = false;
+        public void Pause() => playing = false;
+        public void UnPause() => playing = clip != null;
+    }
+}
