@@ -22,7 +22,16 @@ namespace UnityEngine
         public int fullPathHash => shortNameHash;
     }
 
-    public class RuntimeAnimatorController : Object { }
+    /// <summary>The controller asset: which layer each state is on (the host declares them).</summary>
+    public class RuntimeAnimatorController : Object
+    {
+        [NonSerialized] public readonly Dictionary<string, int> stateLayers = new Dictionary<string, int>();
+        public RuntimeAnimatorController State(int layer, params string[] names)
+        {
+            foreach (var n in names) stateLayers[n] = layer;
+            return this;
+        }
+    }
 
     public class Animator : Behaviour
     {
@@ -50,21 +59,24 @@ namespace UnityEngine
         }
         public static void ClearEvents() => events.Clear();
 
-        public void Play(string state) => Play(state, -1, 0);
-        public void Play(string state, int layer) => Play(state, layer, 0);
+        // As in the engine, a normalized time of -Infinity (the default) leaves a state that is
+        // already playing where it is; any other time starts it there.
+        public void Play(string state) => Play(state, -1, float.NegativeInfinity);
+        public void Play(string state, int layer) => Play(state, layer, float.NegativeInfinity);
         public void Play(string state, int layer, float normalizedTime)
         {
-            int l = layer < 0 ? 0 : layer;
+            if (state == null) return;
+            int l = layer >= 0 ? layer : runtimeAnimatorController != null && runtimeAnimatorController.stateLayers.TryGetValue(state, out var sl) ? sl : 0;
+            if (float.IsNegativeInfinity(normalizedTime) && states.TryGetValue(l, out var playing) && playing == state) return;
             states[l] = state;
             times[l] = float.IsNegativeInfinity(normalizedTime) ? 0 : normalizedTime;
             played.Add(l + ":" + state);
             if (played.Count > 200) played.RemoveAt(0);
             if (times[l] == 0) Fire(state, -1e-6f, 0);
         }
-        public void CrossFade(string state, float duration) => Play(state, -1, 0);
-        public void CrossFade(string state, float duration, int layer) => Play(state, layer, 0);
+        public void CrossFade(string state, float duration) => Play(state, -1, float.NegativeInfinity);
+        public void CrossFade(string state, float duration, int layer) => Play(state, layer, float.NegativeInfinity);
         public void CrossFade(string state, float duration, int layer, float normalizedTime) => Play(state, layer, normalizedTime);
-        public void CrossFadeInFixedTime(string state, float duration) => Play(state, -1, 0);
 
         public void SetBool(string n, bool v) => parameters[n] = v;
         public bool GetBool(string n) => parameters.TryGetValue(n, out var v) && v is bool b && b;

@@ -52,6 +52,8 @@ namespace UnityEngine
             objects.Add(g);
             g.sceneData = buildingScene ?? activeScene;
         }
+        /// <summary>Every live object of the loaded scenes, active or not (the host's look-ups).</summary>
+        public static List<GameObject> Objects() => AllObjects().ToList();
         internal static IEnumerable<GameObject> AllObjects() => objects.Where(g => !g.destroyed && !g.isPrefab).ToList();
         internal static IEnumerable<GameObject> Roots() => AllObjects().Where(g => g.transform.parent == null);
         internal static SceneData activeScene;
@@ -64,6 +66,13 @@ namespace UnityEngine
             batch = null; buildingScene = null; activeScene = null; frameCount = 0; BeforeFrame = null;
             Time.Reset();
             HedgehogTeam.EasyTouch.EasyTouch.Reset();
+            Input.Reset();
+            PlayerPrefs.Reset();
+            Physics2D.Reset();
+            EventSystems.EventSystem.current = null;
+            Analytics.Analytics.Sent.Clear();
+            Application.openedUrls.Clear();
+            Purchasing.StandInStore.PayForTests(false);
         }
 
         /// <summary>Marks a built object as a prefab: an inactive template that Instantiate activates.</summary>
@@ -503,6 +512,28 @@ namespace UnityEngine
             for (var b = t; b != null && b != typeof(Object); b = b.BaseType)
                 foreach (var f in b.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     if (Serialized(f)) yield return f;
+        }
+
+        /// <summary>As the engine's serializer does for a new component: serialized strings, lists,
+        /// arrays and serializable classes left null get an empty value.</summary>
+        internal static void InitSerialized(object o, int depth)
+        {
+            if (depth > 7) return;
+            foreach (var f in Fields(o.GetType()))
+            {
+                if (f.GetValue(o) != null) continue;
+                var t = f.FieldType;
+                if (t == typeof(string)) f.SetValue(o, "");
+                else if (t.IsArray && t.GetArrayRank() == 1) f.SetValue(o, Array.CreateInstance(t.GetElementType(), 0));
+                else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(o, Activator.CreateInstance(t));
+                else if (!t.IsValueType && !t.IsAbstract && !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t)
+                         && t.IsDefined(typeof(SerializableAttribute), false) && t.GetConstructor(Type.EmptyTypes) != null)
+                {
+                    var v = Activator.CreateInstance(t);
+                    InitSerialized(v, depth + 1);
+                    f.SetValue(o, v);
+                }
+            }
         }
 
         static void CopyFields(Component from, Component to, Dictionary<object, object> map)

@@ -90,6 +90,7 @@ namespace UnityEngine
         internal Component AddComponentInternal(Type type)
         {
             var c = (Component)Activator.CreateInstance(type, true);
+            Engine.InitSerialized(c, 0);
             c.gameObject = this;
             components.Add(c);
             return c;

@@ -144,6 +144,8 @@ namespace UnityEngine
     {
         static readonly HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
 
+        internal static void Reset() => touching.Clear();
+
         static List<Collider2D> Colliders() =>
             Engine.AllObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Collider2D>().Where(c => c.Live).ToList();
 

@@ -114,6 +114,8 @@ namespace UnityEngine
         /// <summary>The host's key press, seen by GetKeyDown in this frame only.</summary>
         public static void PressKey(KeyCode key) => keysDown.Add(key);
 
+        internal static void Reset() { down = wasDown = false; pointer = lastPointer = Vector2.zero; keysDown.Clear(); }
+
         internal static void EndFrame()
         {
             keysDown.Clear();
@@ -183,6 +185,7 @@ namespace UnityEngine
             File.WriteAllLines(FilePath, Values.Select(p => Escape(p.Key) + "\t" + Escape(p.Value)));
         }
 
+        internal static void Reset() => values = null;
         public static bool HasKey(string key) => Values.ContainsKey(key);
         public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
         public static void DeleteAll() { Values.Clear(); Save(); }

@@ -40,7 +40,7 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) => runtime.Add(call);
-        public void RemoveListener(UnityAction call) { runtime.Remove(call); }
+        public void RemoveListener(UnityAction call) { runtime.RemoveAll(d => d.Equals(call)); }
         /// <summary>The host's wiring, as a designer's in the inspector.</summary>
         public void AddPersistentListener(UnityAction call) => persistent.Add(call);
         public void Invoke() => InvokeAll();
@@ -50,7 +50,7 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => runtime.Add(call);
-        public void RemoveListener(UnityAction<T0> call) { runtime.Remove(call); }
+        public void RemoveListener(UnityAction<T0> call) { runtime.RemoveAll(d => d.Equals(call)); }
         public void AddPersistentListener(UnityAction<T0> call) => persistent.Add(call);
         public void Invoke(T0 arg) => InvokeAll(arg);
     }

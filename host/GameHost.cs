@@ -1,0 +1,158 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace Host
+{
+    /// <summary>
+    /// Does the engine's part: sets the data folder, registers the scene builders, loads the first
+    /// scene, and turns typed commands into frames, touches, clicks and key presses.
+    /// </summary>
+    public class GameHost
+    {
+        readonly List<Action> inputThisFrame = new List<Action>();
+        public bool Quit { get; private set; }
+
+        public GameHost(string dataPath)
+        {
+            Directory.CreateDirectory(dataPath);
+            Application.persistentDataPath = Path.GetFullPath(dataPath);
+            Statics.Restore();
+            Engine.Reset();
+            Animator.ClearEvents();
+            UnityEngine.Random.InitState(1);
+            Scenes.Register();
+            Engine.BeforeFrame += () =>
+            {
+                var list = inputThisFrame.ToList();
+                inputThisFrame.Clear();
+                foreach (var a in list) a();
+            };
+            Engine.LoadNow(Scenes.Splash);
+        }
+
+        /// <summary>Runs one command line; false when it is not understood.</summary>
+        public bool Run(string line)
+        {
+            var a = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (a.Length == 0 || a[0].StartsWith("#")) return true;
+            float F(int i) => float.Parse(a[i], CultureInfo.InvariantCulture);
+            string Rest(int i) => string.Join(" ", a.Skip(i));
+            switch (a[0])
+            {
+                case "wait": Engine.Run(F(1)); return true;
+                case "tap": Touch(new Vector2(F(1), F(2)), new Vector2(F(1), F(2)), 0.1f); return true;
+                case "hold": Touch(new Vector2(F(1), F(2)), new Vector2(F(1), F(2)), F(3)); return true;
+                case "drag": Touch(new Vector2(F(1), F(2)), new Vector2(F(3), F(4)), F(5)); return true;
+                case "click": Click(Rest(1)); return true;
+                case "press": Press(string.Join(" ", a.Skip(1).Take(a.Length - 2)), F(a.Length - 1)); return true;
+                case "type": Type(a[1], Rest(2)); return true;
+                case "key": Key(a[1]); return true;
+                case "show": Console.WriteLine(Show(Rest(1))); return true;
+                case "pause": Engine.BroadcastAll("OnApplicationPause", true); Engine.Frame(); return true;
+                case "resume": Engine.BroadcastAll("OnApplicationPause", false); Engine.Frame(); return true;
+                case "quit": Engine.BroadcastAll("OnApplicationQuit", null); Quit = true; return true;
+                default: Console.WriteLine("unknown command: " + line); return false;
+            }
+        }
+
+        /// <summary>A finger down at one point, moved to another over the seconds, then lifted.</summary>
+        void Touch(Vector2 from, Vector2 to, float seconds)
+        {
+            int frames = Math.Max(1, Mathf.RoundToInt(seconds / Engine.FrameTime));
+            for (int i = 0; i <= frames; i++)
+            {
+                var p = Vector2.Lerp(from, to, (float)i / frames);
+                inputThisFrame.Add(() => Input.SetPointer(p, true));
+                Engine.Frame();
+            }
+            inputThisFrame.Add(() => Input.SetPointer(to, false));
+            Engine.Frame();
+        }
+
+        /// <summary>A Button's onClick, with a touch at the button (pressed one frame, clicked on release).</summary>
+        void Click(string name)
+        {
+            var g = Find(name, true);
+            var button = g?.GetComponent<Button>();
+            if (button == null) { Console.WriteLine("no active button: " + name); return; }
+            Vector2 p = ScreenOf(g);
+            inputThisFrame.Add(() => Input.SetPointer(p, true));
+            Engine.Frame();
+            inputThisFrame.Add(() => { Input.SetPointer(p, false); button.Press(); });
+            Engine.Frame();
+        }
+
+        void Press(string name, float seconds)
+        {
+            var g = Find(name, true);
+            var trigger = g?.GetComponent<EventTrigger>();
+            if (trigger == null) { Console.WriteLine("no active event trigger: " + name); return; }
+            Vector2 p = ScreenOf(g);
+            inputThisFrame.Add(() => { Input.SetPointer(p, true); trigger.Send(EventTriggerType.PointerDown, p); });
+            Engine.Run(seconds);
+            inputThisFrame.Add(() => { Input.SetPointer(p, false); trigger.Send(EventTriggerType.PointerUp, p); });
+            Engine.Frame();
+        }
+
+        void Type(string name, string text)
+        {
+            var field = Find(name, true)?.GetComponent<InputField>();
+            if (field == null) { Console.WriteLine("no active input field: " + name); return; }
+            inputThisFrame.Add(() => field.Type(text));
+            Engine.Frame();
+        }
+
+        void Key(string key)
+        {
+            var k = (KeyCode)Enum.Parse(typeof(KeyCode), key);
+            inputThisFrame.Add(() => Input.PressKey(k));
+            Engine.Frame();
+        }
+
+        /// <summary>An object by name or "/root/child" path, the active one first.</summary>
+        public static GameObject Find(string name, bool activeOnly = false)
+        {
+            var all = Engine.Objects().Where(g => Matches(g, name)).ToList();
+            return all.FirstOrDefault(g => g.activeInHierarchy) ?? (activeOnly ? null : all.FirstOrDefault());
+        }
+
+        static bool Matches(GameObject g, string name)
+        {
+            if (!name.Contains("/")) return g.name == name;
+            string path = g.name;
+            for (var t = g.transform.parent; t != null; t = t.parent) path = t.name + "/" + path;
+            return ("/" + path).EndsWith("/" + name.TrimStart('/')) && (!name.StartsWith("/") || "/" + path == name);
+        }
+
+        /// <summary>The camera drawn on top: the enabled one of greatest depth.</summary>
+        static Camera TopCamera() =>
+            UnityEngine.Object.FindObjectsOfType<Camera>().Where(c => c.enabled).OrderByDescending(c => c.depth).FirstOrDefault();
+
+        /// <summary>Screen pixels: UI under a canvas is laid out in them; world objects go through the top camera.</summary>
+        public static Vector2 ScreenOf(GameObject g)
+        {
+            if (g.transform is RectTransform && g.GetComponentInParent<Canvas>() != null) return g.transform.position;
+            var cam = TopCamera();
+            return cam == null ? (Vector2)g.transform.position : (Vector2)cam.WorldToScreenPoint(g.transform.position);
+        }
+
+        public static string Show(string name)
+        {
+            var g = Find(name);
+            if (g == null) return name + ": not found";
+            var p = g.transform.position;
+            var s = ScreenOf(g);
+            string text = g.GetComponent<Text>()?.text;
+            var anim = g.GetComponent<Animator>();
+            string states = anim == null ? null : string.Join(",", Enumerable.Range(0, anim.layerCount).Select(l => anim.CurrentState(l) ?? "-"));
+            return string.Format(CultureInfo.InvariantCulture, "{0}: active={1} world=({2:F2}, {3:F2}) screen=({4:F0}, {5:F0}){6}{7}",
+                name, g.activeInHierarchy, p.x, p.y, s.x, s.y, text == null ? "" : " text=\"" + text + "\"", states == null ? "" : " anim=" + states);
+        }
+    }
+}
