@@ -54,6 +54,8 @@ namespace Host
                     cc.zoomZone = Zone(root.transform, Drawable(root.transform, cc, "Sign shapes", 401, 20, 3, ShapeManager.ShapeTypes.RIGHT_TRIANGLE), 20);
                     break;
             }
+            BuildScenery(index, root.transform, cc);
+            BuildPaywallScenery(index, root.transform, cc);
         }
 
         /// <summary>A drawable object: ShapesObjectData with one ShapeData, its locators, drawn lines,

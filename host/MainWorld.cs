@@ -243,9 +243,5 @@ namespace Host
             }
             return Add<LineCompletedFX>(g, f => { f.fxRectangle = Part("Rect"); f.fxTriangle = Part("Tri"); f.fxCircle = Part("Circle"); });
         }
-
-        static void BuildCrossScenePrefabs(MainRefs m)
-        {
-        }
     }
 }
