@@ -389,6 +389,10 @@ public class DrawingInputController : MonoBehaviour
             }
             dragging = true;
         }
+        else
+        {
+            dragging = false;
+        }
     }
 
     public void Initialize(ShapeData shapeData)
