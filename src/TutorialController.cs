@@ -388,7 +388,7 @@ public class TutorialController : MonoBehaviour
     {
         currentState = State.Customizing_Simulated;
         this.objectData = objectData;
-        helperHand.InitializeAndActiveAutomatic(DrawingManager.GetInstance().drawingCamera, objectData.transform.position.z);
+        helperHand.InitializeAndActiveAutomatic(DrawingManager.GetInstance().drawingCamera, objectData.transform.position.z, false);
     }
 
     public void FinishCustomizing_SimulatedColors()
@@ -424,7 +424,7 @@ public class TutorialController : MonoBehaviour
     {
         this.objectData = objectData;
         currentState = State.Customizing_HorizontalHelper;
-        helperHand.InitializeAndActiveAutomatic(DrawingManager.GetInstance().drawingCamera, objectData.transform.position.z);
+        helperHand.InitializeAndActiveAutomatic(DrawingManager.GetInstance().drawingCamera, objectData.transform.position.z, false);
     }
 
     public void StartCustomizing_VerticalHelper(ShapesObjectData objectData)
