@@ -384,8 +384,8 @@ public class DrawingManager : MonoBehaviour
 
     public void OnClickExitDrawButton()
     {
-        // Ignored while the player is dragging, and outside drawing.
-        if (!drawingInputController.dragging && isDrawing)
+        // Ignored while the player is dragging, outside drawing, and while an exit press is pending.
+        if (!drawingInputController.dragging && isDrawing && !waitinDrawingButtonAnimation)
         {
             StartCoroutine(OnForceFinishDrawingModeDelayed());
         }
