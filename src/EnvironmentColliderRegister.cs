@@ -37,15 +37,14 @@ public class EnvironmentColliderRegister : MonoBehaviour {
                     {
                         ArtieInputController.instance.AddColliders(sod.colliders[i]);
                     }
+                    colliderAdded = true;
                 }
             }
             else
             {
                 ArtieInputController.instance.AddColliders(gameObject);
+                colliderAdded = true;
             }
-            // Set even when an undrawn shape registered nothing, so enabling again will not add
-            // colliders after it is drawn.
-            colliderAdded = true;
         }
     }
 

@@ -218,15 +218,17 @@ public class ShapesObjectData : MonoBehaviour
 
     public void SetShapeRedrawable()
     {
+        reDrawable = true;
     }
 
     public void SetShapeEventOccurred()
     {
-        
+        shapeActionOccured = true;
     }
 
     public void SetShapeRedrawn()
     {
+        shapeRedrawn = true;
     }
 
     /// <summary>
@@ -610,16 +612,6 @@ public class ShapesObjectData : MonoBehaviour
     public void OnFinishDrawMode()
     {
         objectAfterBeDrawn.SetActive(true);
-        
-        // The environment collider is registered only on the first draw, which avoids adding it
-        // twice on a redraw.
-        if (alreadyDrawn == false)
-        {
-            if (GetComponent<EnvironmentColliderRegister>())
-            {
-                GetComponent<EnvironmentColliderRegister>().AddCollider();
-            }
-        }
 
         waitingToDraw = false;
 
@@ -654,6 +646,13 @@ public class ShapesObjectData : MonoBehaviour
         }
 
         alreadyDrawn = true;
+
+        // The environment collider is registered once the shape counts as drawn. On a redraw it is
+        // already registered, so it is not added twice.
+        if (GetComponent<EnvironmentColliderRegister>())
+        {
+            GetComponent<EnvironmentColliderRegister>().AddCollider();
+        }
 
         for (int i = 0; i <extraShapes.Length; i++)
         {
