@@ -89,6 +89,7 @@ namespace Host
                 name = name,
                 vertices = new[] { new Vector3(-1, -1), new Vector3(-1, 1), new Vector3(1, 1), new Vector3(1, -1) },
                 triangles = new[] { 0, 1, 2, 0, 2, 3 },
+                colors = new[] { Color.white, Color.white, Color.white, Color.white },
             });
             Add<MeshRenderer>(mesh);
             float h = size / 2;
@@ -103,7 +104,7 @@ namespace Host
             sd.drawnLines = corners.Select((c, i) =>
             {
                 var line = Obj("DL" + i, shape.transform);
-                var lr = Add<LineRenderer>(line);
+                var lr = Add<LineRenderer>(line, r => r.enabled = false);
                 return Add<DrawnLine>(line, d => d.lineRenderer = lr);
             }).ToArray();
             for (int i = 0; i < 2; i++)

@@ -144,8 +144,18 @@ namespace Host
 
         public static string Show(string name)
         {
+            // With the bool parameters its animator has on; when several active objects share the
+            // name (the drawing's dots), one line each, in the order they were made.
+            string On(GameObject o) { var a = o.GetComponent<Animator>(); return a == null || !a.BoolsOn.Any() ? "" : " on=" + string.Join(",", a.BoolsOn); }
+            var active = Engine.Objects().Where(o => o.activeInHierarchy && Matches(o, name)).ToList();
+            if (active.Count > 1) return string.Join(Environment.NewLine, active.Select((o, i) => Show(name + "#" + i, o) + On(o)));
             var g = Find(name);
             if (g == null) return name + ": not found";
+            return Show(name, g) + On(g);
+        }
+
+        static string Show(string name, GameObject g)
+        {
             var p = g.transform.position;
             var s = ScreenOf(g);
             string text = g.GetComponent<Text>()?.text;

@@ -148,7 +148,10 @@ namespace Host
             var tap = Add<HedgehogTeam.EasyTouch.QuickTap>(g);
             tap.onTap.AddPersistentListener(sbc.OnClick);
             Add<EnvironmentColliderRegister>(g);
-            return Anim(g);
+            var animator = Anim(g);
+            Add<BubbleClip>(g);
+            g.transform.localScale = Vector3.zero;
+            return animator;
         }
 
         static void BuildDrawingRig(MainRefs m)

@@ -93,6 +93,9 @@ namespace UnityEngine
         public void Rebind() { states.Clear(); times.Clear(); }
         public void Update(float dt) => Tick(dt);
 
+        /// <summary>The bool parameters that are now true (the host's show command reads them).</summary>
+        public IEnumerable<string> BoolsOn => parameters.Where(p => p.Value is bool b && b).Select(p => p.Key).OrderBy(k => k);
+
         /// <summary>The state playing on a layer (the host's show command reads it).</summary>
         public string CurrentState(int layer = 0) => states.TryGetValue(layer, out var s) ? s : null;
 
