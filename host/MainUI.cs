@@ -20,22 +20,24 @@ namespace Host
             var root = UI("PaywallRoot", paywallCanvas.transform, 640, 360, 1280, 720);
             Image(root);
             pcc.root = root;
-            pcc.buyText = Text("BuyText", root.transform, 640, 420);
-            pcc.buyButton = Button("BuyButton", root.transform, 640, 300, () => pcc.SetStateAgePopUp(true), 200, 80).gameObject;
-            Button("PaywallClose", root.transform, 1180, 640, () => pcc.SetStateMainPanel(false), 80, 80);
-            pcc.greyOverlay = UI("GreyOverlay", root.transform, 640, 360, 1280, 720);
-            pcc.agePopup = UI("AgePopup", root.transform, 640, 360, 600, 400);
+            pcc.buyText = Text("BuyText", root.transform, 0, 60);
+            pcc.buyButton = Button("BuyButton", root.transform, 0, -60, () => pcc.SetStateAgePopUp(true), 200, 80).gameObject;
+            Button("PaywallClose", root.transform, 540, 280, () => pcc.SetStateMainPanel(false), 80, 80);
+            var purchaser = GameObject.Find("Managers").GetComponent<Purchaser>();
+            Button("RestoreButton", root.transform, 0, -200, purchaser.RestorePurchases, 200, 60);
+            pcc.greyOverlay = UI("GreyOverlay", root.transform, 0, 0, 1280, 720);
+            pcc.agePopup = UI("AgePopup", root.transform, 0, 0, 600, 400);
             Image(pcc.agePopup);
-            pcc.ageInput = Input("AgeInput2", pcc.agePopup.transform, 640, 360);
+            pcc.ageInput = Input("AgeInput2", pcc.agePopup.transform, 0, 0);
             pcc.ageInput.onValueChange.AddPersistentListener(s => pcc.AgeTestUpdate());
             pcc.ageInput.onEndEdit.AddPersistentListener(s => pcc.AgeTestComplete());
-            Button("AgePopupClose", pcc.agePopup.transform, 900, 520, () => pcc.SetStateAgePopUp(false), 60, 60);
-            pcc.successPanel = UI("SuccessPanel", root.transform, 640, 360, 600, 400);
-            Button("SuccessOk", pcc.successPanel.transform, 640, 260, () => pcc.SetStateSuccessPanel(false), 160, 60);
-            pcc.failPanel = UI("FailPanel", root.transform, 640, 360, 600, 400);
-            Button("FailOk", pcc.failPanel.transform, 640, 260, () => pcc.SetStateFailPanel(false), 160, 60);
-            pcc.internetPopup = UI("InternetPopup", root.transform, 640, 360, 600, 400);
-            Button("InternetOk", pcc.internetPopup.transform, 640, 260, () => pcc.SetStateInternetPopup(false), 160, 60);
+            Button("AgePopupClose", pcc.agePopup.transform, 260, 160, () => pcc.SetStateAgePopUp(false), 60, 60);
+            pcc.successPanel = UI("SuccessPanel", root.transform, 0, 0, 600, 400);
+            Button("SuccessOk", pcc.successPanel.transform, 0, -100, () => pcc.SetStateSuccessPanel(false), 160, 60);
+            pcc.failPanel = UI("FailPanel", root.transform, 0, 0, 600, 400);
+            Button("FailOk", pcc.failPanel.transform, 0, -100, () => pcc.SetStateFailPanel(false), 160, 60);
+            pcc.internetPopup = UI("InternetPopup", root.transform, 0, 0, 600, 400);
+            Button("InternetOk", pcc.internetPopup.transform, 0, -100, () => pcc.SetStateInternetPopup(false), 160, 60);
             foreach (var g in new[] { pcc.greyOverlay, pcc.agePopup, pcc.successPanel, pcc.failPanel, pcc.internetPopup, root }) g.SetActive(false);
 
             // The pause UI: parentPanel holds the in-game and the pause panels.
@@ -134,7 +136,11 @@ namespace Host
             var mainBack = Back(central, BackButtonController.BackType.Close_Menu, null, ppc);
             mainBack.workIfObjectDeactivated = root;
 
-            // The map: its button, and the map panel with one destination a chapter.
+            // The map: its button, and the map panel with one destination a chapter. The map grows to the
+            // size of its parent, the screen-sized canvas.
+            var canvasRect = (RectTransform)canvas;
+            canvasRect.pivot = Vector2.zero;
+            canvasRect.sizeDelta = new Vector2(1280, 720);
             var mapRoot = UI("MapRoot", canvas, 640, 360, 0, 0);
             var tm = m.map = Add<TimeMachineUI>(mapRoot);
             tm.pausePanel = pausePanel;
@@ -192,6 +198,7 @@ namespace Host
             Add<BackButtonManager>(Obj("BackButtonManager"), b => { b.timeMachineUI = tm; b.paywallCanvasController = pcc; });
             m.paymentModel.pcc = pcc;
             m.paymentModel.ppc = ppc;
+            pcc.ppc = ppc;
         }
 
         static GameObject SoundSwitch(string name, Transform parent, float x, SoundButton.Type type, PausePanelController ppc)

@@ -165,7 +165,7 @@ public class PaywallCanvasController:MonoBehaviour{
 				SetStateInternetPopup(false);
 			}else if(root.activeSelf){
 				SetStateMainPanel(false);
-			}else if(!root.activeSelf && PauseMenuManager.Instance.ingamePanelController.gameObject.activeSelf && !DrawingManager.GetInstance().isDrawing && !DrawingManager.GetInstance().isCustomizingMode)
+			}else if(!root.activeSelf && PauseMenuManager.Instance.ingamePanelController.gameObject.activeInHierarchy && !DrawingManager.GetInstance().isDrawing && !DrawingManager.GetInstance().isCustomizingMode)
 			{
                 PauseMenuManager.Instance.OpenPauseMenu();
 			}
