@@ -71,6 +71,9 @@ namespace Host
             // The central widgets: sound switches, restart, parents, language.
             var central = ppc.centralWidgetsPanel = UI("CentralWidgetsPanel", pausePanel.transform, 0, 0, 900, 200);
             var cwp = ppc.centralWidgets = Add<CentralWidgetsPanel>(central);
+            // Its back key runs before the other widgets' ones, so one press steps back once.
+            var mainBack = Back(central, BackButtonController.BackType.Close_Menu, null, ppc);
+            mainBack.workIfObjectDeactivated = root;
             var sfx = SoundSwitch("SfxButton", central.transform, -300, SoundButton.Type.SFX, ppc);
             var music = SoundSwitch("MusicButton", central.transform, -150, SoundButton.Type.MUSIC, ppc);
             var restart = Button("RestartButton", central.transform, 0, 0, null).gameObject;
@@ -96,7 +99,7 @@ namespace Host
             Page("PrivacyButton", parental.transform, -100, 150, "Privacy");
             Page("TermsButton", parental.transform, 100, 150, "Terms");
             Link("RateButton", parental.transform, -300, 0, atp, ParentalGateData.GooglePlayLink);
-            Link("ShopButton", parental.transform, -100, 0, atp, ParentalGateData.merchandiseLink);
+            Link("ShopButton", parental.transform, -100, 0, null, ParentalGateData.merchandiseLink);
             var contact = Button("ContactButton", parental.transform, 100, 0, null).gameObject;
             var mail = Add<OpenEmail>(contact, e => { e.email = ParentalGateData.ContactEmail; e.subjectKey = "Email_Subject"; e.bodyKey = "Email_Body"; });
             contact.GetComponent<Button>().onClick.AddPersistentListener(mail.Open);
@@ -131,8 +134,6 @@ namespace Host
 
             parents.GetComponent<Button>().onClick.AddPersistentListener(() => atp.InitializeAndShowParentalGate(parental));
             BuildLanguageSelector(language, central.transform);
-            var mainBack = Back(central, BackButtonController.BackType.Close_Menu, null, ppc);
-            mainBack.workIfObjectDeactivated = root;
 
             // The map: its button, and the map panel with one destination a chapter.
             var mapRoot = UI("MapRoot", canvas, 640, 360, 0, 0);
@@ -224,11 +225,13 @@ namespace Host
             b.onClick.AddPersistentListener(page.OpenPage);
         }
 
+        /// <summary>A link button: behind the birth-year gate when one is given, else opened at once.</summary>
         static void Link(string name, Transform parent, float x, float y, AgeTestPanel gate, string url)
         {
             var b = Button(name, parent, x, y, null);
             var link = Add<OpenLink>(b.gameObject, l => l.link = url);
-            b.onClick.AddPersistentListener(() => gate.InitializeAndOpenLink(link.link));
+            if (gate == null) b.onClick.AddPersistentListener(link.Open);
+            else b.onClick.AddPersistentListener(() => gate.InitializeAndOpenLink(link.link));
         }
 
         static void BuildLanguageSelector(GameObject selector, Transform parent)

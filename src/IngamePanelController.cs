@@ -91,9 +91,8 @@ public class IngamePanelController : MonoBehaviour
             else 
                 countTween -= Time.unscaledDeltaTime / delayCancellation;
 
-            // Each of these calls reads GetCountTween, so reaching either end can trigger the stop
-            // and open or reset logic several times in one frame. Only the first call is made
-            // while still playing.
+            // Each of these calls reads GetCountTween, so reaching the empty end can run the reset
+            // several times in one frame; the full end starts the open sequence only once.
             Fade(image_PauseButton, initialAlpha_PauseButton, finalAlpha_PauseButton);
             Fade(image_BorderPauseButton, initialAlpha_BorderPauseButton, finalAlpha_BorderPauseButton);
             Fill(image_BorderPauseButton, 0.00f, 1.00f);
@@ -176,8 +175,9 @@ public class IngamePanelController : MonoBehaviour
     /// </summary>
     private float GetCountTween()
     {
-        if (1.00f <= countTween)
+        if (1.00f <= countTween && !openingPauseMenu)
         {
+            openingPauseMenu = true;
             StopAnimationPauseButton();
             PlayAnim(animator_PauseButtonGroup, "PauseButton_Play");
             // The menu opens 0.5 s later, which leaves time for the PauseButton_Play animation.

@@ -22,11 +22,12 @@ public class ParentalGateMenuButton : MonoBehaviour
     }
 
     /// <summary>
-    /// Only writes pageKey to the log.
+    /// Opens the page in the pause panel's text panel: its header and content are the terms
+    /// pageKey + "_Header" and pageKey + "_Content".
     /// </summary>
     public void OpenPage()
     {
-        Debug.Log("OpenPage! " + pageKey);
+        GetComponentInParent<PausePanelController>().OpenSimpleTextPanel(headerTextColor, headerBackgroudColor, linkColor, I2.Loc.ScriptLocalization.Get(pageKey + "_Header"), I2.Loc.ScriptLocalization.Get(pageKey + "_Content"));
     }
 
     public void SetContent(string headerText)

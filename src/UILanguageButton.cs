@@ -35,11 +35,12 @@ public class UILanguageButton : MonoBehaviour
     }
 
     /// <summary>
-    /// Only the index is stored; key is not kept.
+    /// Stores the index and shows the language's name, the translation of key.
     /// </summary>
     public void SetButton(int index, string key)
     {
         this.index = index;
+        textNameLanguage.text = I2.Loc.ScriptLocalization.Get(key);
     }
 
     public void OnClick()

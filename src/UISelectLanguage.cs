@@ -43,9 +43,10 @@ public class UISelectLanguage : MonoBehaviour
         itemLanguageList[6] = new ItemLanguage(6, "ru");
         itemLanguageList[7] = new ItemLanguage(7, "it");
 
-        // The break on the first pass leaves selectedIndex at 0 whenever the list is non-empty.
+        // The current language is the selected one, which gets no button.
         for (int i = 0; i < itemLanguageList.Length; i++)
         {
+            if (itemLanguageList[i].language != I2.Loc.LocalizationManager.CurrentLanguageCode) continue;
             selectedIndex = i;
             break;
         }
@@ -104,6 +105,7 @@ public class UISelectLanguage : MonoBehaviour
         {
             actived = false;
             selectedIndex = index;
+            I2.Loc.LocalizationManager.CurrentLanguageCode = itemLanguageList[index].language;
             int rateApp = PlayerPrefs.GetInt("rateApp") - 1;
             PlayerPrefs.SetInt("rateApp", rateApp);
             StartCoroutine(LoadLevelTimer());

@@ -1,0 +1,84 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class PauseTests
+    {
+        static bool Playing(string source, string clip) =>
+            Session.Find(source).GetComponents<AudioSource>().Any(a => a.isPlaying && a.clip != null && a.clip.name == clip);
+
+        [Fact]
+        public void AFullHoldOpensThePauseMenuAShortOneDoesNotAndTheBackKeyResumes()
+        {
+            using var s = Session.Continued();
+            s.Run("press PauseButton 1", "wait 1");
+            Assert.False(Session.Find("PausePanel").activeSelf);
+
+            s.Run("press PauseButton 2.1", "wait 1");
+            Assert.True(PauseMenuManager.pauseActive);
+            Assert.False(Session.Find("IngamePanel").activeSelf);
+            Assert.True(Session.Find("CentralWidgetsPanel").activeInHierarchy);
+            Assert.True(Session.Find("SfxButton").activeInHierarchy);
+            Assert.True(Playing("Music", "music Pause"));
+
+            s.Run("key Escape", "wait 1");
+            Assert.False(PauseMenuManager.pauseActive);
+            Assert.False(Session.Find("PausePanel").activeSelf);
+            Assert.True(Session.Find("IngamePanel").activeSelf);
+            Assert.True(Playing("Music", "music Start"));
+            Assert.False(Playing("Music", "music Pause"));
+            Assert.Empty(Engine.Exceptions);
+        }
+
+        [Fact]
+        public void APressWhileTheMenuIsOpeningDoesNotStartTheHoldAgain()
+        {
+            using var s = Session.Continued();
+            s.Run("press PauseButton 2.1", "press PauseButton 0.2", "wait 1");
+            Assert.True(Session.Find("PausePanel").activeSelf);
+            Assert.Equal(1f, Session.Find("BorderPauseButton").GetComponent<Image>().fillAmount);
+        }
+
+        [Fact]
+        public void TheMusicSwitchMutesTheMusicAndStaysOffAfterARestart()
+        {
+            using var s = Session.Continued();
+            s.Run("press PauseButton 2.1", "wait 1", "click MusicButton", "wait 0.5");
+            Assert.False(SoundButton.musicActive);
+            Assert.Equal(0, PlayerPrefs.GetInt("music", 1));
+            Assert.True(Session.Find("MusicButton/Disabled").activeSelf);
+            Assert.False(Session.Find("MusicButton/Enabled").activeSelf);
+            Assert.All(Session.Find("Music").GetComponents<AudioSource>(), a => Assert.Equal(0f, a.volume));
+            Assert.True(SoundButton.sfxActive);
+
+            s.Restart();
+            s.Run("wait 6", "press PauseButton 2.1", "wait 1");
+            Assert.False(SoundButton.musicActive);
+            Assert.True(Session.Find("MusicButton/Disabled").activeSelf);
+            s.Run("click MusicButton", "wait 0.5");
+            Assert.True(SoundButton.musicActive);
+            Assert.Contains(Session.Find("Music").GetComponents<AudioSource>(), a => a.isPlaying && a.volume > 0);
+            Assert.Empty(Engine.Exceptions);
+        }
+
+        [Fact]
+        public void TheBackKeyStepsFromAParentsPageToTheParentsAreaThenToTheMenuThenCloses()
+        {
+            using var s = Session.Continued();
+            s.Run("press PauseButton 2.1", "wait 1", "click ParentsButton", "type AgeInput 1980", "click TermsButton");
+            s.Run("key Escape");
+            Assert.True(Session.Find("ParentalPanel").activeSelf);
+            Assert.False(Session.Find("SimpleTextPanel").activeSelf);
+            s.Run("key Escape");
+            Assert.True(Session.Find("CentralWidgetsPanel").activeSelf);
+            Assert.True(Session.Find("PausePanel").activeSelf);
+            s.Run("key Escape");
+            Assert.False(Session.Find("PausePanel").activeSelf);
+            Assert.False(PauseMenuManager.pauseActive);
+            Assert.Empty(Engine.Exceptions);
+        }
+    }
+}
