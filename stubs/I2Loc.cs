@@ -36,8 +36,6 @@ namespace I2.Loc
             }
         }
 
-        public static List<string> GetAllLanguages() { Load(); return languages.ToList(); }
-        public static bool HasLanguage(string language) { Load(); return languages.Contains(language); }
 
         /// <summary>The chosen language, kept across starts; the first of the table by default.</summary>
         public static string CurrentLanguage
