@@ -20,7 +20,7 @@ namespace Host
                 c.chapterWidth = Width;
                 c.currentState = index == 0 ? ChapterState.ClampedZoneFreeMovement : ChapterState.StandardFreeMovement;
                 c.chapterAudioType = index < 2 ? AudioTrackType.Start : index == 2 ? AudioTrackType.Sky : AudioTrackType.Road;
-                c.chapterAudioTypeAmbient = index < 3 ? AudioTrackType.Start : AudioTrackType.City;
+                c.chapterAudioTypeAmbient = index < 2 ? AudioTrackType.Start : index == 2 ? AudioTrackType.Sky : AudioTrackType.City;
                 c.backgroundColour = Color.Lerp(Color.white, Color.cyan, index / 4f);
                 c.leftLimit = Obj("LeftLimit", root.transform, 0, 1).transform;
                 c.rightLimit = Obj("RightLimit", root.transform, Width, 1).transform;

@@ -17,7 +17,7 @@ namespace Host
         /// <summary>The chapters, in order; the first is the save default.</summary>
         public static readonly string[] Chapters = { "01 - Stone-Butterfly", "02 - Meadow", "03 - Farm", "04 - Road" };
         /// <summary>Chapter i spans x from i·Width to (i+1)·Width; the ground's top is at GroundY.</summary>
-        public const float Width = 30, GroundY = -3;
+        public const float Width = 60, GroundY = 0;
 
         public static void Register()
         {
