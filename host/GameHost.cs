@@ -54,6 +54,7 @@ namespace Host
                 case "type": Type(a[1], Rest(2)); return true;
                 case "key": Key(a[1]); return true;
                 case "show": Console.WriteLine(Show(Rest(1))); return true;
+                case "scenes": Console.WriteLine(LoadedScenes()); return true;
                 case "pause": Engine.BroadcastAll("OnApplicationPause", true); Engine.Frame(); return true;
                 case "resume": Engine.BroadcastAll("OnApplicationPause", false); Engine.Frame(); return true;
                 case "quit": Engine.BroadcastAll("OnApplicationQuit", null); Quit = true; return true;
@@ -142,6 +143,14 @@ namespace Host
             return cam == null ? (Vector2)g.transform.position : (Vector2)cam.WorldToScreenPoint(g.transform.position);
         }
 
+        /// <summary>The loaded scenes in load order, and the scene of the current chapter.</summary>
+        public static string LoadedScenes()
+        {
+            var names = Enumerable.Range(0, UnityEngine.SceneManagement.SceneManager.sceneCount).Select(i => UnityEngine.SceneManagement.SceneManager.GetSceneAt(i).name);
+            var current = ChapterManager.instance?.currentChapter;
+            return "scenes: " + string.Join(", ", names) + " current: " + (current == null ? "-" : current.gameObject.scene.name);
+        }
+
         public static string Show(string name)
         {
             var g = Find(name);
@@ -152,7 +161,14 @@ namespace Host
             var anim = g.GetComponent<Animator>();
             string states = anim == null ? null : string.Join(",", Enumerable.Range(0, anim.layerCount).Select(l => anim.CurrentState(l) ?? "-"));
             return string.Format(CultureInfo.InvariantCulture, "{0}: active={1} world=({2:F2}, {3:F2}) screen=({4:F0}, {5:F0}){6}{7}",
-                name, g.activeInHierarchy, p.x, p.y, s.x, s.y, text == null ? "" : " text=\"" + text + "\"", states == null ? "" : " anim=" + states);
+                name, g.activeInHierarchy, p.x, p.y, s.x, s.y, text == null ? "" : " text=\"" + text + "\"", states == null ? "" : " anim=" + states) + Playing(g);
+        }
+
+        /// <summary>The clips its audio sources are playing, if any.</summary>
+        static string Playing(GameObject g)
+        {
+            var clips = g.GetComponents<AudioSource>().Where(a => a.isPlaying && a.clip != null).Select(a => a.clip.name).ToList();
+            return clips.Count == 0 ? "" : " playing=" + string.Join(",", clips);
         }
     }
 }
