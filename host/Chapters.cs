@@ -55,7 +55,6 @@ namespace Host
                     break;
             }
             BuildScenery(index, root.transform, cc);
-            BuildPaywallScenery(index, root.transform, cc);
         }
 
         /// <summary>A drawable object: ShapesObjectData with one ShapeData, its locators, drawn lines,

@@ -39,6 +39,7 @@ namespace Host
         {
             var m = new MainRefs();
             BuildManagers(m);
+            BuildPaywall();
             BuildCameraAndArtie(m);
             BuildUI(m);
             BuildDrawingRig(m);

@@ -62,7 +62,7 @@ namespace Game.Tests
             using var s = Continued(Host.Scenes.PaywallChapter);
             var wall = Session.Find("Paywall");
             Assert.True(wall.activeSelf);
-            s.Run("hold 1200 200 6");
+            s.Run("hold 1200 200 8");
             float x = ArtieMotorController.instance.transform.position.x;
             Assert.True(BubbleShown());
             Assert.Contains("0:artie_wallBump", Session.Find("ArtieImage").GetComponent<Animator>().played);
