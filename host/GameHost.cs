@@ -48,7 +48,7 @@ namespace Host
                 case "wait": Engine.Run(F(1)); return true;
                 case "tap": Touch(new Vector2(F(1), F(2)), new Vector2(F(1), F(2)), 0.1f); return true;
                 case "hold": Touch(new Vector2(F(1), F(2)), new Vector2(F(1), F(2)), F(3)); return true;
-                case "drag": Touch(new Vector2(F(1), F(2)), new Vector2(F(3), F(4)), F(5)); return true;
+                case "drag": Touch(Enumerable.Range(0, (a.Length - 2) / 2).Select(i => new Vector2(F(1 + 2 * i), F(2 + 2 * i))).ToArray(), F(a.Length - 1)); return true;
                 case "click": Click(Rest(1)); return true;
                 case "press": Press(string.Join(" ", a.Skip(1).Take(a.Length - 2)), F(a.Length - 1)); return true;
                 case "type": Type(a[1], Rest(2)); return true;
@@ -63,16 +63,30 @@ namespace Host
         }
 
         /// <summary>A finger down at one point, moved to another over the seconds, then lifted.</summary>
-        void Touch(Vector2 from, Vector2 to, float seconds)
+        void Touch(Vector2 from, Vector2 to, float seconds) => Touch(new[] { from, to }, seconds);
+
+        /// <summary>A finger down at the first point, moved through the others at an even speed over
+        /// the seconds (a path of several points traces a curve), then lifted at the last.</summary>
+        void Touch(Vector2[] path, float seconds)
         {
+            float length = 0;
+            for (int k = 1; k < path.Length; k++) length += (path[k] - path[k - 1]).magnitude;
             int frames = Math.Max(1, Mathf.RoundToInt(seconds / Engine.FrameTime));
             for (int i = 0; i <= frames; i++)
             {
-                var p = Vector2.Lerp(from, to, (float)i / frames);
+                // Walks the path to the distance this frame has covered.
+                float left = length * i / frames;
+                var p = path[0];
+                for (int k = 1; k < path.Length; k++)
+                {
+                    float step = (path[k] - path[k - 1]).magnitude;
+                    if (left <= step || k == path.Length - 1) { p = step == 0 ? path[k] : Vector2.Lerp(path[k - 1], path[k], Mathf.Min(1, left / step)); break; }
+                    left -= step;
+                }
                 inputThisFrame.Add(() => Input.SetPointer(p, true));
                 Engine.Frame();
             }
-            inputThisFrame.Add(() => Input.SetPointer(to, false));
+            inputThisFrame.Add(() => Input.SetPointer(path[path.Length - 1], false));
             Engine.Frame();
         }
 

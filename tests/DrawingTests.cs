@@ -26,10 +26,11 @@ namespace Game.Tests
 
         public static string P(Vector2 p) => string.Format(CultureInfo.InvariantCulture, "{0:F0} {1:F0}", p.x, p.y);
 
-        /// <summary>Taps the ground at a world x and waits until Artie stops there (or is held).</summary>
+        /// <summary>Taps the ground at a world x, under any object there, and waits until Artie stops
+        /// there (or is held).</summary>
         public static void WalkTo(Session s, float x)
         {
-            s.Run("tap " + P(Camera.main.WorldToScreenPoint(new Vector3(x, Artie.y, 0))));
+            s.Run("tap " + P(Camera.main.WorldToScreenPoint(new Vector3(x, Scenes.GroundY + 0.3f, 0))));
             for (int i = 0; i < 40 && Mathf.Abs(Artie.x - x) > 0.3f; i++)
             {
                 float before = Artie.x;
@@ -81,6 +82,8 @@ namespace Game.Tests
 
             DrawPlay.WalkTo(s, marker + 6);
             Assert.Equal(marker, DrawPlay.Artie.x, 2);
+            Assert.True(ArtieMotorController.instance.pullingPencil);
+            Assert.Equal("artie_pencilPull", Session.Find("ArtieImage").GetComponent<Animator>().CurrentState());
             s.Run("wait 2");
             Assert.Contains("0:stone_broken", stone.played);
             Assert.Equal("stone_noPencil", stone.CurrentState());
@@ -132,6 +135,32 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AQuarterCircleLineIsDrawnByFollowingItsArc()
+        {
+            using var s = DrawPlay.Start();
+            var sod = DrawPlay.WalkToObject(s, "Flower shapes");
+            DrawPlay.Tap(s, "BubbleDraw");
+            Assert.Equal(ShapeData.LineData.LineType.QUATER_CIRCLE, sod.shapeList[0].lineDataList[0].lineType);
+
+            // Straight across the arc's chord fails.
+            Vector2 centre = GameHost.ScreenOf(sod.shapeList[0].gameObject), top = DrawPlay.Corner(sod, 0);
+            DrawPlay.ClearSounds();
+            DrawPlay.Drag(s, top, DrawPlay.Corner(sod, 1));
+            Assert.Contains("endWrongClip", DrawPlay.Sounds);
+            Assert.False(DrawPlay.LineDrawn(sod, 0));
+
+            // Round the arc from the top corner to the right one, then the two straight lines, in one drag.
+            float r = (top - centre).magnitude;
+            var path = Enumerable.Range(0, 19).Select(i => centre + r * new Vector2(Mathf.Sin(i * Mathf.PI / 36), Mathf.Cos(i * Mathf.PI / 36)))
+                .Concat(new[] { DrawPlay.Corner(sod, 2), top });
+            DrawPlay.ClearSounds();
+            s.Run("drag " + string.Join(" ", path.Select(DrawPlay.P)) + " 6");
+            Assert.DoesNotContain("endWrongClip", DrawPlay.Sounds);
+            Assert.True(DrawingManager.GetInstance().isCustomizingMode);
+            Assert.Empty(Engine.Exceptions);
+        }
+
+        [Fact]
         public void ADragLeavingTheLineFailsAndALineEndingWhereNothingIsLeftEndsTheDragCleanly()
         {
             using var s = DrawPlay.Start();
@@ -160,9 +189,11 @@ namespace Game.Tests
 
             DrawPlay.Drag(s, DrawPlay.Corner(sod, 3), DrawPlay.Corner(sod, 0));
             Assert.True(DrawingManager.GetInstance().isCustomizingMode);
+            // Four line ends, one failed drag.
             Assert.Equal(75f, input.GetAccuracy(), 1);
             Assert.Empty(Engine.Exceptions);
         }
+
         [Fact]
         public void CustomisingSwipesPickColourAndPatternAndFinishingSavesThemAndTheLevelAcrossARestart()
         {
@@ -182,6 +213,7 @@ namespace Game.Tests
             Assert.Equal(sod.shapeList[0].colors[1], sod.shapeList[0].meshFilter.mesh.colors[0]);
             Assert.True(sod.shapeList[0].patterns[1].pattern.activeSelf);
             Assert.Equal(ArtieMoveState.Restricted, ArtieMotorController.instance.moveState);
+            Assert.True(ChapterManager.instance.currentChapter.allShapesDrawn);
             Assert.Equal(2, ChapterManager.instance.GetLatestLevel());
             var saved = ES2.Load<ShapesObjectDataSaveFile>("Shape201.shape");
             Assert.True(saved.shapeDrawn);
@@ -209,6 +241,7 @@ namespace Game.Tests
             Assert.True(Session.Find("Piece201").activeSelf);
             Assert.Empty(Engine.Exceptions);
         }
+
         [Fact]
         public void LeavingADrawingEarlyFinishesItOnceAndPutsTheUndrawnObjectBack()
         {
@@ -248,6 +281,7 @@ namespace Game.Tests
             Assert.Equal(32, dm.dotsList.Count(d => d.gameObject.activeSelf));
             Assert.Empty(Engine.Exceptions);
         }
+
         [Fact]
         public void ADrawnObjectOfADrawnChapterOffersARedrawAndSavesTheNewColour()
         {
