@@ -67,8 +67,8 @@ public class BirdAIController : MonoBehaviour
 
 			if(spawnLocationsAvailable.Count > 0 && birdsAvailableToSpawn.Count > 0)
 			{
-				int randomBirdIndex = UnityEngine.Random.Range(0, birdsAvailableToSpawn.Count -1);
-				int randomLocationIndex = UnityEngine.Random.Range(0, spawnLocationsAvailable.Count -1);
+				int randomBirdIndex = UnityEngine.Random.Range(0, birdsAvailableToSpawn.Count);
+				int randomLocationIndex = UnityEngine.Random.Range(0, spawnLocationsAvailable.Count);
 				SpawnBird(spawnLocationsAvailable[randomLocationIndex], birdsAvailableToSpawn[randomBirdIndex]);
 			}
 		}

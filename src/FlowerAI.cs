@@ -214,9 +214,9 @@ public class FlowerAI : MonoBehaviour
 	private float transitionSpeed = 5f;
 
 	/// <summary>
-	/// Starts at 1 so the first mirror in SetState gives 0.
+	/// Starts at 0, as every finished stage leaves it, so the first duck animates like later ones.
 	/// </summary>
-	private float transitionTime = 1f;
+	private float transitionTime = 0f;
 
 	private float upScale = 1f;
 

@@ -39,8 +39,9 @@ public class TreeController : MonoBehaviour
             }
 
             int random = UnityEngine.Random.Range(0, totalWeighting * 100);
-            // A total of 0 would make the modulo divide by zero, so it uses 0 instead.
-            random = totalWeighting > 0 ? random % totalWeighting : 0;
+            // Taking modulo totalWeighting + 1 maps the roll onto 0..totalWeighting, so the last
+            // entry can be picked too.
+            random %= totalWeighting + 1;
 
             totalWeighting = -1;
             for (int i = 0; i < tapAnimations.Count; i++)

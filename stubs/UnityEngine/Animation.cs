@@ -26,6 +26,8 @@ namespace UnityEngine
     public class RuntimeAnimatorController : Object
     {
         [NonSerialized] public readonly Dictionary<string, int> stateLayers = new Dictionary<string, int>();
+        /// <summary>The state of layer 0 an animator enters when nothing plays there (none when null).</summary>
+        public string defaultState;
         public RuntimeAnimatorController State(int layer, params string[] names)
         {
             foreach (var n in names) stateLayers[n] = layer;
@@ -101,6 +103,7 @@ namespace UnityEngine
 
         internal void Tick(float dt)
         {
+            if (!states.ContainsKey(0) && runtimeAnimatorController?.defaultState != null) Play(runtimeAnimatorController.defaultState, 0, 0);
             foreach (var l in states.Keys.ToList())
             {
                 float before = times[l], after = before + dt * speed;

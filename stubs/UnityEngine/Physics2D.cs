@@ -50,9 +50,12 @@ namespace UnityEngine
             if (drag > 0) velocity *= Mathf.Clamp01(1 - drag * dt);
             if (circle != null && !freezeRotation && circle.worldRadius > 0)
                 angularVelocity = -velocity.x / circle.worldRadius * Mathf.Rad2Deg;
-            foreach (var j in GetComponents<WheelJoint2D>())
-                if (j.useMotor && j.connectedBody != null && j.isEnabled)
-                    j.connectedBody.angularVelocity = j.motor.motorSpeed;
+            // A motor turns its wheel at motorSpeed degrees a second (positive anticlockwise); the
+            // wheel rolls on the ground and carries the joint's body along.
+            var motors = GetComponents<WheelJoint2D>().Where(j => j.useMotor && j.connectedBody != null && j.isEnabled).ToList();
+            foreach (var j in motors) j.connectedBody.angularVelocity = j.motor.motorSpeed;
+            if (motors.Count > 0)
+                velocity.x = motors.Average(j => -j.motor.motorSpeed * Mathf.Deg2Rad * (j.connectedBody.GetComponent<CircleCollider2D>()?.worldRadius ?? 0.5f));
             transform.position += (Vector3)(velocity * dt);
             if (!freezeRotation && angularVelocity != 0)
                 transform.rotation = Quaternion.Euler(0, 0, transform.eulerAngles.z + angularVelocity * dt);
