@@ -15,32 +15,32 @@ namespace Host
         /// <summary>The scenery of a placeholder chapter that reacts to Artie and to taps.</summary>
         static void BuildScenery(int index, Transform chapter, ChapterController cc)
         {
-            // Every chapter: a bird perch near each end and a flower just past Artie's start.
+            // Every chapter: a bird perch near each end and a flower on open ground: just past Artie's start,
+            // or at 45 in chapters 1 and 3, whose stone and dog zones begin just past it.
             Perch(chapter, 3, BirdLocationType.Standing);
             Perch(chapter, Width - 3, BirdLocationType.Sitting);
-            Flower(chapter, 8);
+            Flower(chapter, index % 2 == 0 ? 45 : 8);
             foreach (var sod in cc.shapes.ToList()) TapOnDrawn(sod);
 
             switch (index)
             {
                 case 0:
+                    // Between the stone's zone (5..15), the butterfly's (15..25) and the flower's (29..39).
                     Npc(chapter, 2.5f, cc.shapes.FirstOrDefault(s => s.shapeID == 102));
-                    Tree(chapter, 7.5f);
-                    ColorChanger(chapter, 9.5f);
-                    break;
-                case 1:
-                    // The dog is drawn here; it may follow Artie on into the next chapter, not back.
-                    Spawner(chapter, cc, CrossSceneObjectType.Dog, 11, SpawnZone(chapter, "Dog Zone", 11));
-                    Limiter(chapter, cc, CrossSceneObjectType.Dog, 2, MoveDirection.Left);
+                    Tree(chapter, 26);
+                    ColorChanger(chapter, 28);
                     break;
                 case 2:
-                    Spawner(chapter, cc, CrossSceneObjectType.Dog, 10, null);
-                    Limiter(chapter, cc, CrossSceneObjectType.Dog, Width - 2, MoveDirection.Right);
+                    // The dog is drawn here (zone 7..13); it may follow Artie on into the next chapter, not back.
+                    Spawner(chapter, cc, CrossSceneObjectType.Dog, 10, SpawnZone(chapter, "Dog Zone", 10));
+                    Limiter(chapter, cc, CrossSceneObjectType.Dog, 2, MoveDirection.Left);
                     break;
                 case 3:
-                    // The car is drawn here and drives between its two parking places.
-                    Spawner(chapter, cc, CrossSceneObjectType.Car, 12, SpawnZone(chapter, "Car Zone", 12));
-                    Limiter(chapter, cc, CrossSceneObjectType.Car, 6, MoveDirection.Left);
+                    Spawner(chapter, cc, CrossSceneObjectType.Dog, 10, null);
+                    Limiter(chapter, cc, CrossSceneObjectType.Dog, Width - 2, MoveDirection.Right);
+                    // The car is drawn here (zone 37..43) and drives between its two parking places.
+                    Spawner(chapter, cc, CrossSceneObjectType.Car, 40, SpawnZone(chapter, "Car Zone", 40));
+                    Limiter(chapter, cc, CrossSceneObjectType.Car, 30, MoveDirection.Left);
                     Limiter(chapter, cc, CrossSceneObjectType.Car, Width - 8, MoveDirection.Right);
                     break;
             }

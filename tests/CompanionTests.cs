@@ -1,4 +1,5 @@
 using System.Linq;
+using Host;
 using UnityEngine;
 using Xunit;
 
@@ -12,16 +13,18 @@ namespace Game.Tests
         [Fact]
         public void TheDrawnDogFollowsArtieStopsNearHimAndWaitsAtTheChaptersLimit()
         {
-            using var s = WorldKit.Start(1, false, 203);
+            using var s = WorldKit.Start(2, false, 203);
             var body = Session.Find("DogBody").transform;
             var dog = body.GetComponent<DogController>();
             Assert.Equal(DogState.Idle, dog.currentState);
-            Assert.Equal(41, body.position.x, 1);
+            Assert.Equal(Session.Find("Dog Zone").transform.position.x, body.position.x, 1);
 
-            // Artie runs off: the dog follows and stops within 5.5 of him once he stands.
-            s.Run(WorldKit.Run(true, 3));
-            s.Run(WorldKit.WalkTo(58), "wait 6");
-            Assert.Equal(58, WorldKit.ArtieX, 1);
+            // Artie runs off and the dog, fallen behind, follows; he stops short of the paywall, and it within 5.5 of him.
+            s.Run(WorldKit.Run(true, 4));
+            Assert.Equal(DogState.Following, dog.currentState);
+            float stand = WorldKit.ArtieX + 1;
+            s.Run(WorldKit.WalkTo(stand), "wait 6");
+            Assert.InRange(WorldKit.ArtieX, stand - 0.35f, stand + 0.35f);
             Assert.Contains("0:walk", dog.animator.played);
             Assert.Equal(DogState.Idle, dog.currentState);
             Assert.InRange(WorldKit.ArtieX - body.position.x, 0, 5.5f);
@@ -30,12 +33,13 @@ namespace Game.Tests
             Assert.Equal(x, body.position.x, 2);
 
             // Back into the chapter before: the dog stays at this chapter's left limit.
-            s.Run(WorldKit.Run(false, 8), "wait 2");
-            Assert.True(WorldKit.ArtieX < 25);
+            s.Run(WorldKit.Run(false, 10), "wait 2");
+            Assert.True(WorldKit.ArtieX < 2 * Scenes.Width - 5);
             Assert.Equal("DogLimiterLeft", dog.limit.name);
-            Assert.InRange(body.position.x, 31.5f, 33.5f);
+            float limit = dog.limit.position.x;
+            Assert.InRange(body.position.x, limit - 0.5f, limit + 1.5f);
             Assert.Equal(DogState.Idle, dog.currentState);
-            Assert.Equal(2, Entry(CrossSceneObjectType.Dog).curentScenePosition);
+            Assert.Equal(3, Entry(CrossSceneObjectType.Dog).curentScenePosition);
             Assert.Empty(Engine.Exceptions);
         }
 
@@ -45,11 +49,13 @@ namespace Game.Tests
             using var s = WorldKit.Start(3, false, 402);
             var car = Session.Find("CarBody").transform;
             var engine = car.GetComponents<AudioSource>();
-            Assert.Equal(102, car.position.x, 1);
+            float start = Session.Find("CarSpawner").transform.position.x;
+            Assert.Equal(start, car.position.x, 1);
             Assert.All(engine, a => Assert.True(a.isPlaying));
 
             // He walks into it and sits at the wheel.
-            s.Run("tap 900 150", "wait 3");
+            s.Run(WorldKit.Run(true, 7));
+            s.Run(WorldKit.WalkTo(start), "wait 4");
             Assert.True(ArtieMotorController.instance.setCarMode);
             Assert.Same(car, PlayerPosition.playerTransform);
             Assert.True(Session.Find("CarArtie").activeSelf);
@@ -57,17 +63,18 @@ namespace Game.Tests
 
             // The left half of the screen drives back, the right half forward, with the engine revving.
             s.Run("hold 300 400 0.3", "wait 0.3");
-            Assert.True(car.position.x < 101.5f);
+            Assert.True(car.position.x < start - 0.5f);
             Assert.Equal(car.position.x, WorldKit.ArtieX, 2);
             s.Run("hold 1000 400 0.8");
-            Assert.True(car.position.x > 103);
+            Assert.True(car.position.x > start + 1);
             Assert.True(engine.Max(a => a.pitch) > 1.2f);
 
             // At the limit it parks there and lets him out beyond it.
+            float limit = Session.Find("CarLimiterRight").transform.position.x;
             s.Run("hold 1000 400 1.5", "wait 1");
             Assert.False(ArtieMotorController.instance.setCarMode);
-            Assert.Equal(112, car.position.x, 2);
-            Assert.Equal(116, WorldKit.ArtieX, 2);
+            Assert.Equal(limit, car.position.x, 2);
+            Assert.Equal(limit + 4, WorldKit.ArtieX, 2);
             Assert.Same(ArtieMotorController.instance.transform, PlayerPosition.playerTransform);
             Assert.False(Session.Find("CarArtie").activeSelf);
             Assert.Equal(4, Entry(CrossSceneObjectType.Car).savedScenePosition);
@@ -77,21 +84,22 @@ namespace Game.Tests
         [Fact]
         public void TheDogLeftInTheNextChapterIsThereAndFollowsAfterARestart()
         {
-            // Both chapter-1 objects drawn: the pause saves the game.
-            using var s = WorldKit.Start(1, false, 101, 102, 203);
-            s.Run(WorldKit.Run(true, 10), "wait 4");
-            Assert.Equal(3, ChapterManager.instance.currentChapter.id);
-            Assert.InRange(Session.Find("DogBody").transform.position.x, 60, 90);
-            Assert.Equal(3, Entry(CrossSceneObjectType.Dog).curentScenePosition);
+            // Both chapter-1 objects drawn: the pause saves the game. The game bought: Artie may pass the paywall.
+            using var s = WorldKit.Start(2, false, 101, 102, 203);
+            StoreTests.BuyPaid(s);
+            s.Run("click SuccessOk", "key Escape", "wait 1", WorldKit.Run(true, 20), "wait 4");
+            Assert.Equal(4, ChapterManager.instance.currentChapter.id);
+            Assert.InRange(Session.Find("DogBody").transform.position.x, 3 * Scenes.Width, 4 * Scenes.Width);
+            Assert.Equal(4, Entry(CrossSceneObjectType.Dog).curentScenePosition);
             s.Run("pause", "resume");
 
             s.Restart();
             s.Run("wait 6");
-            Assert.Equal(3, ChapterManager.instance.currentChapter.id);
+            Assert.Equal(4, ChapterManager.instance.currentChapter.id);
             var dogs = Object.FindObjectsOfType<DogController>();
             var dog = Assert.Single(dogs);
             Assert.Same(dog.transform.parent.gameObject, Entry(CrossSceneObjectType.Dog).activeGameObject);
-            Assert.InRange(dog.transform.position.x, 60, 90);
+            Assert.InRange(dog.transform.position.x, 3 * Scenes.Width, 4 * Scenes.Width);
             Assert.Equal(DogState.Idle, dog.currentState);
             Assert.True(dog.canUpdate);
             Assert.True(dog.animator.enabled);

@@ -61,10 +61,11 @@ namespace Game.Tests
         [Fact]
         public void ATapOnADrawnObjectPausesItsAIPlaysAWeightedAnimationAndSendsTheClickEvents()
         {
-            using var s = WorldKit.Start(1, false, 203);
+            using var s = WorldKit.Start(2, false, 203);
             var image = Session.Find("Dog shapes");
             var dog = Session.Find("DogBody").GetComponent<DogController>();
             Assert.Equal(DogState.Idle, dog.currentState);
+            float x = WorldKit.ArtieX;
 
             s.Run(WorldKit.Tap(image), "wait 0.2");
             Assert.Contains(dog.animator.CurrentState(), new[] { "tap_wiggle", "tap_jump" });
@@ -78,7 +79,7 @@ namespace Game.Tests
             s.Run(WorldKit.Tap(image), "wait 1.2");
             Assert.Equal(2, Sent("Click Draw Object"));
             Assert.Equal(1, Sent("First Click Draw Object"));
-            Assert.Equal(35, WorldKit.ArtieX, 1);
+            Assert.Equal(x, WorldKit.ArtieX, 1);
             Assert.Empty(Engine.Exceptions);
         }
 

@@ -68,7 +68,7 @@ namespace Game.Tests
         public void BirdsSitOnPerchesOffScreenAndFlyOffWhenArtieComesNear()
         {
             using var s = WorldKit.Start(1, true);
-            // Into the zoomed drawing zone: the perches of the chapter behind are off screen now.
+            // Into the zoomed drawing zone: the perches of the chapters behind and ahead are off screen now.
             s.Run(WorldKit.Run(true, 4));
             var birds = Session.Find("Birds").GetComponentsInChildren<BirdAI>(true);
             var sitting = birds.Where(b => b.birdActive).ToList();
@@ -80,14 +80,18 @@ namespace Game.Tests
                 Assert.Same(b, b.birdLocation.currentlyAssignedBird);
             }
 
-            var bird = sitting.OrderBy(b => b.transform.position.x).First();
+            // Artie runs toward the nearest bird until it flies off.
+            var bird = sitting.OrderBy(b => System.Math.Abs(b.transform.position.x - WorldKit.ArtieX)).First();
             var perch = bird.transform.position;
-            Assert.True(perch.x < WorldKit.ArtieX - 5);
-            for (int i = 0; i < 20 && !bird.birdFlyAway; i++) s.Run(WorldKit.Run(false, 1));
+            int toward = perch.x > WorldKit.ArtieX ? 1 : -1;
+            Assert.True((perch.x - WorldKit.ArtieX) * toward > 5);
+            for (int i = 0; i < 20 && !bird.birdFlyAway; i++) s.Run(WorldKit.Run(toward > 0, 1));
             Assert.True(bird.birdFlyAway);
-            Assert.InRange(WorldKit.ArtieX - perch.x, -5, 5 + 4);
+            Assert.InRange((perch.x - WorldKit.ArtieX) * toward, -5, 5 + 4);
             Assert.Equal("fly", bird.animator.CurrentState());
             Assert.Contains("flyAwaySound", WorldKit.OneShots());
+            // He stops there, so no free perch goes off screen for the pooled bird to come back to.
+            s.Run(WorldKit.WalkTo(WorldKit.ArtieX + toward));
 
             // Away from Artie, up and out of sight, then back in the pool.
             float x = bird.transform.position.x, y = bird.transform.position.y;
@@ -103,9 +107,10 @@ namespace Game.Tests
         [Fact]
         public void AFlowerDucksAsArtiePassesAndRisesBehindHim()
         {
-            using var s = WorldKit.Start(0, false);
-            var flower = Session.Find("Flower").transform;
-            s.Run("tap 1000 150");
+            using var s = WorldKit.Start(1, false);
+            var flower = Object.FindObjectsOfType<FlowerAI>().OrderBy(f => System.Math.Abs(f.transform.position.x - WorldKit.ArtieX)).First().transform;
+            Assert.True(flower.position.x > WorldKit.ArtieX + 1.5f);
+            s.Run(WorldKit.WalkTo(flower.position.x + 4));
             var scales = new System.Collections.Generic.List<float>();
             for (int i = 0; i < 240; i++)
             {
@@ -128,7 +133,7 @@ namespace Game.Tests
         [Fact]
         public void TheMonsterPopupShowsAfterThirtySecondsShakesTheCameraAndScaresTheCharacters()
         {
-            // Level 2 (a chapter-2 drawing saved); the drawn dog waits in chapter 2, the farmer in chapter 1.
+            // Level 2 (a chapter-2 drawing saved); the drawn dog waits in chapter 3, the farmer in chapter 1.
             using var s = WorldKit.Start(1, false, 201, 203);
             var button = Session.Find("MonsterPopupButton");
             var camera = Session.Find("Main Camera").transform;
