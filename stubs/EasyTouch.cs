@@ -22,7 +22,6 @@ namespace HedgehogTeam.EasyTouch
         public Vector2 swipeVector;
         public EasyTouch.EvtType type = EasyTouch.EvtType.None;
         public GameObject pickedObject;
-        public Vector3 GetTouchToWorldPoint(float z) => Camera.main.ScreenToWorldPoint(new Vector3(position.x, position.y, z));
     }
 
     public static class EasyTouch

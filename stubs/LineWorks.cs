@@ -14,10 +14,6 @@ namespace LineWorks
     {
         public Color color = Color.white;
     }
-    public class LW_Stroke : LW_Style
-    {
-        public float width = 1;
-    }
 
     public class LW_Styles
     {

@@ -18,8 +18,6 @@ namespace UnityEngine
         public float speed => 1;
         public bool loop => false;
         public bool IsName(string name) => state == name || (state != null && state.EndsWith("." + name)) || (name != null && name.EndsWith("." + state));
-        public int shortNameHash => state?.GetHashCode() ?? 0;
-        public int fullPathHash => shortNameHash;
     }
 
     /// <summary>The controller asset: which layer each state is on (the host declares them).</summary>
@@ -43,7 +41,6 @@ namespace UnityEngine
         public float speed = 1;
         public AnimatorUpdateMode updateMode;
         public RuntimeAnimatorController runtimeAnimatorController;
-        public bool applyRootMotion;
         [NonSerialized] readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         [NonSerialized] readonly Dictionary<int, string> states = new Dictionary<int, string>();
         [NonSerialized] readonly Dictionary<int, float> times = new Dictionary<int, float>();
@@ -86,13 +83,9 @@ namespace UnityEngine
         public int GetInteger(string n) => parameters.TryGetValue(n, out var v) && v is int i ? i : 0;
         public void SetFloat(string n, float v) => parameters[n] = v;
         public float GetFloat(string n) => parameters.TryGetValue(n, out var v) && v is float f ? f : 0;
-        public void SetTrigger(string n) => parameters[n] = true;
-        public void ResetTrigger(string n) => parameters.Remove(n);
         public void SetLayerWeight(int layer, float w) => weights[layer] = w;
-        public float GetLayerWeight(int layer) => weights.TryGetValue(layer, out var w) ? w : layer == 0 ? 1 : 0;
         public int layerCount => Math.Max(1, states.Keys.DefaultIfEmpty(0).Max() + 1);
         public void StopPlayback() { }
-        public void Rebind() { states.Clear(); times.Clear(); }
         public void Update(float dt) => Tick(dt);
 
         /// <summary>The bool parameters that are now true (the host's show command reads them).</summary>
@@ -146,28 +139,20 @@ namespace UnityEngine
         public static AudioClip Placeholder(string name, float length = 1) => new AudioClip { name = name, length = length };
     }
 
-    public class AudioListener : Behaviour
-    {
-        public static float volume { get; set; } = 1;
-        public static bool pause { get; set; }
-    }
-
     public enum AudioRolloffMode { Logarithmic, Linear, Custom }
 
     public class AudioSource : Behaviour
     {
         public AudioRolloffMode rolloffMode;
-        public float minDistance = 1, maxDistance = 500;
+        public float maxDistance = 500;
         public AudioClip clip;
-        public float volume = 1, pitch = 1, time, spatialBlend, panStereo;
-        public bool loop, mute, playOnAwake = true;
-        public int priority = 128;
+        public float volume = 1, pitch = 1, time, spatialBlend;
+        public bool loop, playOnAwake = true;
         [NonSerialized] bool playing;
         [NonSerialized] public readonly List<string> oneShots = new List<string>();
         public bool isPlaying => playing;
         public void Play() { playing = clip != null; time = 0; }
         public void Play(ulong delay) => Play();
-        public void PlayDelayed(float delay) => Play();
         public void PlayOneShot(AudioClip c) => PlayOneShot(c, 1);
         public void PlayOneShot(AudioClip c, float volumeScale) { if (c != null) oneShots.Add(c.name); if (oneShots.Count > 100) oneShots.RemoveAt(0); }
         public void Stop() => playing = false;

@@ -86,8 +86,6 @@ namespace UnityEngine
         // ----- scenes -----
         public static void RegisterScene(string name, int buildIndex, Action build) => builders[name] = (buildIndex, build);
         internal static string SceneName(int buildIndex) => builders.First(b => b.Value.index == buildIndex).Key;
-        internal static bool HasScene(string name) => builders.ContainsKey(name);
-        internal static int BuildIndex(string name) => builders[name].index;
 
         internal static AsyncOperation QueueLoad(string name, bool single, bool async)
         {
@@ -583,7 +581,6 @@ namespace UnityEngine
         /// <summary>Marks a value the engine does not serialize: the copy keeps its own.</summary>
         internal static readonly object Skip = new object();
 
-        internal static SceneData SceneOf(Transform t) => t == null ? activeScene : t.root.go.sceneData;
     }
 
     public static class Time
@@ -592,12 +589,9 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float realtimeSinceStartup => unscaledTime;
-        public static float timeSinceLevelLoad => time;
         public static int frameCount => Engine.frameCount;
         public static float deltaTime => Engine.FrameTime * scale;
         public static float unscaledDeltaTime => Engine.FrameTime;
-        public static float smoothDeltaTime => deltaTime;
-        public static float fixedDeltaTime { get; set; } = Engine.FrameTime;
         public static float timeScale { get => scale; set => scale = Math.Max(0, value); }
         internal static void Advance() { time += deltaTime; unscaledTime += Engine.FrameTime; }
         internal static void Reset() { time = 0; unscaledTime = 0; scale = 1; }
@@ -656,7 +650,6 @@ namespace UnityEngine
     {
         public bool isDone { get; internal set; }
         public float progress { get; internal set; }
-        public bool allowSceneActivation = true;
     }
 }
 
@@ -671,12 +664,6 @@ namespace UnityEngine.SceneManagement
         public string name => data?.name;
         public int buildIndex => data?.buildIndex ?? -1;
         public bool isLoaded => data != null && data.isLoaded;
-        public bool IsValid() => data != null;
-        public GameObject[] GetRootGameObjects()
-        {
-            var d = data;
-            return Engine.Roots().Where(g => g.sceneData == d).ToArray();
-        }
     }
 
     public static class SceneManager
@@ -685,7 +672,6 @@ namespace UnityEngine.SceneManagement
         public static Scene GetActiveScene() => new Scene(Engine.activeScene);
         public static Scene GetSceneAt(int i) => new Scene(Engine.loadedScenes[i]);
         public static Scene GetSceneByName(string name) => new Scene(Engine.loadedScenes.FirstOrDefault(s => s.name == name));
-        public static bool SetActiveScene(Scene s) { if (s.data == null) return false; Engine.activeScene = s.data; return true; }
 
         // A load completes on the next frame, as in the engine.
         public static void LoadScene(string name, LoadSceneMode mode = LoadSceneMode.Single) => Engine.QueueLoad(name, mode == LoadSceneMode.Single, false);
@@ -693,7 +679,6 @@ namespace UnityEngine.SceneManagement
         public static AsyncOperation LoadSceneAsync(string name, LoadSceneMode mode = LoadSceneMode.Single) => Engine.QueueLoad(name, mode == LoadSceneMode.Single, true);
         public static AsyncOperation LoadSceneAsync(int buildIndex, LoadSceneMode mode = LoadSceneMode.Single) => LoadSceneAsync(Engine.SceneName(buildIndex), mode);
         public static bool UnloadScene(string name) { Engine.Unload(name); return true; }
-        public static AsyncOperation UnloadSceneAsync(string name) { Engine.Unload(name); return new AsyncOperation { isDone = true, progress = 1 }; }
         public static void MoveGameObjectToScene(GameObject g, Scene s) => Engine.MoveToScene(g, s.data);
     }
 }

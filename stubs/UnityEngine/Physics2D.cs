@@ -16,7 +16,7 @@ namespace UnityEngine
         public float angularVelocity;
         public float mass = 1;
         public float gravityScale = 1;
-        public float drag, angularDrag = 0.05f;
+        public float drag;
         public bool freezeRotation;
         public bool isKinematic;
         public bool simulated = true;
@@ -32,9 +32,6 @@ namespace UnityEngine
             if (mode == ForceMode2D.Impulse) velocity += f / mass; else force += f;
         }
         public void AddTorque(float t, ForceMode2D mode = ForceMode2D.Force) => torque += t;
-        public void MovePosition(Vector2 p) => position = p;
-        public void Sleep() { velocity = Vector2.zero; angularVelocity = 0; }
-        public void WakeUp() { }
 
         internal void Step(float dt)
         {
@@ -68,13 +65,11 @@ namespace UnityEngine
     {
         public bool isTrigger;
         public Vector2 offset;
-        public bool usedByEffector;
         public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>();
         public abstract Bounds bounds { get; }
         internal abstract bool Contains(Vector2 p);
         internal bool Live => !destroyed && isEnabled && gameObject.activeInHierarchy;
         public bool OverlapPoint(Vector2 p) => Live && Contains(p);
-        public bool IsTouching(Collider2D other) => Physics2D.Overlaps(this, other);
     }
 
     public class BoxCollider2D : Collider2D
@@ -101,8 +96,6 @@ namespace UnityEngine
         internal override bool Contains(Vector2 p) => (p - worldCenter).sqrMagnitude <= worldRadius * worldRadius;
     }
 
-    public class PolygonCollider2D : BoxCollider2D { }
-    public class EdgeCollider2D : BoxCollider2D { }
 
     public struct JointMotor2D
     {
@@ -130,7 +123,6 @@ namespace UnityEngine
         public GameObject gameObject => collider.gameObject;
         public Transform transform => collider.transform;
         public ContactPoint2D[] contacts { get; internal set; } = new ContactPoint2D[0];
-        public Vector2 relativeVelocity { get; internal set; }
     }
 
     public struct RaycastHit2D
@@ -231,6 +223,5 @@ namespace UnityEngine
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity) =>
             RaycastAll(origin, direction, distance).FirstOrDefault();
         public static Collider2D OverlapPoint(Vector2 p) => Colliders().FirstOrDefault(c => c.Contains(p));
-        public static Collider2D[] OverlapPointAll(Vector2 p) => Colliders().Where(c => c.Contains(p)).ToArray();
     }
 }

@@ -25,7 +25,6 @@ namespace UnityEngine
         public static void LogWarning(object message, Object context) => Write(LogType.Warning, message);
         public static void LogError(object message) => Write(LogType.Error, message);
         public static void LogError(object message, Object context) => Write(LogType.Error, message);
-        public static void LogException(Exception e) => Write(LogType.Exception, e.GetType().Name + ": " + e.Message);
         public static void DrawLine(Vector3 a, Vector3 b) { }
         public static void DrawLine(Vector3 a, Vector3 b, Color c, float duration = 0) { }
         public static void DrawRay(Vector3 a, Vector3 d) { }
@@ -51,11 +50,9 @@ namespace UnityEngine
         public static string persistentDataPath { get; set; } = Path.GetFullPath("data");
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
         public static bool isPlaying => true;
-        public static bool isEditor => false;
         public static string bundleIdentifier { get; set; } = "com.example.drawinggame";
         public static string identifier => bundleIdentifier;
         public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
-        public static int targetFrameRate { get; set; } = 60;
         public static readonly List<string> openedUrls = new List<string>();
         public static bool quitRequested { get; private set; }
 
@@ -66,7 +63,6 @@ namespace UnityEngine
         }
         public static void Quit() { quitRequested = true; Console.WriteLine("Application.Quit"); }
         public static int loadedLevel => SceneManagement.SceneManager.GetActiveScene().buildIndex;
-        public static string loadedLevelName => SceneManagement.SceneManager.GetActiveScene().name;
         public static void LoadLevel(int index) => SceneManagement.SceneManager.LoadScene(index);
         public static void LoadLevel(string name) => SceneManagement.SceneManager.LoadScene(name);
     }
@@ -81,7 +77,6 @@ namespace UnityEngine
     {
         public static int width => 1280;
         public static int height => 720;
-        public static float dpi => 96;
     }
 
     public enum KeyCode { None, Escape, Space, Return }
@@ -103,7 +98,6 @@ namespace UnityEngine
         static Vector2 pointer, lastPointer;
         static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
         public static bool backButtonLeavesApp { get; set; }
-        public static bool multiTouchEnabled { get; set; } = true;
 
         /// <summary>The host's pointer for this frame: where it is and whether it is pressed.</summary>
         public static void SetPointer(Vector2 position, bool pressed)
@@ -123,12 +117,8 @@ namespace UnityEngine
             lastPointer = pointer;
         }
 
-        public static Vector3 mousePosition => pointer;
         public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
-        public static bool GetKey(KeyCode key) => keysDown.Contains(key);
         public static bool GetMouseButton(int button) => button == 0 && down;
-        public static bool GetMouseButtonDown(int button) => button == 0 && down && !wasDown;
-        public static bool GetMouseButtonUp(int button) => button == 0 && !down && wasDown;
         public static int touchCount => touches.Length;
         public static Touch GetTouch(int i) => touches[i];
         public static Touch[] touches
@@ -188,7 +178,6 @@ namespace UnityEngine
         internal static void Reset() => values = null;
         public static bool HasKey(string key) => Values.ContainsKey(key);
         public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
         public static void SetInt(string key, int value) => Set(key, value.ToString(CultureInfo.InvariantCulture));
         public static void SetFloat(string key, float value) => Set(key, value.ToString("R", CultureInfo.InvariantCulture));
         public static void SetString(string key, string value) => Set(key, value);
@@ -212,6 +201,5 @@ namespace UnityEngine
     {
         static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "Drawing" };
         public static int NameToLayer(string name) => Array.IndexOf(names, name);
-        public static string LayerToName(int layer) => layer >= 0 && layer < names.Length ? names[layer] : "";
     }
 }

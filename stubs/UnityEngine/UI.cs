@@ -23,9 +23,6 @@ namespace UnityEngine.Events
             foreach (var d in persistent.Concat(runtime).ToList())
                 Engine.Try(() => d.DynamicInvoke(d.Method.GetParameters().Length == 0 ? null : args));
         }
-        public void RemoveAllListeners() => runtime.Clear();
-        public int GetPersistentEventCount() => persistent.Count;
-        public int listenerCount => persistent.Count + runtime.Count;
 
         internal UnityEventBase CopyFor(Dictionary<object, object> map)
         {
@@ -66,9 +63,6 @@ namespace UnityEngine.UI
         public Material material;
         public bool raycastTarget = true;
         public RectTransform rectTransform => transform as RectTransform;
-        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) => color.a = alpha;
-        public void CrossFadeColor(Color c, float duration, bool ignoreTimeScale, bool useAlpha) => color = c;
-        public virtual void SetAllDirty() { }
     }
     public class MaskableGraphic : Graphic { }
 
@@ -76,22 +70,13 @@ namespace UnityEngine.UI
     {
         public enum Type { Simple, Sliced, Tiled, Filled }
         public Sprite sprite;
-        public Sprite overrideSprite;
         public float fillAmount = 1;
         public Type type;
-        public bool preserveAspect;
-        public void SetNativeSize() { }
-    }
-
-    public class RawImage : MaskableGraphic
-    {
-        public Texture texture;
     }
 
     public class Text : MaskableGraphic
     {
         public string text = "";
-        public int fontSize = 14;
         public Font font;
     }
 
@@ -121,7 +106,6 @@ namespace UnityEngine.UI
         [Serializable] public class OnChangeEvent : UnityEvent<string> { }
         [Serializable] public class SubmitEvent : UnityEvent<string> { }
         public OnChangeEvent onValueChange = new OnChangeEvent();
-        public OnChangeEvent onValueChanged => onValueChange;
         public SubmitEvent onEndEdit = new SubmitEvent();
         public int characterLimit;
         public Text textComponent;
@@ -139,8 +123,6 @@ namespace UnityEngine.UI
             }
         }
         public bool isFocused { get; private set; }
-        public void ActivateInputField() => isFocused = true;
-        public void DeactivateInputField() => isFocused = false;
         public void Select() => isFocused = true;
         /// <summary>The player's typing: the text changes, then the edit ends.</summary>
         public void Type(string typed)
@@ -152,31 +134,17 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Toggle : Selectable
-    {
-        public bool isOn;
-    }
 }
 
 namespace UnityEngine
 {
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
 
     public class Canvas : Behaviour
     {
-        public RenderMode renderMode;
-        public Camera worldCamera;
         public int sortingOrder;
         public string sortingLayerName = "Default";
-        public bool overrideSorting;
-        public float scaleFactor = 1;
     }
 
-    public class CanvasGroup : Behaviour
-    {
-        public float alpha = 1;
-        public bool interactable = true, blocksRaycasts = true;
-    }
 }
 
 namespace UnityEngine.EventSystems
@@ -185,7 +153,6 @@ namespace UnityEngine.EventSystems
 
     public class BaseEventData
     {
-        public GameObject selectedObject;
     }
     public class PointerEventData : BaseEventData
     {
@@ -226,8 +193,6 @@ namespace UnityEngine.EventSystems
             }
             set => currentSystem = value;
         }
-        public GameObject currentSelectedGameObject { get; private set; }
-        public void SetSelectedGameObject(GameObject g) => currentSelectedGameObject = g;
 
         /// <summary>Whether the pointer is over an active UI element (a RectTransform with a raycast
         /// target graphic or a selectable under a canvas).</summary>
