@@ -3,6 +3,8 @@
 // takes its Android branch; a call fails as it would with no Java runtime.
 using System;
 
+#pragma warning disable CS8981 // the engine's own lower-case name
+
 namespace UnityEngine
 {
     public struct jvalue

@@ -319,7 +319,6 @@ namespace UnityEngine
         public Keyframe[] keys;
         public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
         public static AnimationCurve Linear(float t0, float v0, float t1, float v1) => new AnimationCurve(new Keyframe(t0, v0), new Keyframe(t1, v1));
-        bool ease;
         public float Evaluate(float t)
         {
             if (keys == null || keys.Length == 0) return 0;
@@ -328,7 +327,6 @@ namespace UnityEngine
                 if (t <= keys[i].time)
                 {
                     float f = (t - keys[i - 1].time) / (keys[i].time - keys[i - 1].time);
-                    if (ease) f = Mathf.SmoothStep(0, 1, f);
                     return keys[i - 1].value + (keys[i].value - keys[i - 1].value) * f;
                 }
             return keys[keys.Length - 1].value;
