@@ -141,20 +141,27 @@ namespace Host
         /// <summary>The drawing zone round an object: the camera zooms, and Artie's bubble offers drawing.</summary>
         static ZoomZone Zone(Transform chapter, ShapesObjectData sod, float x, bool drawing = true)
         {
-            var g = Obj(sod.name + " Zone", chapter, x, 0);
+            var zone = ZoneAt(chapter, sod.name + " Zone", x, 5, 3);
+            zone.isDrawingZone = drawing;
+            zone.shapeObjectdata = sod;
+            zone.shapeObjects = new[] { sod };
+            zone.onClick.AddPersistentListener(sod.StartDrawMode);
+            return zone;
+        }
+
+        /// <summary>A zoom zone in which Artie thinks: outer and inner half widths round x, 12 high.</summary>
+        static ZoomZone ZoneAt(Transform chapter, string name, float x, float outer, float inner)
+        {
+            var g = Obj(name, chapter, x, 0);
             g.AddComponent<BoxCollider2D>().isTrigger = true;
             return Add<ZoomZone>(g, z =>
             {
-                z.bottomLeftOuter = new Vector3(-5, 0);
-                z.topRightOuter = new Vector3(5, 12);
-                z.bottomLeftInner = new Vector3(-3, 0);
-                z.topRightInner = new Vector3(3, 12);
+                z.bottomLeftOuter = new Vector3(-outer, 0);
+                z.topRightOuter = new Vector3(outer, 12);
+                z.bottomLeftInner = new Vector3(-inner, 0);
+                z.topRightInner = new Vector3(inner, 12);
                 z.zoomLevel = 12;
                 z.artieThought = true;
-                z.isDrawingZone = drawing;
-                z.shapeObjectdata = sod;
-                z.shapeObjects = new[] { sod };
-                z.onClick.AddPersistentListener(sod.StartDrawMode);
             });
         }
 

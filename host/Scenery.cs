@@ -149,21 +149,7 @@ namespace Host
         }
 
         /// <summary>A drawing zone whose object the cross-scene manager hands on when it spawns it.</summary>
-        static ZoomZone SpawnZone(Transform chapter, string name, float x)
-        {
-            var g = Obj(name, chapter, x, 0);
-            g.AddComponent<BoxCollider2D>().isTrigger = true;
-            return Add<ZoomZone>(g, z =>
-            {
-                z.bottomLeftOuter = new Vector3(-3, 0);
-                z.topRightOuter = new Vector3(3, 12);
-                z.bottomLeftInner = new Vector3(-2, 0);
-                z.topRightInner = new Vector3(2, 12);
-                z.zoomLevel = 12;
-                z.artieThought = true;
-                z.isDrawingZone = true;
-            });
-        }
+        static ZoomZone SpawnZone(Transform chapter, string name, float x) => ZoneAt(chapter, name, x, 3, 2);
 
         /// <summary>A carried object's stop at a chapter's edge: it parks the car and holds the dog.</summary>
         static void Limiter(Transform chapter, ChapterController cc, CrossSceneObjectType type, float x, MoveDirection direction)
