@@ -19,7 +19,7 @@ namespace Game.Tests
         [Fact]
         public void WalkingOverTheRightEdgeMakesTheNextChapterCurrentWithItsMusic()
         {
-            using var s = WalkTests.StartIn(2, true);
+            using var s = Session.ContinuedIn(1, true);
             Assert.Equal("music Start", Playing("Music"));
 
             s.Run("hold 1200 200 14.5", "wait 0.5");
@@ -36,7 +36,7 @@ namespace Game.Tests
         [Fact]
         public void WalkingBackLoadsTheChapterBeforeAndUnloadsTheFarthest()
         {
-            using var s = WalkTests.StartIn(3, true);
+            using var s = Session.ContinuedIn(2, true);
             Assert.Equal(Chapters(2, 3, 4), LoadedChapters());
 
             s.Run("hold 100 200 1");

@@ -13,7 +13,7 @@ namespace Game.Tests
         [Fact]
         public void TheDrawnDogFollowsArtieStopsNearHimAndWaitsAtTheChaptersLimit()
         {
-            using var s = WorldKit.Start(2, false, 203);
+            using var s = Session.ContinuedIn(2, false, Session.Drawn(203));
             var body = Session.Find("DogBody").transform;
             var dog = body.GetComponent<DogController>();
             Assert.Equal(DogState.Idle, dog.currentState);
@@ -46,7 +46,7 @@ namespace Game.Tests
         [Fact]
         public void ArtieDrivesTheDrawnCarBothWaysAndGetsOutWhereItParks()
         {
-            using var s = WorldKit.Start(3, false, 402);
+            using var s = Session.ContinuedIn(3, false, Session.Drawn(402));
             var car = Session.Find("CarBody").transform;
             var engine = car.GetComponents<AudioSource>();
             float start = Session.Find("CarSpawner").transform.position.x;
@@ -85,7 +85,7 @@ namespace Game.Tests
         public void TheDogLeftInTheNextChapterIsThereAndFollowsAfterARestart()
         {
             // Both chapter-1 objects drawn: the pause saves the game. The game bought: Artie may pass the paywall.
-            using var s = WorldKit.Start(2, false, 101, 102, 203);
+            using var s = Session.ContinuedIn(2, false, Session.Drawn(101, 102, 203));
             StoreTests.BuyPaid(s);
             s.Run("click SuccessOk", "key Escape", "wait 1", WorldKit.Run(true, 20), "wait 4");
             Assert.Equal(4, ChapterManager.instance.currentChapter.id);

@@ -13,12 +13,9 @@ namespace Game.Tests
         /// <summary>A started game whose intro was seen, from a save: the chapter, the pencil, drawn shapes.</summary>
         public static Session Start(bool pencil = true, bool tutorialDone = true, int chapter = 0, params ShapesObjectDataSaveFile[] shapes)
         {
-            var s = new Session();
-            PlayerPrefs.SetInt("firstTimePauseMenu", 1);
+            var s = Session.ContinuedIn(chapter, pencil, shapes);
+            // Read only when a drawing starts.
             if (tutorialDone) PlayerPrefsManager.SetBoolean("tutorialButterflyDone", true);
-            ES2.Save(new GameState { artieHasPencil = pencil, currentLevel = Scenes.Chapters[chapter] }, "GameState.artie");
-            foreach (var shape in shapes) ES2.Save(shape, "Shape" + shape.id + ".shape");
-            s.Run("wait 6");
             return s;
         }
 

@@ -13,7 +13,7 @@ namespace Game.Tests
         [Fact]
         public void PaidGameWithLevelThreeTravelsByMapToChapterOne()
         {
-            using var s = StoreTests.Continued(2, level3: true);
+            using var s = Session.ContinuedIn(2, false, Session.Drawn(301));
             Assert.True(Session.Find("ShowMapButton").activeInHierarchy);
             StoreTests.BuyPaid(s);
             s.Run("click SuccessOk", "click OpenButton", "wait 0.5");

@@ -12,7 +12,7 @@ namespace Game.Tests
         [Fact]
         public void TapsOnTheTreeAndTheMushroomPlayTheirReactionsWithoutWalkingArtie()
         {
-            using var s = WorldKit.Start(0, false);
+            using var s = Session.ContinuedIn(0, false);
             var tree = Session.Find("Tree");
             var leaves = Session.Find("Leaves").GetComponent<SpriteRenderer>();
             var cap = Session.Find("Cap").GetComponent<SpriteRenderer>();
@@ -45,7 +45,7 @@ namespace Game.Tests
         [Fact]
         public void EveryTreeAnimationCanBePicked()
         {
-            using var s = WorldKit.Start(0, false);
+            using var s = Session.ContinuedIn(0, false);
             var tree = Session.Find("Tree");
             var animator = tree.GetComponent<Animator>();
             var seen = new System.Collections.Generic.HashSet<string>();
@@ -61,7 +61,7 @@ namespace Game.Tests
         [Fact]
         public void ATapOnADrawnObjectPausesItsAIPlaysAWeightedAnimationAndSendsTheClickEvents()
         {
-            using var s = WorldKit.Start(2, false, 203);
+            using var s = Session.ContinuedIn(2, false, Session.Drawn(203));
             var image = Session.Find("Dog shapes");
             var dog = Session.Find("DogBody").GetComponent<DogController>();
             Assert.Equal(DogState.Idle, dog.currentState);
@@ -86,7 +86,7 @@ namespace Game.Tests
         [Fact]
         public void TheFarmerSendsItsClickEventsAndIsHappyOnlyOnceItsObjectIsDrawn()
         {
-            using var s = WorldKit.Start(0, false);
+            using var s = Session.ContinuedIn(0, false);
             var farmer = Session.Find("Farmer");
             var npc = farmer.GetComponent<DrawObjectNPC>();
             s.Run(WorldKit.Tap(farmer), "wait 0.2", WorldKit.Tap(farmer), "wait 0.2");
@@ -115,7 +115,7 @@ namespace Game.Tests
         [Fact]
         public void AnalyticsSendFifteenOfAnEventAndNinetyNineInAllThenTheLimitSummaryThenNothing()
         {
-            using var s = WorldKit.Start(0, false);
+            using var s = Session.ContinuedIn(0, false);
             var farmer = Session.Find("Farmer");
             for (int i = 0; i < 16; i++) s.Run(WorldKit.Tap(farmer));
             Assert.Equal(15, Sent("Click NPC"));

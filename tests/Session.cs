@@ -42,6 +42,22 @@ namespace Game.Tests
             return s;
         }
 
+        /// <summary>Starts a game whose intro was seen, continued from a save in a chapter (0-based),
+        /// with or without the pencil and with these shapes saved, and waits for the chapters to load.</summary>
+        public static Session ContinuedIn(int chapter, bool pencil, params ShapesObjectDataSaveFile[] shapes)
+        {
+            var s = new Session();
+            PlayerPrefs.SetInt("firstTimePauseMenu", 1);
+            ES2.Save(new GameState { currentLevel = global::Host.Scenes.Chapters[chapter], artieHasPencil = pencil }, "GameState.artie");
+            foreach (var shape in shapes) ES2.Save(shape, "Shape" + shape.id + ".shape");
+            s.Run("wait 6");
+            return s;
+        }
+
+        /// <summary>The saves of shapes drawn.</summary>
+        public static ShapesObjectDataSaveFile[] Drawn(params int[] ids) =>
+            System.Array.ConvertAll(ids, id => new ShapesObjectDataSaveFile { id = id, shapeDrawn = true });
+
         public static GameObject Find(string name) => GameHost.Find(name);
 
         public void Dispose()

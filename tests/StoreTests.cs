@@ -10,17 +10,6 @@ namespace Game.Tests
     {
         const string Flag = "Freemium_Android_v1.buildtype";
 
-        /// <summary>A game whose intro was seen, continued in a chapter (0-based), with level 3 reached if asked.</summary>
-        internal static Session Continued(int chapter, bool level3 = false)
-        {
-            var s = new Session();
-            PlayerPrefs.SetInt("firstTimePauseMenu", 1);
-            ES2.Save(new GameState { currentLevel = Host.Scenes.Chapters[chapter] }, "GameState.artie");
-            if (level3) ES2.Save(new ShapesObjectDataSaveFile { id = 301, shapeDrawn = true }, "Shape301.shape");
-            s.Run("wait 6");
-            return s;
-        }
-
         /// <summary>Buys the game from the pause menu with the stand-in store switched to pay, and returns to play.</summary>
         internal static string BuyPaid(Session s)
         {
@@ -37,7 +26,7 @@ namespace Game.Tests
         [Fact]
         public void UnpaidPurchaseFromTheMapButtonShowsThePriceAndTheFailPanel()
         {
-            using var s = Continued(0, level3: true);
+            using var s = Session.ContinuedIn(0, false, Session.Drawn(301));
             s.Run("click ShowMapButton", "wait 0.5");
             Assert.True(Session.Find("PaywallRoot").activeSelf);
             Assert.False(Session.Find("MapPanel").activeSelf);
@@ -59,7 +48,7 @@ namespace Game.Tests
         [Fact]
         public void PaidPurchaseUnlocksTheWallThatBumpedArtieAndStaysAfterARestart()
         {
-            using var s = Continued(Host.Scenes.PaywallChapter);
+            using var s = Session.ContinuedIn(Host.Scenes.PaywallChapter, false);
             var wall = Session.Find("Paywall");
             Assert.True(wall.activeSelf);
             s.Run("hold 1200 200 8");
@@ -91,7 +80,7 @@ namespace Game.Tests
         [Fact]
         public void AgeCheckRefusesAShortOrTooRecentYearAndBuysNothing()
         {
-            using var s = Continued(0);
+            using var s = Session.ContinuedIn(0, false);
             int year = DateTime.Today.Year;
             s.Run("press PauseButton 2.1", "wait 1", "click PayButton", "click BuyButton");
             string log = s.Run("type AgeInput2 198", "wait 0.2");

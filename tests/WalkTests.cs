@@ -5,16 +5,6 @@ namespace Game.Tests
 {
     public class WalkTests
     {
-        /// <summary>A continued game from a save in the given chapter, the pencil held or not.</summary>
-        internal static Session StartIn(int chapter, bool pencil)
-        {
-            var s = new Session();
-            PlayerPrefs.SetInt("firstTimePauseMenu", 1);
-            ES2.Save(new GameState { currentLevel = Host.Scenes.Chapters[chapter - 1], artieHasPencil = pencil }, "GameState.artie");
-            s.Run("wait 6");
-            return s;
-        }
-
         static Animator ArtieAnimator => Session.Find("ArtieImage").GetComponent<Animator>();
 
         [Fact]
@@ -44,7 +34,7 @@ namespace Game.Tests
         [Fact]
         public void HeldPastAThirdOfASecondHeRunsAtMostAtRunSpeedAndATapBehindTurnsHim()
         {
-            using var s = StartIn(2, true);
+            using var s = Session.ContinuedIn(1, true);
             var motor = ArtieMotorController.instance;
 
             s.Run("hold 1200 200 0.2");
@@ -67,7 +57,7 @@ namespace Game.Tests
         [Fact]
         public void InAClampedChapterHeStopsAtTheRightLimitAndATapBesideHimLeavesHimIdle()
         {
-            using var s = StartIn(1, true);
+            using var s = Session.ContinuedIn(0, true);
             var motor = ArtieMotorController.instance;
             Assert.Equal(ChapterState.ClampedZoneFreeMovement, ChapterManager.instance.currentChapter.currentState);
             float limit = ChapterManager.instance.rightLimit.position.x;

@@ -6,21 +6,9 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Saves that set up a state with the game's own types, and the touches the world tests use.</summary>
+    /// <summary>The touches the world tests use.</summary>
     static class WorldKit
     {
-        /// <summary>A game whose intro was seen, saved in chapter `chapter` (index), with these shapes drawn.</summary>
-        public static Session Start(int chapter, bool pencil, params int[] drawn)
-        {
-            var s = new Session();
-            PlayerPrefs.SetInt("firstTimePauseMenu", 1);
-            foreach (int id in drawn)
-                ES2.Save(new ShapesObjectDataSaveFile { id = id, shapeDrawn = true }, "Shape" + id + ".shape");
-            ES2.Save(new GameState { currentLevel = Scenes.Chapters[chapter], artieHasPencil = pencil }, "GameState.artie");
-            s.Run("wait 6");
-            return s;
-        }
-
         public static string Tap(GameObject g)
         {
             var p = GameHost.ScreenOf(g);
@@ -49,7 +37,7 @@ namespace Game.Tests
         [Fact]
         public void TheDrawnButterflyFollowsArtie()
         {
-            using var s = WorldKit.Start(0, true, 101);
+            using var s = Session.ContinuedIn(0, true, Session.Drawn(101));
             var butterfly = Session.Find("Butterfly").transform;
             float start = butterfly.position.x;
             s.Run("wait 1.5");
@@ -67,7 +55,7 @@ namespace Game.Tests
         [Fact]
         public void BirdsSitOnPerchesOffScreenAndFlyOffWhenArtieComesNear()
         {
-            using var s = WorldKit.Start(1, true);
+            using var s = Session.ContinuedIn(1, true);
             // Into the zoomed drawing zone: the perches of the chapters behind and ahead are off screen now.
             s.Run(WorldKit.Run(true, 4));
             var birds = Session.Find("Birds").GetComponentsInChildren<BirdAI>(true);
@@ -107,7 +95,7 @@ namespace Game.Tests
         [Fact]
         public void AFlowerDucksAsArtiePassesAndRisesBehindHim()
         {
-            using var s = WorldKit.Start(1, false);
+            using var s = Session.ContinuedIn(1, false);
             var flower = Object.FindObjectsOfType<FlowerAI>().OrderBy(f => System.Math.Abs(f.transform.position.x - WorldKit.ArtieX)).First().transform;
             Assert.True(flower.position.x > WorldKit.ArtieX + 1.5f);
             s.Run(WorldKit.WalkTo(flower.position.x + 4));
@@ -134,7 +122,7 @@ namespace Game.Tests
         public void TheMonsterPopupShowsAfterThirtySecondsShakesTheCameraAndScaresTheCharacters()
         {
             // Level 2 (a chapter-2 drawing saved); the drawn dog waits in chapter 3, the farmer in chapter 1.
-            using var s = WorldKit.Start(1, false, 201, 203);
+            using var s = Session.ContinuedIn(1, false, Session.Drawn(201, 203));
             var button = Session.Find("MonsterPopupButton");
             var camera = Session.Find("Main Camera").transform;
             var dog = Session.Find("DogBody").GetComponent<DogController>();
@@ -165,7 +153,7 @@ namespace Game.Tests
         [Fact]
         public void TheMonsterPopupWaitsAnotherThirtySecondsWhenDueWhileThePauseMenuIsOpenAndNeverComesAtLevelOne()
         {
-            using (var s = WorldKit.Start(0, false, 201))
+            using (var s = Session.ContinuedIn(0, false, Session.Drawn(201)))
             {
                 var button = Session.Find("MonsterPopupButton");
                 var farmer = Session.Find("Farmer").GetComponent<Animator>();
@@ -178,7 +166,7 @@ namespace Game.Tests
                 Assert.True(button.activeSelf);
                 Assert.Contains("0:scared", farmer.played);
             }
-            using (var s = WorldKit.Start(0, false))
+            using (var s = Session.ContinuedIn(0, false))
             {
                 s.Run("wait 40");
                 Assert.False(Session.Find("MonsterPopupButton").activeSelf);
