@@ -38,10 +38,13 @@ namespace Host
             switch (index)
             {
                 case 0:
-                    var butterfly = BuildButterfly(root.transform, cc, 20);
-                    var stoneZone = BuildStone(root.transform, 12, butterfly);
-                    cc.zoomZone = Zone(root.transform, butterfly, 20);
-                    Zone(root.transform, Drawable(root.transform, cc, "Flower shapes", 102, 34, 3, ShapeManager.ShapeTypes.QUARTER_CIRCLE), 34);
+                    var butterfly = BuildButterfly(root.transform, cc, 23);
+                    BuildStone(root.transform, 12);
+                    // The chapter's one zone holds both objects, each with its bubble; the butterfly
+                    // follows Artie once drawn, so the redraw bubble redraws the flower.
+                    var flower = Drawable(root.transform, cc, "Flower shapes", 102, 35, 3, ShapeManager.ShapeTypes.QUARTER_CIRCLE);
+                    cc.zoomZone = SharedZone(root.transform, "Chapter Zone", 29.5f, 11.5f, 9.5f, flower,
+                        ObjectBubble(butterfly.transform.parent.parent, butterfly, 0, 6), ObjectBubble(root.transform, flower, 35, 6));
                     BuildIntro(root.transform, x0);
                     break;
                 case 1:
@@ -139,14 +142,35 @@ namespace Host
         }
 
         /// <summary>The drawing zone round an object: the camera zooms, and Artie's bubble offers drawing.</summary>
-        static ZoomZone Zone(Transform chapter, ShapesObjectData sod, float x, bool drawing = true)
+        static ZoomZone Zone(Transform chapter, ShapesObjectData sod, float x)
         {
             var zone = ZoneAt(chapter, sod.name + " Zone", x, 5, 3);
-            zone.isDrawingZone = drawing;
             zone.shapeObjectdata = sod;
             zone.shapeObjects = new[] { sod };
             zone.onClick.AddPersistentListener(sod.StartDrawMode);
             return zone;
+        }
+
+        /// <summary>A chapter's zone of several objects: each object's own bubble offers it until it is
+        /// drawn, and Artie's redraw bubble redraws the one given.</summary>
+        static ZoomZone SharedZone(Transform chapter, string name, float x, float outer, float inner, ShapesObjectData redrawn, params SpeechBubbleController[] bubbles)
+        {
+            var zone = ZoneAt(chapter, name, x, outer, inner);
+            zone.artieThought = false;
+            zone.speechBubbleControllers = bubbles;
+            zone.shapeObjects = bubbles.Select(b => b.connectedShape).ToArray();
+            zone.onClick.AddPersistentListener(redrawn.StartDrawMode);
+            return zone;
+        }
+
+        /// <summary>An object's own speech bubble: a tap on it starts that object's drawing.</summary>
+        static SpeechBubbleController ObjectBubble(Transform parent, ShapesObjectData sod, float x, float y)
+        {
+            var sbc = Add<SpeechBubbleController>(Obj(sod.name + " Bubble", parent, x, y), b => b.connectedShape = sod);
+            sbc.animatorDraw = Bubble("Bubble", sbc.transform, sbc);
+            sbc.animatorDraw.transform.localPosition = Vector3.zero;
+            sbc.onClick.AddPersistentListener(sod.StartDrawMode);
+            return sbc;
         }
 
         /// <summary>A zoom zone in which Artie thinks: outer and inner half widths round x, 12 high.</summary>
@@ -184,7 +208,7 @@ namespace Host
         }
 
         /// <summary>The stone holding the pencil, and the zone where Artie pulls it out.</summary>
-        static ZoomZone BuildStone(Transform chapter, float x, ShapesObjectData next)
+        static ZoomZone BuildStone(Transform chapter, float x)
         {
             var stone = Obj("Stone", chapter, x, 1);
             Sprite(stone, "stone");
@@ -197,9 +221,9 @@ namespace Host
             Add<PencilController>(Obj("WorldPencil", stone.transform, 0, 1));
             var marker = Obj("StandMarker", chapter, x - 1.5f, 1, "ArtieStandMarker");
             Box(marker, 0.5f, 4, true);
-            var zone = Zone(chapter, next, x - 2, false);
-            zone.name = "Stone Zone";
-            zone.shapeObjects = new ShapesObjectData[0];
+            // Clear of the chapter's zone by more than Artie's width: he leaves one before he enters the other.
+            var zone = ZoneAt(chapter, "Stone Zone", x - 2, 5, 3);
+            zone.isDrawingZone = false;
             return zone;
         }
 

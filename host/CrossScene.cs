@@ -57,6 +57,7 @@ namespace Host
             Animator.RegisterEvent(image.name, "bark", 0.2f, "PlayBark1");
             Animator.RegisterEvent(image.name, "bark", 1f, "EndBark");
             Animator.RegisterEvent(image.name, "tada", 1f, "ActivateDog");
+            Animator.RegisterEvent(image.name, "bark", 1f, "ActivateDog");
             // A reloaded drawn dog starts in its default state: only this sets it going again.
             Animator.RegisterEvent(image.name, "idle", 1f, "ActivateDog");
             return root;
@@ -73,7 +74,7 @@ namespace Host
             {
                 var wheel = Obj(x < 0 ? "BackWheel" : "FrontWheel", body.transform, x, -0.5f);
                 var wheelBody = Add<Rigidbody2D>(wheel);
-                Add<CircleCollider2D>(wheel, c => { c.radius = 0.5f; c.isTrigger = true; });
+                Add<CircleCollider2D>(wheel, c => c.radius = 0.5f);
                 Add<WheelJoint2D>(body, j => { j.connectedBody = wheelBody; j.useMotor = true; j.motor = new JointMotor2D { maxMotorTorque = 10000 }; });
             }
             var seat = Obj("Seat", body.transform, 0, 1).transform;

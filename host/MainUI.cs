@@ -251,7 +251,7 @@ namespace Host
             sl.languageButtons = new UILanguageButton[7];
             for (int i = 0; i < 7; i++)
             {
-                var b = Button("LanguageButton_" + (i + 1), selector.transform, 0, 80 + 70 * i, null, 160, 60);
+                var b = Button("LanguageButton_" + (i + 1), selector.transform, 0, 70 + 44 * i, null, 160, 40);
                 var lb = sl.languageButtons[i] = Add<UILanguageButton>(b.gameObject, l =>
                 {
                     l.selectLanguage = sl;

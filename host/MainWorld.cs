@@ -130,10 +130,13 @@ namespace Host
             amc.destinationMarker = marker;
 
             // Clip events the jobs go on with (the engine takes them from the clips).
+            Animator.RegisterEvent("ArtieImage", list.pencilPull.animationName, 0f, "PlayPencilMusic");
             Animator.RegisterEvent("ArtieImage", list.pencilPull.animationName, 0.3f, "BreakStone");
+            Animator.RegisterEvent("ArtieImage", list.pencilPull.animationName, 0.3f, "DisableGodRay");
             Animator.RegisterEvent("ArtieImage", list.pencilPull.animationName, 0.6f, "DisableWorldPencil");
             Animator.RegisterEvent("ArtieImage", list.pencilPull.animationName, 0.95f, "FinishStonePull");
             Animator.RegisterEvent("ArtieImage", list.pencilPull.animationName, 0.95f, "SetPencilOut");
+            Animator.RegisterEvent("ArtieImage", list.pencilPull.animationName, 0.95f, "StopPlayPencilMusic");
             Animator.RegisterEvent("ArtieImage", list.wallBump.animationName, 0.9f, "EndHeadBump");
             foreach (var celebrate in new[] { list.celebrateR, list.celebrateRDrawingEnd, list.celebrateHoldRDrawingEnd })
                 Animator.RegisterEvent("ArtieImage", celebrate.animationName, 1f, "FinishedCelebrate");

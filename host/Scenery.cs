@@ -25,7 +25,7 @@ namespace Host
             switch (index)
             {
                 case 0:
-                    // Between the stone's zone (5..15), the butterfly's (15..25) and the flower's (29..39).
+                    // Beside the stone's zone (5..15) and in the chapter's zone (18..41).
                     Npc(chapter, 2.5f, cc.shapes.FirstOrDefault(s => s.shapeID == 102));
                     Tree(chapter, 26);
                     ColorChanger(chapter, 28);

@@ -589,7 +589,7 @@ public class ShapesObjectData : MonoBehaviour
 
         for (int i = 0; i < colliders.Length; i++)
         {
-            colliders[i].SetActive(true);
+            colliders[i].SetActive(alreadyDrawn);
         }
 
         for (int i = 0; i < extraShapes.Length; i++)

@@ -36,16 +36,19 @@ namespace Game.Tests
             }
         }
 
-        /// <summary>Walks into the zone of a drawable object, where Artie's bubble offers it.</summary>
+        /// <summary>Walks to a drawable object in its zone, where a bubble offers it.</summary>
         public static ShapesObjectData WalkToObject(Session s, string name)
         {
-            var zone = Session.Find(name + " Zone");
-            WalkTo(s, zone.transform.position.x);
+            var sod = Session.Find(name).GetComponent<ShapesObjectData>();
+            WalkTo(s, sod.transform.position.x);
             s.Run("wait 0.5");
-            return Session.Find(name).GetComponent<ShapesObjectData>();
+            return sod;
         }
 
         public static void Tap(Session s, string name) => s.Run("tap " + P(GameHost.ScreenOf(Session.Find(name))), "wait 1");
+
+        /// <summary>Taps the bubble that offers the object: its own in a zone of several, else Artie's.</summary>
+        public static void TapBubble(Session s, ShapesObjectData sod) => Tap(s, Session.Find(sod.name + " Bubble") != null ? sod.name + " Bubble/Bubble" : "BubbleDraw");
 
         /// <summary>The screen position of corner i of the object's first shape, under the drawing camera.</summary>
         public static Vector2 Corner(ShapesObjectData sod, int i) => GameHost.ScreenOf(sod.shapeList[0].locators[i % sod.shapeList[0].locators.Length].gameObject);
@@ -97,9 +100,9 @@ namespace Game.Tests
         {
             using var s = DrawPlay.Start();
             var sod = DrawPlay.WalkToObject(s, "Butterfly shapes");
-            Assert.Contains("on=active", GameHost.Show("BubbleDraw"));
+            Assert.Contains("on=active", GameHost.Show("Butterfly shapes Bubble/Bubble"));
 
-            DrawPlay.Tap(s, "BubbleDraw");
+            DrawPlay.TapBubble(s, sod);
             var dm = DrawingManager.GetInstance();
             Assert.True(dm.isDrawing);
             Assert.True(Session.Find("DrawingCamera").GetComponent<Camera>().enabled);
@@ -136,7 +139,7 @@ namespace Game.Tests
         {
             using var s = DrawPlay.Start();
             var sod = DrawPlay.WalkToObject(s, "Flower shapes");
-            DrawPlay.Tap(s, "BubbleDraw");
+            DrawPlay.TapBubble(s, sod);
             Assert.Equal(ShapeData.LineData.LineType.QUATER_CIRCLE, sod.shapeList[0].lineDataList[0].lineType);
 
             // Straight across the arc's chord fails.
@@ -162,7 +165,7 @@ namespace Game.Tests
         {
             using var s = DrawPlay.Start();
             var sod = DrawPlay.WalkToObject(s, "Butterfly shapes");
-            DrawPlay.Tap(s, "BubbleDraw");
+            DrawPlay.TapBubble(s, sod);
             var input = DrawingInputController.instance;
 
             // Off the band: from corner 0 toward the middle of the shape.
@@ -196,7 +199,7 @@ namespace Game.Tests
         {
             using var s = DrawPlay.Start(chapter: 1);
             var sod = DrawPlay.WalkToObject(s, "Tree shapes");
-            DrawPlay.Tap(s, "BubbleDraw");
+            DrawPlay.TapBubble(s, sod);
             DrawPlay.DrawOutline(s, sod);
             s.Run("wait 0.5", "drag 400 360 900 360 0.5", "drag 640 200 640 600 0.5");
             Assert.Equal(1, sod.indexColorStyle);
@@ -245,7 +248,7 @@ namespace Game.Tests
             using var s = DrawPlay.Start();
             var sod = DrawPlay.WalkToObject(s, "Butterfly shapes");
             var place = sod.transform.position;
-            DrawPlay.Tap(s, "BubbleDraw");
+            DrawPlay.TapBubble(s, sod);
             DrawPlay.Drag(s, DrawPlay.Corner(sod, 0), DrawPlay.Corner(sod, 1));
             Assert.True(DrawPlay.LineDrawn(sod, 0));
 
@@ -273,7 +276,7 @@ namespace Game.Tests
 
             // The bubble offers it again, and it draws from the start.
             DrawPlay.WalkToObject(s, "Butterfly shapes");
-            DrawPlay.Tap(s, "BubbleDraw");
+            DrawPlay.TapBubble(s, sod);
             Assert.True(dm.isDrawing);
             Assert.Equal(32, dm.dotsList.Count(d => d.gameObject.activeSelf));
             Assert.Empty(Engine.Exceptions);

@@ -21,7 +21,7 @@ namespace Game.Tests
         {
             using var s = DrawPlay.Start(tutorialDone: false);
             var sod = DrawPlay.WalkToObject(s, "Butterfly shapes");
-            DrawPlay.Tap(s, "BubbleDraw");
+            DrawPlay.TapBubble(s, sod);
             var tc = TutorialController.instance;
             Assert.Equal(TutorialController.State.Drawing_Simulated, tc.currentState);
             Assert.False(Session.Find("DrawingCanvas").activeInHierarchy);
@@ -62,7 +62,7 @@ namespace Game.Tests
         {
             using var s = DrawPlay.Start(chapter: 1);
             var sod = DrawPlay.WalkToObject(s, "Tree shapes");
-            DrawPlay.Tap(s, "BubbleDraw");
+            DrawPlay.TapBubble(s, sod);
             var tc = TutorialController.instance;
             s.Run("wait " + (tc.delay_HelperDrawing - 1));
             Assert.NotEqual(TutorialController.State.Drawing_Helper, tc.currentState);

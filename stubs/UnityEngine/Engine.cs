@@ -228,8 +228,9 @@ namespace UnityEngine
 
         static void Broadcast(string method)
         {
-            foreach (var mb in behaviours.ToList())
-                if (mb.started && Runs(mb)) Message(mb, method, null, false);
+            // Only those running when the pass begins: one enabled during it waits for the next frame.
+            foreach (var mb in behaviours.Where(b => b.started && Runs(b)).ToList())
+                if (Runs(mb)) Message(mb, method, null, false);
         }
 
         /// <summary>Sends a message to every running behaviour (OnApplicationPause and the like).</summary>

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's 2D physics, kept plain: box and circle colliders, bodies that
-// integrate their velocity (no gravity, no contact solving), rolling by torque, trigger and
-// collision messages for overlapping pairs, ray casts and wheel-joint motors. Not Unity's solver.
+// integrate their velocity and gravity and come to rest on the solid colliders below them (no
+// other contact solving), rolling by torque, trigger and collision messages for overlapping
+// pairs, ray casts and wheel-joint motors. Not Unity's solver.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -37,6 +38,9 @@ namespace UnityEngine
         {
             if (!simulated || isKinematic || bodyType != RigidbodyType2D.Dynamic || dt <= 0) { force = Vector2.zero; torque = 0; return; }
             velocity += force / mass * dt;
+            // A body under another body (a wheel under its car) is carried by it.
+            bool carried = transform.parent != null && transform.parent.GetComponentInParent<Rigidbody2D>() != null;
+            if (!carried) velocity += Physics2D.gravity * gravityScale * dt;
             var circle = GetComponent<CircleCollider2D>();
             if (torque != 0 && circle != null && !freezeRotation)
             {
@@ -53,11 +57,25 @@ namespace UnityEngine
             foreach (var j in motors) j.connectedBody.angularVelocity = j.motor.motorSpeed;
             if (motors.Count > 0)
                 velocity.x = motors.Average(j => -j.motor.motorSpeed * Mathf.Deg2Rad * (j.connectedBody.GetComponent<CircleCollider2D>()?.worldRadius ?? 0.5f));
+            var solid = GetComponentsInChildren<Collider2D>().Where(c => c.Live && !c.isTrigger).ToList();
+            float bottom = solid.Count == 0 ? 0 : solid.Min(c => c.bounds.min.y);
             transform.position += (Vector3)(velocity * dt);
+            if (!carried && solid.Count > 0 && velocity.y <= 0) Land(solid, bottom);
             if (!freezeRotation && angularVelocity != 0)
                 transform.rotation = Quaternion.Euler(0, 0, transform.eulerAngles.z + angularVelocity * dt);
             force = Vector2.zero;
             torque = 0;
+        }
+
+        /// <summary>Stops a fall on the highest solid collider that the body's bottom passed this step.</summary>
+        void Land(List<Collider2D> solid, float bottomBefore)
+        {
+            float left = solid.Min(c => c.bounds.min.x), right = solid.Max(c => c.bounds.max.x), bottom = solid.Min(c => c.bounds.min.y);
+            var below = Physics2D.Colliders().Where(c => !c.isTrigger && !solid.Contains(c) && c.attachedRigidbody != this)
+                .Select(c => c.bounds).Where(b => b.max.x > left && b.min.x < right && b.max.y <= bottomBefore + 1e-3f && b.max.y >= bottom).ToList();
+            if (below.Count == 0) return;
+            transform.position += new Vector3(0, below.Max(b => b.max.y) - bottom, 0);
+            velocity.y = 0;
         }
     }
 
@@ -141,7 +159,9 @@ namespace UnityEngine
 
         internal static void Reset() => touching.Clear();
 
-        static List<Collider2D> Colliders() =>
+        public static Vector2 gravity = new Vector2(0, -9.81f);
+
+        internal static List<Collider2D> Colliders() =>
             Engine.AllObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Collider2D>().Where(c => c.Live).ToList();
 
         internal static bool Overlaps(Collider2D a, Collider2D b)
