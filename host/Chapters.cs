@@ -48,13 +48,22 @@ namespace Host
                     BuildIntro(root.transform, x0);
                     break;
                 case 1:
-                    cc.zoomZone = Zone(root.transform, Drawable(root.transform, cc, "Tree shapes", 201, 20, 3, ShapeManager.ShapeTypes.RECTANGLE), 20);
+                    BuildMeadow(root.transform, cc);
                     break;
                 case 2:
-                    cc.zoomZone = Zone(root.transform, Drawable(root.transform, cc, "Barn shapes", 301, 20, 3, ShapeManager.ShapeTypes.RECTANGLE), 20);
+                    BuildFarm(root.transform, cc);
                     break;
-                case 3:
-                    cc.zoomZone = Zone(root.transform, Drawable(root.transform, cc, "Sign shapes", 401, 20, 3, ShapeManager.ShapeTypes.RIGHT_TRIANGLE), 20);
+                case 5:
+                    BuildRain(root.transform, cc);
+                    break;
+                case 6:
+                    BuildVillage(root.transform, cc);
+                    break;
+                case 7:
+                    BuildHill(root.transform, cc);
+                    break;
+                case 8:
+                    BuildCity(root.transform, cc);
                     break;
             }
             BuildScenery(index, root.transform, cc);

@@ -12,7 +12,7 @@ namespace Host
             var unlisted = Add<ChapterController>(Prefab("UnlistedShapes"));
             m.crossScene.crossSceneObjects.Add(new CrossSceneObject
             {
-                objectPrefab = DogPrefab(unlisted), objectType = CrossSceneObjectType.Dog, savedScenePosition = 3, fixedInPlace = false
+                objectPrefab = DogPrefab(unlisted), objectType = CrossSceneObjectType.Dog, savedScenePosition = 5, fixedInPlace = false
             });
             m.crossScene.crossSceneObjects.Add(new CrossSceneObject
             {

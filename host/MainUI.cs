@@ -154,15 +154,15 @@ namespace Host
             mp.footprintMonster = new GameObject[Chapters.Length];
             for (int i = 0; i < Chapters.Length; i++)
             {
-                var dest = UI("Dest_" + (i + 1), mapPanel.transform, -450 + 300 * i, 0, 200, 200);
-                Image(UI("Frame", dest.transform, 0, 0, 200, 200), false);
+                var dest = UI("Dest_" + (i + 1), mapPanel.transform, -560 + 140 * i, 0, 120, 120);
+                Image(UI("Frame", dest.transform, 0, 0, 120, 120), false);
                 var b = Add<Button>(dest, x => { x.targetGraphic = Image(dest); x.interactable = false; });
                 var tmb = mp.buttons[i] = Add<TimeMachineButton>(dest, t => { t.tmUI = tm; t.sceneName = Chapters[i]; });
                 tmb.icon = UI("Icon", dest.transform, 0, 0, 100, 100);
                 tmb.questionMark = UI("QuestionMark", dest.transform, 0, 0, 100, 100);
                 b.onClick.AddPersistentListener(tmb.LoadLevel);
                 tm.destinationButtons.Add(dest);
-                mp.footprintMonster[i] = UI("Footprint_" + (i + 1), mapPanel.transform, -300 + 300 * i, -200, 50, 50);
+                mp.footprintMonster[i] = UI("Footprint_" + (i + 1), mapPanel.transform, -490 + 140 * i, -200, 50, 50);
             }
             Add<HelperMapMarker>(UI("MapMarkerHint", mapPanel.transform, 0, 250, 50, 50));
             Button("MapClose", mapPanel.transform, 600, 320, tm.DisableDelayed, 60, 60);

@@ -16,7 +16,7 @@ namespace Host
         static void BuildScenery(int index, Transform chapter, ChapterController cc)
         {
             // Every chapter: a bird perch near each end and a flower on open ground: just past Artie's start,
-            // or at 45 in chapters 1 and 3, whose stone and dog zones begin just past it.
+            // or at 45 in every other chapter, from chapter 1, whose stone zone begins just past it.
             Perch(chapter, 3, BirdLocationType.Standing);
             Perch(chapter, Width - 3, BirdLocationType.Sitting);
             Flower(chapter, index % 2 == 0 ? 45 : 8);
@@ -30,18 +30,20 @@ namespace Host
                     Tree(chapter, 26);
                     ColorChanger(chapter, 28);
                     break;
-                case 2:
-                    // The dog is drawn here (zone 7..13); it may follow Artie on into the next chapter, not back.
-                    Spawner(chapter, cc, CrossSceneObjectType.Dog, 10, SpawnZone(chapter, "Dog Zone", 10));
-                    Limiter(chapter, cc, CrossSceneObjectType.Dog, 2, MoveDirection.Left);
-                    break;
                 case 3:
-                    Spawner(chapter, cc, CrossSceneObjectType.Dog, 10, null);
-                    Limiter(chapter, cc, CrossSceneObjectType.Dog, Width - 2, MoveDirection.Right);
-                    // The car is drawn here (zone 37..43) and drives between its two parking places.
-                    Spawner(chapter, cc, CrossSceneObjectType.Car, 40, SpawnZone(chapter, "Car Zone", 40));
+                    // The car is drawn here, in the chapter's zone (37..43), and drives between its two parking places.
+                    Spawner(chapter, cc, CrossSceneObjectType.Car, 40, cc.zoomZone = SpawnZone(chapter, "Car Zone", 40));
                     Limiter(chapter, cc, CrossSceneObjectType.Car, 30, MoveDirection.Left);
                     Limiter(chapter, cc, CrossSceneObjectType.Car, Width - 8, MoveDirection.Right);
+                    break;
+                case 4:
+                    // The dog is drawn here, in the chapter's zone (7..13); it may follow Artie on into the next chapter, not back.
+                    Spawner(chapter, cc, CrossSceneObjectType.Dog, 10, cc.zoomZone = SpawnZone(chapter, "Dog Zone", 10));
+                    Limiter(chapter, cc, CrossSceneObjectType.Dog, 2, MoveDirection.Left);
+                    break;
+                case 5:
+                    Spawner(chapter, cc, CrossSceneObjectType.Dog, 10, null);
+                    Limiter(chapter, cc, CrossSceneObjectType.Dog, Width - 2, MoveDirection.Right);
                     break;
             }
         }

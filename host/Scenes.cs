@@ -15,7 +15,7 @@ namespace Host
         public const string Splash = "Splash";
         public const string Main = "Main Scene";
         /// <summary>The chapters, in order; the first is the save default.</summary>
-        public static readonly string[] Chapters = { "01 - Stone-Butterfly", "02 - Meadow", "03 - Farm", "04 - Road" };
+        public static readonly string[] Chapters = { "01 - Stone-Butterfly", "02 - Meadow", "03 - Farm", "04 - Road", "05 - Park", "06 - Rain", "07 - Village", "08 - Hill", "09 - City" };
         /// <summary>Chapter i spans x from i·Width to (i+1)·Width; the ground's top is at GroundY.</summary>
         public const float Width = 60, GroundY = 0;
 

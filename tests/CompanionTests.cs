@@ -13,13 +13,13 @@ namespace Game.Tests
         [Fact]
         public void TheDrawnDogFollowsArtieStopsNearHimAndWaitsAtTheChaptersLimit()
         {
-            using var s = Session.ContinuedIn(2, false, Session.Drawn(203));
+            using var s = Session.ContinuedIn(4, false, Session.Drawn(203));
             var body = Session.Find("DogBody").transform;
             var dog = body.GetComponent<DogController>();
             Assert.Equal(DogState.Idle, dog.currentState);
             Assert.Equal(Session.Find("Dog Zone").transform.position.x, body.position.x, 1);
 
-            // Artie runs off and the dog, fallen behind, follows; he stops short of the paywall, and it within 5.5 of him.
+            // Artie runs off and the dog, fallen behind, follows; he stops, and it within 5.5 of him.
             s.Run(WorldKit.Run(true, 4));
             Assert.Equal(DogState.Following, dog.currentState);
             float stand = WorldKit.ArtieX + 1;
@@ -34,12 +34,12 @@ namespace Game.Tests
 
             // Back into the chapter before: the dog stays at this chapter's left limit.
             s.Run(WorldKit.Run(false, 10), "wait 2");
-            Assert.True(WorldKit.ArtieX < 2 * Scenes.Width - 5);
+            Assert.True(WorldKit.ArtieX < 4 * Scenes.Width - 5);
             Assert.Equal("DogLimiterLeft", dog.limit.name);
             float limit = dog.limit.position.x;
             Assert.InRange(body.position.x, limit - 0.5f, limit + 1.5f);
             Assert.Equal(DogState.Idle, dog.currentState);
-            Assert.Equal(3, Entry(CrossSceneObjectType.Dog).curentScenePosition);
+            Assert.Equal(5, Entry(CrossSceneObjectType.Dog).curentScenePosition);
             Assert.Empty(Engine.Exceptions);
         }
 
@@ -84,22 +84,21 @@ namespace Game.Tests
         [Fact]
         public void TheDogLeftInTheNextChapterIsThereAndFollowsAfterARestart()
         {
-            // Both chapter-1 objects drawn: the pause saves the game. The game bought: Artie may pass the paywall.
-            using var s = Session.ContinuedIn(2, false, Session.Drawn(101, 102, 203));
-            StoreTests.BuyPaid(s);
-            s.Run("click SuccessOk", "key Escape", "wait 1", WorldKit.Run(true, 20), "wait 4");
-            Assert.Equal(4, ChapterManager.instance.currentChapter.id);
-            Assert.InRange(Session.Find("DogBody").transform.position.x, 3 * Scenes.Width, 4 * Scenes.Width);
-            Assert.Equal(4, Entry(CrossSceneObjectType.Dog).curentScenePosition);
+            // Both chapter-1 objects drawn: the pause saves the game.
+            using var s = Session.ContinuedIn(4, false, Session.Drawn(101, 102, 203));
+            s.Run(WorldKit.Run(true, 20), "wait 4");
+            Assert.Equal(6, ChapterManager.instance.currentChapter.id);
+            Assert.InRange(Session.Find("DogBody").transform.position.x, 5 * Scenes.Width, 6 * Scenes.Width);
+            Assert.Equal(6, Entry(CrossSceneObjectType.Dog).curentScenePosition);
             s.Run("pause", "resume");
 
             s.Restart();
             s.Run("wait 6");
-            Assert.Equal(4, ChapterManager.instance.currentChapter.id);
+            Assert.Equal(6, ChapterManager.instance.currentChapter.id);
             var dogs = Object.FindObjectsOfType<DogController>();
             var dog = Assert.Single(dogs);
             Assert.Same(dog.transform.parent.gameObject, Entry(CrossSceneObjectType.Dog).activeGameObject);
-            Assert.InRange(dog.transform.position.x, 3 * Scenes.Width, 4 * Scenes.Width);
+            Assert.InRange(dog.transform.position.x, 5 * Scenes.Width, 6 * Scenes.Width);
             Assert.Equal(DogState.Idle, dog.currentState);
             Assert.True(dog.canUpdate);
             Assert.True(dog.animator.enabled);

@@ -121,12 +121,11 @@ namespace Game.Tests
         [Fact]
         public void TheMonsterPopupShowsAfterThirtySecondsShakesTheCameraAndScaresTheCharacters()
         {
-            // Level 2 (a chapter-2 drawing saved); the drawn dog waits in chapter 3, the farmer in chapter 1.
-            using var s = Session.ContinuedIn(1, false, Session.Drawn(201, 203));
+            // Level 2 (a chapter-2 drawing saved); the drawn dog waits in chapter 5.
+            using var s = Session.ContinuedIn(4, false, Session.Drawn(201, 203));
             var button = Session.Find("MonsterPopupButton");
             var camera = Session.Find("Main Camera").transform;
             var dog = Session.Find("DogBody").GetComponent<DogController>();
-            var farmer = Session.Find("Farmer").GetComponent<DrawObjectNPC>();
             s.Run("wait 25");
             Assert.False(button.activeSelf);
             Assert.Equal(-10, camera.position.z);
@@ -137,12 +136,10 @@ namespace Game.Tests
             Assert.InRange(shown, 2, 12);
             Assert.NotEqual(-10, camera.position.z);
             Assert.Contains("monsterPopupSFX", WorldKit.OneShots());
-            Assert.Equal(DrawObjectNPC.AnimState.scared, farmer.currentState);
             Assert.Equal(DogState.Restricted, dog.currentState);
             Assert.Equal("bark", dog.animator.CurrentState());
 
             s.Run("wait 1.5");
-            Assert.Equal(DrawObjectNPC.AnimState.negative, farmer.currentState);
             Assert.Equal(DogState.Idle, dog.currentState);
             s.Run("wait 4.5");
             Assert.False(button.activeSelf);

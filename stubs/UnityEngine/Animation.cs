@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine's Animator and audio. The Animator keeps parameters, the current
 // state of each layer (from Play/CrossFade), layer weights and a normalized time that grows by one
 // each second of play; animation events, which the engine takes from clips, are registered by
-// the host on a state and sent like SendMessage. Audio keeps its values; nothing is heard. Not Unity.
+// the host on a state and sent like SendMessage, each second while a looping state plays, once
+// for a state the controller declares as played once. Audio keeps its values; nothing is heard. Not Unity.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -26,6 +27,13 @@ namespace UnityEngine
         [NonSerialized] public readonly Dictionary<string, int> stateLayers = new Dictionary<string, int>();
         /// <summary>The state of layer 0 an animator enters when nothing plays there (none when null).</summary>
         public string defaultState;
+        /// <summary>The states whose clips play once: their events fire once, at times counted in seconds.</summary>
+        [NonSerialized] public readonly HashSet<string> onceStates = new HashSet<string>();
+        public RuntimeAnimatorController Once(params string[] names)
+        {
+            onceStates.UnionWith(names);
+            return this;
+        }
         public RuntimeAnimatorController State(int layer, params string[] names)
         {
             foreach (var n in names) stateLayers[n] = layer;
@@ -45,6 +53,7 @@ namespace UnityEngine
         [NonSerialized] readonly Dictionary<int, string> states = new Dictionary<int, string>();
         [NonSerialized] readonly Dictionary<int, float> times = new Dictionary<int, float>();
         [NonSerialized] readonly Dictionary<int, float> weights = new Dictionary<int, float>();
+        [NonSerialized] bool stopped;
         /// <summary>Every state played, oldest first, "layer:state" (for the host's show command).</summary>
         [NonSerialized] public readonly List<string> played = new List<string>();
 
@@ -54,6 +63,7 @@ namespace UnityEngine
         {
             string key = (objectName ?? "*") + "|" + state;
             if (!events.TryGetValue(key, out var list)) events[key] = list = new List<Event>();
+            if (list.Any(e => e.time == time && e.method == method && Equals(e.arg, arg))) return;
             list.Add(new Event { state = state, time = time, method = method, arg = arg });
         }
         public static void ClearEvents() => events.Clear();
@@ -67,6 +77,7 @@ namespace UnityEngine
             if (state == null) return;
             int l = layer >= 0 ? layer : runtimeAnimatorController != null && runtimeAnimatorController.stateLayers.TryGetValue(state, out var sl) ? sl : 0;
             if (float.IsNegativeInfinity(normalizedTime) && states.TryGetValue(l, out var playing) && playing == state) return;
+            stopped = false;
             states[l] = state;
             times[l] = float.IsNegativeInfinity(normalizedTime) ? 0 : normalizedTime;
             played.Add(l + ":" + state);
@@ -85,7 +96,12 @@ namespace UnityEngine
         public float GetFloat(string n) => parameters.TryGetValue(n, out var v) && v is float f ? f : 0;
         public void SetLayerWeight(int layer, float w) => weights[layer] = w;
         public int layerCount => Math.Max(1, states.Keys.DefaultIfEmpty(0).Max() + 1);
-        public void StopPlayback() { }
+        /// <summary>Stops every layer where it is; nothing plays, not even the default state, until the next Play.</summary>
+        public void StopPlayback()
+        {
+            states.Clear();
+            stopped = true;
+        }
         public void Update(float dt) => Tick(dt);
 
         /// <summary>The bool parameters that are now true (the host's show command reads them).</summary>
@@ -99,7 +115,7 @@ namespace UnityEngine
 
         internal void Tick(float dt)
         {
-            if (!states.ContainsKey(0) && runtimeAnimatorController?.defaultState != null) Play(runtimeAnimatorController.defaultState, 0, 0);
+            if (!states.ContainsKey(0) && !stopped && runtimeAnimatorController?.defaultState != null) Play(runtimeAnimatorController.defaultState, 0, 0);
             foreach (var l in states.Keys.ToList())
             {
                 float before = times[l], after = before + dt * speed;
@@ -113,8 +129,9 @@ namespace UnityEngine
             var list = new List<Event>();
             if (events.TryGetValue(gameObject.name + "|" + state, out var own)) list.AddRange(own);
             if (events.TryGetValue("*|" + state, out var any)) list.AddRange(any);
+            bool once = runtimeAnimatorController != null && runtimeAnimatorController.onceStates.Contains(state);
             foreach (var e in list)
-                for (float k = Mathf.Floor(Math.Max(before, 0)); k <= after; k++)
+                for (float k = Mathf.Floor(Math.Max(before, 0)); k <= (once ? 0 : after); k++)
                 {
                     float at = k + e.time;
                     if (at > before && at <= after && states.ContainsValue(state))
