@@ -44,6 +44,26 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ADogMeetingTheMonsterPopupInItsFirstSecondBarksThenFollowsAgain()
+        {
+            using var s = new Session();
+            PlayerPrefs.SetInt("firstTimePauseMenu", 1);
+            ES2.Save(new GameState { currentLevel = Scenes.Chapters[4] }, "GameState.artie");
+            ES2.Save(Session.Drawn(203)[0], "Shape203.shape");
+            for (int i = 0; i < 100 && Object.FindObjectOfType<DogController>() == null; i++) s.Run("wait 0.1");
+            var dog = Object.FindObjectOfType<DogController>();
+            s.Run("wait 0.1");
+            MonsterPopupManager.Instance.ShowMonstePopup();
+            Assert.False(dog.canUpdate);
+            Assert.Equal("bark", dog.animator.CurrentState());
+
+            s.Run("wait 1.5", WorldKit.Run(true, 4));
+            Assert.True(dog.canUpdate);
+            Assert.Equal(DogState.Following, dog.currentState);
+            Assert.Empty(Engine.Exceptions);
+        }
+
+        [Fact]
         public void ArtieDrivesTheDrawnCarBothWaysAndGetsOutWhereItParks()
         {
             using var s = Session.ContinuedIn(3, false, Session.Drawn(402));
@@ -75,6 +95,8 @@ namespace Game.Tests
             Assert.False(ArtieMotorController.instance.setCarMode);
             Assert.Equal(limit, car.position.x, 2);
             Assert.Equal(limit + 4, WorldKit.ArtieX, 2);
+            s.Run("wait 0.5");
+            Assert.Equal(Scenes.GroundY + 1, ArtieMotorController.instance.transform.position.y, 2);
             Assert.Same(ArtieMotorController.instance.transform, PlayerPosition.playerTransform);
             Assert.False(Session.Find("CarArtie").activeSelf);
             Assert.Equal(4, Entry(CrossSceneObjectType.Car).savedScenePosition);

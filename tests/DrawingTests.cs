@@ -63,6 +63,16 @@ namespace Game.Tests
             for (int i = fromCorner; i < n; i++) Drag(s, Corner(sod, i), Corner(sod, i + 1));
         }
 
+        /// <summary>Round a quarter circle's arc from the top corner to the right one, then the two straight lines, in one drag.</summary>
+        public static void DrawQuarterCircle(Session s, ShapesObjectData sod)
+        {
+            Vector2 centre = GameHost.ScreenOf(sod.shapeList[0].gameObject), top = Corner(sod, 0);
+            float r = (top - centre).magnitude;
+            var path = Enumerable.Range(0, 19).Select(i => centre + r * new Vector2(Mathf.Sin(i * Mathf.PI / 36), Mathf.Cos(i * Mathf.PI / 36)))
+                .Concat(new[] { Corner(sod, 2), top });
+            s.Run("drag " + string.Join(" ", path.Select(P)) + " 6");
+        }
+
         /// <summary>The one-shot sounds played through the ambience since the last clear.</summary>
         public static List<string> Sounds => Session.Find("Ambience").GetComponents<AudioSource>().SelectMany(a => a.oneShots).ToList();
         public static void ClearSounds() { foreach (var a in Session.Find("Ambience").GetComponents<AudioSource>()) a.oneShots.Clear(); }
@@ -84,14 +94,20 @@ namespace Game.Tests
             Assert.Equal(marker, DrawPlay.Artie.x, 2);
             Assert.True(ArtieMotorController.instance.pullingPencil);
             Assert.Equal("artie_pencilPull", Session.Find("ArtieImage").GetComponent<Animator>().CurrentState());
+            Assert.True(PauseTests.Playing("Music", "music PencilIntro"));
             s.Run("wait 2");
             Assert.Contains("0:stone_broken", stone.played);
             Assert.Equal("stone_noPencil", stone.CurrentState());
             Assert.True(ArtieAnimationController.instance.hasPencil);
             Assert.False(ArtieMotorController.instance.pullingPencil);
+            Assert.True(PauseTests.Playing("Music", "music Start"));
+            Assert.Equal(0, ((LineWorks.LW_Fill)Session.Find("GodRays").GetComponent<LineWorks.LW_Canvas>().graphic.list[0].styles.list[0]).opacity);
 
-            DrawPlay.WalkTo(s, marker + 6);
-            Assert.Equal(marker + 6, DrawPlay.Artie.x, 0);
+            // On from the stone's zone into the chapter's: the camera zooms in and the pencil stays out.
+            DrawPlay.WalkTo(s, marker + 12);
+            Assert.Equal(marker + 12, DrawPlay.Artie.x, 0);
+            Assert.Equal(Session.Find("Chapter Zone").GetComponent<ZoomZone>().zoomLevel, Camera.main.orthographicSize);
+            Assert.True(ArtieAnimationController.instance.pencilOut);
             Assert.Empty(Engine.Exceptions);
         }
 
@@ -143,18 +159,13 @@ namespace Game.Tests
             Assert.Equal(ShapeData.LineData.LineType.QUATER_CIRCLE, sod.shapeList[0].lineDataList[0].lineType);
 
             // Straight across the arc's chord fails.
-            Vector2 centre = GameHost.ScreenOf(sod.shapeList[0].gameObject), top = DrawPlay.Corner(sod, 0);
             DrawPlay.ClearSounds();
-            DrawPlay.Drag(s, top, DrawPlay.Corner(sod, 1));
+            DrawPlay.Drag(s, DrawPlay.Corner(sod, 0), DrawPlay.Corner(sod, 1));
             Assert.Contains("endWrongClip", DrawPlay.Sounds);
             Assert.False(DrawPlay.LineDrawn(sod, 0));
 
-            // Round the arc from the top corner to the right one, then the two straight lines, in one drag.
-            float r = (top - centre).magnitude;
-            var path = Enumerable.Range(0, 19).Select(i => centre + r * new Vector2(Mathf.Sin(i * Mathf.PI / 36), Mathf.Cos(i * Mathf.PI / 36)))
-                .Concat(new[] { DrawPlay.Corner(sod, 2), top });
             DrawPlay.ClearSounds();
-            s.Run("drag " + string.Join(" ", path.Select(DrawPlay.P)) + " 6");
+            DrawPlay.DrawQuarterCircle(s, sod);
             Assert.DoesNotContain("endWrongClip", DrawPlay.Sounds);
             Assert.True(DrawingManager.GetInstance().isCustomizingMode);
             Assert.Empty(Engine.Exceptions);
@@ -270,6 +281,7 @@ namespace Game.Tests
             Assert.Equal(place, sod.transform.position);
             Assert.False(sod.alreadyDrawn);
             Assert.False(sod.waitingToDraw);
+            Assert.False(sod.colliders[0].activeSelf);
             Assert.False(DrawPlay.LineDrawn(sod, 0));
             Assert.DoesNotContain(dm.dotsList, d => d.gameObject.activeSelf);
             Assert.False(ES2.Exists("Shape101.shape"));
@@ -303,6 +315,29 @@ namespace Game.Tests
             Assert.Equal(sod.shapeList[0].colors[2], sod.shapeList[0].meshFilter.mesh.colors[0]);
             Assert.DoesNotContain("on=active", GameHost.Show("BubbleRedraw"));
             Assert.Empty(Engine.Exceptions);
+        }
+
+        [Fact]
+        public void InAZoneOfSeveralObjectsADrawnOneIsNotOfferedAgainAndARedrawClosesTheRedrawBubble()
+        {
+            using (var s = DrawPlay.Start(shapes: Session.Drawn(102)))
+            {
+                DrawPlay.WalkToObject(s, "Flower shapes");
+                Assert.DoesNotContain("on=active", GameHost.Show("Flower shapes Bubble/Bubble"));
+                Assert.Contains("on=active", GameHost.Show("Butterfly shapes Bubble/Bubble"));
+            }
+            var drawn = System.Array.ConvertAll(new[] { 101, 102 }, id => new ShapesObjectDataSaveFile { id = id, shapeDrawn = true, reDrawable = true, canTap = true });
+            using (var s = DrawPlay.Start(shapes: drawn))
+            {
+                var sod = DrawPlay.WalkToObject(s, "Flower shapes");
+                DrawPlay.Tap(s, "BubbleRedraw");
+                Assert.Same(sod, DrawingManager.GetInstance().shapesObjectData);
+                DrawPlay.DrawQuarterCircle(s, sod);
+                s.Run("wait 0.5", "click FinishButton", "wait 1");
+                Assert.True(ES2.Load<ShapesObjectDataSaveFile>("Shape102.shape").shapeRedrawn);
+                Assert.DoesNotContain("on=active", GameHost.Show("BubbleRedraw"));
+                Assert.Empty(Engine.Exceptions);
+            }
         }
     }
 }

@@ -23,6 +23,8 @@ namespace Game.Tests
             Assert.Equal("Español", TextOf("LanguageButton_2/Name"));
             s.Run("click LanguageSelector", "wait 0.5");
             Assert.True(Session.Find("LanguageSelector").GetComponent<Animator>().GetBool("open"));
+            foreach (var b in Session.Find("LanguageSelector").GetComponent<UISelectLanguage>().languageButtons)
+                Assert.InRange(Host.GameHost.ScreenOf(b.gameObject).y, 20, 700);
             Assert.False(Session.Find("LanguageSelector/Icon").activeSelf);
 
             s.Run("click LanguageButton_2", "click LanguageButton_3", "wait 5");

@@ -7,7 +7,7 @@ namespace Game.Tests
 {
     public class PauseTests
     {
-        static bool Playing(string source, string clip) =>
+        public static bool Playing(string source, string clip) =>
             Session.Find(source).GetComponents<AudioSource>().Any(a => a.isPlaying && a.clip != null && a.clip.name == clip);
 
         [Fact]
@@ -30,6 +30,10 @@ namespace Game.Tests
             Assert.True(Session.Find("IngamePanel").activeSelf);
             Assert.True(Playing("Music", "music Start"));
             Assert.False(Playing("Music", "music Pause"));
+
+            // The back key opens it too.
+            s.Run("key Escape", "wait 1");
+            Assert.True(Session.Find("PausePanel").activeSelf);
             Assert.Empty(Engine.Exceptions);
         }
 

@@ -56,6 +56,8 @@ namespace Game.Tests
             Assert.True(BubbleShown());
             Assert.Contains("0:artie_wallBump", Session.Find("ArtieImage").GetComponent<Animator>().played);
             Assert.InRange(x, wall.transform.position.x - 4, wall.transform.position.x - 1.5f);
+            s.Run("wait 1");
+            Assert.Equal(Host.Scenes.GroundY + 1, ArtieMotorController.instance.transform.position.y, 2);
             Assert.Equal(Host.Scenes.PaywallChapter + 1, ChapterManager.instance.currentChapter.id);
 
             string log = BuyPaid(s);
