@@ -21,7 +21,7 @@ namespace Host
             var artie = Actor("EndArtie", scene.transform, -4, 2);
             var pilot = Actor("EndPilot", scene.transform, -1, 2);
             var butterfly = Actor("FlyingButterfly", scene.transform, 6, 7);
-            var heli = EndDrawable(scene.transform, cc, "Helicopter shapes", 1401, 4, 3, 4, ShapeManager.ShapeTypes.RECTANGLE);
+            var heli = EndDrawable(scene.transform, cc, "Helicopter shapes", 1401, 4, 6, 4, ShapeManager.ShapeTypes.RECTANGLE);
             var machine = Obj("Machine", heli.transform, 0, -3);
             Sprite(machine, "crystal machine");
             var crystal = Obj("Crystal", machine.transform, 0, -0.5f);
