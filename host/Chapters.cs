@@ -46,6 +46,7 @@ namespace Host
                     cc.zoomZone = SharedZone(root.transform, "Chapter Zone", 29.5f, 11.5f, 9.5f, flower,
                         ObjectBubble(butterfly.transform.parent.parent, butterfly, 0, 6), ObjectBubble(root.transform, flower, 35, 6));
                     BuildIntro(root.transform, x0);
+                    FloorHint(root.transform, 10);
                     break;
                 case 1:
                     BuildMeadow(root.transform, cc);

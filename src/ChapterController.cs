@@ -85,7 +85,12 @@ public class ChapterController : MonoBehaviour
 
     void Update()
     {
+        bool wasDrawn = allShapesDrawn;
         CheckShapesDrawn();
+        if (!wasDrawn && allShapesDrawn)
+        {
+            RunStartLogic();
+        }
     }
 
 

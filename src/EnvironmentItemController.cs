@@ -158,7 +158,7 @@ public class EnvironmentItemController : MonoBehaviour {
             animator.Play("idle_spinning");
         }
 
-        if (AIDriven && AIController != null)
+        if (AIDriven && AIController != null && !isDrawing)
         {
             AIController.SetAIActive(true);
         }
