@@ -131,7 +131,7 @@ namespace UnityEngine
             if (events.TryGetValue("*|" + state, out var any)) list.AddRange(any);
             bool once = runtimeAnimatorController != null && runtimeAnimatorController.onceStates.Contains(state);
             foreach (var e in list)
-                for (float k = Mathf.Floor(Math.Max(before, 0)); k <= (once ? 0 : after); k++)
+                for (float k = once ? 0 : Mathf.Floor(Math.Max(before, 0)); k <= (once ? 0 : after); k++)
                 {
                     float at = k + e.time;
                     if (at > before && at <= after && states.ContainsValue(state))
