@@ -19,7 +19,7 @@ namespace Game.Tests
         [Fact]
         public void WalkingOverTheRightEdgeMakesTheNextChapterCurrentWithItsMusic()
         {
-            using var s = Session.ContinuedIn(1, true);
+            using var s = Session.ContinuedIn(1, true, Session.Drawn(201));
             Assert.Equal("music Start", Playing("Music"));
 
             s.Run("hold 1200 200 14.5", "wait 0.5");

@@ -198,6 +198,7 @@ namespace Game.Tests
         public void CustomisingSwipesPickColourAndPatternAndFinishingSavesThemAndTheLevelAcrossARestart()
         {
             using var s = DrawPlay.Start(chapter: 1);
+            CutScenePlay.PastArrival(s);
             var sod = DrawPlay.WalkToObject(s, "Tree shapes");
             DrawPlay.TapBubble(s, sod);
             DrawPlay.DrawOutline(s, sod);

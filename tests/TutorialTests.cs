@@ -61,6 +61,7 @@ namespace Game.Tests
         public void IdleDrawingBringsTheHelperHandAndCustomisingTheArrowsAndASidewaysHand()
         {
             using var s = DrawPlay.Start(chapter: 1);
+            CutScenePlay.PastArrival(s);
             var sod = DrawPlay.WalkToObject(s, "Tree shapes");
             DrawPlay.TapBubble(s, sod);
             var tc = TutorialController.instance;
