@@ -30,7 +30,7 @@ namespace Host
     public static partial class Scenes
     {
         /// <summary>Every shape id the placeholder chapters hold: their crystals show on the map.</summary>
-        public static readonly int[] ShapeIds = { 101, 102, 201, 203, 301, 402 };
+        public static readonly int[] ShapeIds = { 101, 102, 201, 203, 301, 402, 602 };
 
         static void BuildManagers(MainRefs m)
         {
