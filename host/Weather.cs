@@ -29,7 +29,7 @@ namespace Host
             var sheep = Obj("Sheep", chapter, 57, 1.5f);
             Sprite(sheep, "sheep");
             var sheepAnim = Anim(sheep, new RuntimeAnimatorController { name = "sheep" }.Once("surprised"));
-            Add<SheepEventHelper>(sheep, h => { h.animator = sheepAnim; h.audioSource = Add<AudioSource>(sheep); });
+            Add<SheepEventHelper>(sheep, h => h.animator = sheepAnim);
             Add<ArtieWaitHelperSheep>(StopPoint(chapter, "ArtieWaitHelperSheep", 55), w => w.sheepAnim = sheepAnim);
             Animator.RegisterEvent(sheep.name, "surprised", 0.1f, "PlaySound");
             Animator.RegisterEvent(sheep.name, "surprised", 1f, "StartRun");
