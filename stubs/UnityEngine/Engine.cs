@@ -106,7 +106,8 @@ namespace UnityEngine
         {
             if (single)
             {
-                foreach (var g in objects.Where(g => g.transform.parent == null && !g.destroyed && g.sceneData != keptScene).ToList())
+                // The scenes loaded last are unloaded first.
+                foreach (var g in objects.Where(g => g.transform.parent == null && !g.destroyed && g.sceneData != keptScene).Reverse().ToList())
                     DestroyNow(g);
                 loadedScenes.Clear();
             }
