@@ -152,9 +152,9 @@ namespace Host
         }
 
         /// <summary>The drawing zone round an object: the camera zooms, and Artie's bubble offers drawing.</summary>
-        static ZoomZone Zone(Transform chapter, ShapesObjectData sod, float x)
+        static ZoomZone Zone(Transform chapter, ShapesObjectData sod, float x, float outer = 5, float inner = 3, string name = null)
         {
-            var zone = ZoneAt(chapter, sod.name + " Zone", x, 5, 3);
+            var zone = ZoneAt(chapter, name ?? sod.name + " Zone", x, outer, inner);
             zone.shapeObjectdata = sod;
             zone.shapeObjects = new[] { sod };
             zone.onClick.AddPersistentListener(sod.StartDrawMode);
@@ -162,14 +162,14 @@ namespace Host
         }
 
         /// <summary>A chapter's zone of several objects: each object's own bubble offers it until it is
-        /// drawn, and Artie's redraw bubble redraws the one given.</summary>
+        /// drawn, and Artie's redraw bubble redraws the one given (none when null).</summary>
         static ZoomZone SharedZone(Transform chapter, string name, float x, float outer, float inner, ShapesObjectData redrawn, params SpeechBubbleController[] bubbles)
         {
             var zone = ZoneAt(chapter, name, x, outer, inner);
             zone.artieThought = false;
             zone.speechBubbleControllers = bubbles;
             zone.shapeObjects = bubbles.Select(b => b.connectedShape).ToArray();
-            zone.onClick.AddPersistentListener(redrawn.StartDrawMode);
+            if (redrawn != null) zone.onClick.AddPersistentListener(redrawn.StartDrawMode);
             return zone;
         }
 

@@ -13,12 +13,10 @@ namespace Host
         {
             var houses = new[] { 20, 30, 40 }.Select((x, i) =>
                 Drawable(chapter, cc, "House" + (i + 1) + " shapes", 701 + i, x, 3, ShapeManager.ShapeTypes.RECTANGLE)).ToArray();
-            var zone = ZoneAt(chapter, "Village Zone", 30, 16, 14);
+            // No redraw on the zone's own click: a house is redrawn at its door.
+            var zone = cc.zoomZone = SharedZone(chapter, "Village Zone", 30, 16, 14, null,
+                houses.Select(h => ObjectBubble(chapter, h, h.transform.localPosition.x, 6)).ToArray());
             zone.isVillageZone = true;
-            zone.artieThought = false;
-            zone.speechBubbleControllers = houses.Select(h => ObjectBubble(chapter, h, h.transform.localPosition.x, 6)).ToArray();
-            zone.shapeObjects = houses;
-            cc.zoomZone = zone;
             // Doors well inside the zone's inner band: Artie leaves a door before he leaves the zone.
             foreach (var house in houses)
             {
@@ -40,12 +38,9 @@ namespace Host
             cc.zoomZone = SharedZone(chapter, "Hill Zone", 25, 14, 12, windmill,
                 new[] { machine, windmill, bus, coach }.Select(s => ObjectBubble(chapter, s, s.transform.position.x - chapter.position.x, 6)).ToArray());
 
-            var lookout = ZoneAt(chapter, "Lookout Zone", 50, 3, 2);
+            var lookout = Zone(chapter, windmill, 50, 3, 2, "Lookout Zone");
             lookout.isDrawingZone = false;
             lookout.isLinkedToBubble = false;
-            lookout.shapeObjectdata = windmill;
-            lookout.shapeObjects = new[] { windmill };
-            lookout.onClick.AddPersistentListener(windmill.StartDrawMode);
             var kite = Obj("Kite", chapter, 45, 12);
             Sprite(kite, "kite");
             var fog = Obj("HillFog", chapter, 25, 10);

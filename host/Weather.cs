@@ -12,12 +12,8 @@ namespace Host
             var umbrella = Drawable(chapter, cc, "Umbrella shapes", 602, 34, 2, ShapeManager.ShapeTypes.RIGHT_TRIANGLE);
             // Once drawn, the umbrella is held at Artie's hand inside the zone and parked outside it.
             umbrella.upc = Add<UmbrellaPositionController>(umbrella.gameObject, u => { u.attachedShape = umbrella; u.offset = new Vector2(0, 1.5f); });
-            var zone = ZoneAt(chapter, "Rain Zone", 32, 14, 10);
+            var zone = cc.zoomZone = Zone(chapter, umbrella, 32, 14, 10, "Rain Zone");
             zone.isUmbrellaZone = true;
-            zone.shapeObjectdata = umbrella;
-            zone.shapeObjects = new[] { umbrella };
-            zone.onClick.AddPersistentListener(umbrella.StartDrawMode);
-            cc.zoomZone = zone;
             var cloud = Obj("RainCloud", chapter, 32, 11);
             Sprite(cloud, "rain cloud");
             Add<RainCloudController>(cloud, r => r.cloudsZZ = zone);
