@@ -30,7 +30,7 @@ namespace Host
             Add<Rigidbody2D>(body, r => r.mass = 20);
             Add<CircleCollider2D>(body, c => c.radius = 0.5f);
 
-            var sod = Drawable(root.transform, unlisted, "Dog shapes", 203, 0, 2, ShapeManager.ShapeTypes.RECTANGLE, 2);
+            var sod = Drawable(root.transform, unlisted, "Dog shapes", 501, 0, 2, ShapeManager.ShapeTypes.RECTANGLE, 2);
             sod.isDog = true;
             sod.hasAnimation = true;
             var image = sod.gameObject;
@@ -83,7 +83,7 @@ namespace Host
             Sprite(driver, "artie driving");
             driver.SetActive(false);
 
-            var sod = Drawable(root.transform, unlisted, "Car shapes", 402, 0, 3, ShapeManager.ShapeTypes.RECTANGLE, 2);
+            var sod = Drawable(root.transform, unlisted, "Car shapes", 401, 0, 3, ShapeManager.ShapeTypes.RECTANGLE, 2);
             var cic = Add<CarImageController>(sod.gameObject, c => { c.motor = body.transform; c.offset = new Vector3(0, 1, 0); c.enabled = false; });
             var asu = Add<AudioStartUp>(body, a =>
             {

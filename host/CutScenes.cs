@@ -56,33 +56,31 @@ namespace Host
             });
         }
 
-        /// <summary>"03 - Farm": the barn and the tractor share the chapter's zone, left of the paywall;
-        /// the drawn tractor gives Artie a ride to its end marker.</summary>
-        static void BuildFarm(Transform chapter, ChapterController cc)
+        /// <summary>"Tractor shapes" (601), in the Rain's zone: the drawn tractor gives Artie a ride to its
+        /// end marker, left of the stop point, and swaps its sheep.</summary>
+        static ShapesObjectData Tractor(Transform chapter, ChapterController cc, float x)
         {
-            var barn = Drawable(chapter, cc, "Barn shapes", 301, 20, 3, ShapeManager.ShapeTypes.RECTANGLE);
-            var tractor = Drawable(chapter, cc, "Tractor shapes", 601, 11, 3, ShapeManager.ShapeTypes.RECTANGLE);
-            cc.zoomZone = SharedZone(chapter, "Farm Zone", 15.5f, 9, 7, tractor, ObjectBubble(chapter, tractor, 11, 6), ObjectBubble(chapter, barn, 20, 6));
+            var tractor = Drawable(chapter, cc, "Tractor shapes", 601, x, 3, ShapeManager.ShapeTypes.RECTANGLE);
 
             // "tada" ends the drawing; "TractorDrive" is the ride, on the layer ResetForRedraw sets back to idle.
             tractor.hasAnimation = true;
             var animator = tractor.GetComponent<Animator>();
             animator.runtimeAnimatorController = new RuntimeAnimatorController { name = "tractor" }.State(1, "TractorDrive").Once("tada", "TractorDrive");
-            var farmer = Obj("TractorFarmer", chapter, 14, 2.5f);
+            var farmer = Obj("TractorFarmer", chapter, x + 2, 2.5f);
             Sprite(farmer, "farmer");
-            var sheepOn = Obj("SheepOn", chapter, 22, 1.5f);
+            var sheepOn = Obj("SheepOn", chapter, x + 3, 1.5f);
             Sprite(sheepOn, "sheep on tractor");
             sheepOn.SetActive(false);
-            var sheepOff = Obj("SheepOff", chapter, 16, 1.5f);
+            var sheepOff = Obj("SheepOff", chapter, x - 3, 1.5f);
             Sprite(sheepOff, "sheep");
-            var sheepOff2 = Obj("SheepOff2", chapter, 17.5f, 1.5f);
+            var sheepOff2 = Obj("SheepOff2", chapter, x - 4.5f, 1.5f);
             Sprite(sheepOff2, "sheep");
             tractor.attachedCrystal.csfh = Add<CutSceneFarmHelper>(tractor.gameObject, h =>
             {
                 h.animator = animator;
                 h.Farmer = farmer;
                 h.cameraTransformToFollow = Obj("TractorCamera", tractor.transform, 0, 10.5f).transform;
-                h.artieEndMarker = Obj("TractorEnd", chapter, 24, 1).transform;
+                h.artieEndMarker = Obj("TractorEnd", chapter, x + 3, 1).transform;
                 h.sheepOn = sheepOn;
                 h.sheepOff = sheepOff;
                 h.sheepOff2 = sheepOff2;
@@ -92,6 +90,7 @@ namespace Host
             Animator.RegisterEvent(tractor.name, "tada", 1, "ContinueFromTada");
             Animator.RegisterEvent(tractor.name, "TractorDrive", 3.8f, "EndTractorAnim");
             Animator.RegisterEvent(tractor.name, "TractorDrive", 4, "EndTractorAnimLast");
+            return tractor;
         }
     }
 }

@@ -65,7 +65,6 @@ namespace Host
                 d.leftDoor = Sprite(Obj("LeftDoor", door.transform, -0.75f, 0), "door left");
                 d.rightDoor = Sprite(Obj("RightDoor", door.transform, 0.75f, 0), "door right");
                 d.cameraTransformToFollow = Obj("CameraTarget", chapter, 44, 13).transform;
-                d.pilotSBC = pilotSBC;
                 d.pilot = pilot.gameObject;
                 d.artie = artie.gameObject;
             });
@@ -78,7 +77,7 @@ namespace Host
             {
                 var firework = Obj("Firework" + i, fireworks.transform, 5 * i - 12.5f, 0);
                 Add<ParticleSystemRenderer>(firework);
-                Add<ParticleSystem>(firework);
+                Add<ParticleSystem>(firework, p => { p.loop = false; p.duration = 2; });
             }
             Add<FireworkController>(fireworks, f => f.fireworksParent = fireworks.transform);
 

@@ -26,7 +26,16 @@ namespace Host
             }
         }
 
-        /// <summary>"08 - Hill": the bubble machine, the windmill, the bus and the coach in the hill zone
+        /// <summary>"03 - Farm": the coach and the barn share the chapter's zone, left of the paywall; Artie's
+        /// redraw bubble redraws the barn.</summary>
+        static void BuildFarm(Transform chapter, ChapterController cc)
+        {
+            var barn = Drawable(chapter, cc, "Barn shapes", 301, 20, 3, ShapeManager.ShapeTypes.RECTANGLE);
+            var coach = Coach(chapter, cc, 11);
+            cc.zoomZone = SharedZone(chapter, "Farm Zone", 15.5f, 9, 7, barn, ObjectBubble(chapter, coach, 11, 6), ObjectBubble(chapter, barn, 20, 6));
+        }
+
+        /// <summary>"08 - Hill": the bubble machine, the windmill and the bus in the hill zone
         /// (11..39); once all are drawn the chapter's start-up flies the kite, lifts the fog, shows the
         /// rainbow and links the lookout zone (47..53).</summary>
         static void BuildHill(Transform chapter, ChapterController cc)
@@ -34,9 +43,8 @@ namespace Host
             var machine = BubbleMachine(chapter, cc, 15);
             var windmill = Windmill(chapter, cc, 22);
             var bus = Bus(chapter, cc, 29);
-            var coach = Coach(chapter, cc, 35);
             cc.zoomZone = SharedZone(chapter, "Hill Zone", 25, 14, 12, windmill,
-                new[] { machine, windmill, bus, coach }.Select(s => ObjectBubble(chapter, s, s.transform.position.x - chapter.position.x, 6)).ToArray());
+                new[] { machine, windmill, bus }.Select(s => ObjectBubble(chapter, s, s.transform.position.x - chapter.position.x, 6)).ToArray());
 
             var lookout = Zone(chapter, windmill, 50, 3, 2, "Lookout Zone");
             lookout.isDrawingZone = false;
@@ -136,7 +144,7 @@ namespace Host
         static ShapesObjectData Coach(Transform chapter, ChapterController cc, float x)
         {
             var coach = Obj("Coach", chapter, x, 0);
-            var sod = Drawable(coach.transform, cc, "Coach shapes", 804, 0, 3, ShapeManager.ShapeTypes.RECTANGLE);
+            var sod = Drawable(coach.transform, cc, "Coach shapes", 302, 0, 3, ShapeManager.ShapeTypes.RECTANGLE);
             var eic = sod.GetComponent<EnvironmentItemController>();
             eic.AIDriven = true;
             eic.AIController = Add<BusController>(coach);

@@ -16,7 +16,7 @@ namespace Host
 
             // Paywall first: its back-key handling runs before the pause panel's.
             var paywallCanvas = UI("PaywallCanvas", canvas, 0, 0, 0, 0);
-            var pcc = m.paywall = Add<PaywallCanvasController>(paywallCanvas);
+            var pcc = Add<PaywallCanvasController>(paywallCanvas);
             var root = UI("PaywallRoot", paywallCanvas.transform, 640, 360, 1280, 720);
             Image(root);
             pcc.root = root;
@@ -42,7 +42,7 @@ namespace Host
 
             // The pause UI: parentPanel holds the in-game and the pause panels.
             var pauseUI = UI("PauseUI", canvas, 0, 0, 0, 0);
-            var pmm = m.pauseMenu = Add<PauseMenuManager>(UI("PauseMenuManager", canvas, 0, 0, 0, 0));
+            var pmm = Add<PauseMenuManager>(UI("PauseMenuManager", canvas, 0, 0, 0, 0));
             pmm.parentPanel = pauseUI;
 
             var ingame = UI("IngamePanel", pauseUI.transform, 0, 0, 0, 0);
@@ -58,7 +58,7 @@ namespace Host
             ipc.image_BorderPauseButton = Image(UI("BorderPauseButton", group.transform, 0, 0, 120, 120), false);
 
             var pausePanel = UI("PausePanel", pauseUI.transform, 640, 360, 1280, 720);
-            var ppc = m.pausePanel = pmm.pausePanelController = Add<PausePanelController>(pausePanel);
+            var ppc = pmm.pausePanelController = Add<PausePanelController>(pausePanel);
             ppc.backgroundImage = Image(pausePanel);
             ppc.pauseMenuManager = pmm;
             ppc.closeCutsceneButton = Button("CloseCutsceneButton", pausePanel.transform, 0, 0, ppc.OnCloseCutscene, 1280, 720).gameObject;
@@ -143,7 +143,7 @@ namespace Host
             canvasRect.pivot = Vector2.zero;
             canvasRect.sizeDelta = new Vector2(1280, 720);
             var mapRoot = UI("MapRoot", canvas, 640, 360, 0, 0);
-            var tm = m.map = Add<TimeMachineUI>(mapRoot);
+            var tm = Add<TimeMachineUI>(mapRoot);
             tm.pausePanel = pausePanel;
             tm.animator = Anim(mapRoot);
             var mapPanel = UI("MapPanel", mapRoot.transform, 0, 0, 1280, 720);

@@ -11,14 +11,9 @@ namespace Host
     {
         public PaymentModelManager paymentModel;
         public ChapterManager chapters;
-        public PaywallCanvasController paywall;
-        public PauseMenuManager pauseMenu;
-        public PausePanelController pausePanel;
-        public TimeMachineUI map;
         public GameObject monsterPopup, loadingPanel;
         public GameSceneManager sceneManager;
         public CrossSceneObjectManager crossScene;
-        public Transform crystalMap;
 
         public void Wire()
         {
@@ -30,7 +25,7 @@ namespace Host
     public static partial class Scenes
     {
         /// <summary>Every shape id the placeholder chapters hold: their crystals show on the map.</summary>
-        public static readonly int[] ShapeIds = { 101, 102, 201, 203, 301, 402, 601, 602, 701, 702, 703, 801, 802, 803, 804, 901 };
+        public static readonly int[] ShapeIds = { 101, 102, 201, 301, 302, 401, 501, 601, 602, 701, 702, 703, 801, 802, 803, 901 };
 
         static void BuildManagers(MainRefs m)
         {
@@ -224,7 +219,6 @@ namespace Host
 
             // The crystal map: one piece a drawable shape.
             var crystals = UI("CrystalMap", Canvas("CrystalCanvas", 2).transform, 1210, 540, 100, 100);
-            m.crystalMap = crystals.transform;
             var cmc = Add<CrystalMainController>(crystals);
             foreach (int id in ShapeIds)
                 cmc.crystalPieces.Add(new CrystalPiece { shapeID = id, crystalPiece = UI("Piece" + id, crystals.transform, 0, 0, 20, 20) });

@@ -28,9 +28,6 @@ namespace Host
             return c;
         }
 
-        public static T Child<T>(Transform parent, string name, float x = 0, float y = 0, Action<T> set = null) where T : Component =>
-            Add(Obj(name, parent, x, y), set);
-
         /// <summary>An inactive template that Instantiate brings to life.</summary>
         public static GameObject Prefab(string name) => Engine.MakePrefab(new GameObject(name));
 

@@ -5,14 +5,17 @@ namespace Host
 {
     public static partial class Scenes
     {
-        /// <summary>"06 - Rain": the rain zone (18..46) with its cloud and the umbrella (602) at 34, the stop
-        /// point (601) at 28 before it, and the startled sheep at 55, clear of the dog's limiter (58).</summary>
+        /// <summary>"06 - Rain": the rain zone (18..46) with its cloud, the tractor (601) at 24 and the umbrella
+        /// (602) at 34, each with its bubble, the stop point (601) at 28 before the umbrella, and the startled
+        /// sheep at 55, clear of the dog's limiter (58).</summary>
         static void BuildRain(Transform chapter, ChapterController cc)
         {
             var umbrella = Drawable(chapter, cc, "Umbrella shapes", 602, 34, 2, ShapeManager.ShapeTypes.RIGHT_TRIANGLE);
             // Once drawn, the umbrella is held at Artie's hand inside the zone and parked outside it.
             umbrella.upc = Add<UmbrellaPositionController>(umbrella.gameObject, u => { u.attachedShape = umbrella; u.offset = new Vector2(0, 1.5f); });
-            var zone = cc.zoomZone = Zone(chapter, umbrella, 32, 14, 10, "Rain Zone");
+            var tractor = Tractor(chapter, cc, 24);
+            // Artie's redraw bubble redraws the umbrella.
+            var zone = cc.zoomZone = SharedZone(chapter, "Rain Zone", 32, 14, 10, umbrella, ObjectBubble(chapter, tractor, 24, 6), ObjectBubble(chapter, umbrella, 34, 6));
             zone.isUmbrellaZone = true;
             var cloud = Obj("RainCloud", chapter, 32, 11);
             Sprite(cloud, "rain cloud");

@@ -158,7 +158,8 @@ public class EnvironmentItemController : MonoBehaviour {
             animator.Play("idle_spinning");
         }
 
-        if (AIDriven && AIController != null && !isDrawing)
+        // An object left undrawn stays still, as when its drawing is left early.
+        if (AIDriven && AIController != null && !isDrawing && (GetComponent<ShapesObjectData>() == null || GetComponent<ShapesObjectData>().alreadyDrawn))
         {
             AIController.SetAIActive(true);
         }

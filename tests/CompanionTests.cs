@@ -13,7 +13,7 @@ namespace Game.Tests
         [Fact]
         public void TheDrawnDogFollowsArtieStopsNearHimAndWaitsAtTheChaptersLimit()
         {
-            using var s = Session.ContinuedIn(4, false, Session.Drawn(203));
+            using var s = Session.ContinuedIn(4, false, Session.Drawn(501));
             var body = Session.Find("DogBody").transform;
             var dog = body.GetComponent<DogController>();
             Assert.Equal(DogState.Idle, dog.currentState);
@@ -49,7 +49,7 @@ namespace Game.Tests
             using var s = new Session();
             PlayerPrefs.SetInt("firstTimePauseMenu", 1);
             ES2.Save(new GameState { currentLevel = Scenes.Chapters[4] }, "GameState.artie");
-            ES2.Save(Session.Drawn(203)[0], "Shape203.shape");
+            ES2.Save(Session.Drawn(501)[0], "Shape501.shape");
             for (int i = 0; i < 100 && Object.FindObjectOfType<DogController>() == null; i++) s.Run("wait 0.1");
             var dog = Object.FindObjectOfType<DogController>();
             s.Run("wait 0.1");
@@ -66,7 +66,7 @@ namespace Game.Tests
         [Fact]
         public void ArtieDrivesTheDrawnCarBothWaysAndGetsOutWhereItParks()
         {
-            using var s = Session.ContinuedIn(3, false, Session.Drawn(402));
+            using var s = Session.ContinuedIn(3, false, Session.Drawn(401));
             var car = Session.Find("CarBody").transform;
             var engine = car.GetComponents<AudioSource>();
             float start = Session.Find("CarSpawner").transform.position.x;
@@ -107,7 +107,7 @@ namespace Game.Tests
         public void TheDogLeftInTheNextChapterIsThereAndFollowsAfterARestart()
         {
             // Both chapter-1 objects drawn: the pause saves the game.
-            using var s = Session.ContinuedIn(4, false, Session.Drawn(101, 102, 203));
+            using var s = Session.ContinuedIn(4, false, Session.Drawn(101, 102, 501));
             s.Run(WorldKit.Run(true, 20), "wait 4");
             Assert.Equal(6, ChapterManager.instance.currentChapter.id);
             Assert.InRange(Session.Find("DogBody").transform.position.x, 5 * Scenes.Width, 6 * Scenes.Width);

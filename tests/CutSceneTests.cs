@@ -54,7 +54,7 @@ namespace Game.Tests
         [Fact]
         public void TheDrawnTractorRidesOnceItsCrystalIsCollectedAndANewStartKeepsItDrawn()
         {
-            using var s = DrawPlay.Start(chapter: 2);
+            using var s = DrawPlay.Start(chapter: 5);
             var sod = DrawPlay.WalkToObject(s, "Tractor shapes");
             DrawPlay.TapBubble(s, sod);
             DrawPlay.DrawOutline(s, sod);

@@ -55,7 +55,17 @@ namespace Game.Tests
             Assert.Equal("EndingHeliDescend", FinalScene.CurrentState());
             Assert.Equal(home, block.position.x);
             Assert.Equal("celebrate", Session.Find("Crowd").GetComponent<Animator>().CurrentState());
-            Assert.True(Session.Find("Fireworks").GetComponentsInChildren<ParticleSystem>().Count(p => p.isPlaying) >= 2);
+            // Each firework goes off, dies down and goes off again: more bursts than there are fireworks.
+            var fireworks = Session.Find("Fireworks").GetComponentsInChildren<ParticleSystem>();
+            Assert.True(fireworks.Count(p => p.isPlaying) >= 2);
+            int started = 0;
+            for (int i = 0; i < 100; i++)
+            {
+                var was = fireworks.Select(p => p.isPlaying).ToArray();
+                s.Run("wait 0.1");
+                started += fireworks.Where((p, j) => p.isPlaying && !was[j]).Count();
+            }
+            Assert.True(started > fireworks.Length);
             Assert.Contains(Session.Find("Music").GetComponents<AudioSource>(), a => a.isPlaying && a.clip.name == "music Finale");
             Assert.Empty(Engine.Exceptions);
         }

@@ -11,7 +11,7 @@ namespace Game.Tests
         const float Village = 6 * Scenes.Width;
 
         /// <summary>Offers the object, joins its dots and finishes customising it.</summary>
-        static void Draw(Session s, string name)
+        internal static void Draw(Session s, string name)
         {
             var sod = DrawPlay.WalkToObject(s, name);
             DrawPlay.TapBubble(s, sod);
@@ -69,7 +69,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheDrawnBusLoadsTheTownspeopleAndTheDrawnCoachDrivesRightSpeedingUp()
+        public void TheDrawnBusLoadsTheTownspeople()
         {
             using var s = DrawPlay.Start(chapter: 7);
             Draw(s, "Bus shapes");
@@ -81,10 +81,20 @@ namespace Game.Tests
                 Assert.Equal(new[] { "0:walk", "0:neutral" }, person.GetComponent<Animator>().played);
                 Assert.Equal("behind drawing", person.GetComponent<SpriteRenderer>().sortingLayerName);
             }
+            Assert.Empty(Engine.Exceptions);
+        }
 
-            s.Run("wait 6");
+        [Fact]
+        public void TheCoachLeftUndrawnStaysPutAndOnceDrawnDrivesRightSpeedingUp()
+        {
+            using var s = DrawPlay.Start(chapter: 2);
             var coach = Session.Find("Coach").transform;
             float x0 = coach.position.x;
+            var sod = DrawPlay.WalkToObject(s, "Coach shapes");
+            DrawPlay.TapBubble(s, sod);
+            s.Run("click ExitButton", "wait 3");
+            Assert.Equal(x0, coach.position.x);
+
             Draw(s, "Coach shapes");
             float x1 = coach.position.x;
             s.Run("wait 1");
@@ -119,7 +129,7 @@ namespace Game.Tests
         [Fact]
         public void DrawingTheHillsLastObjectRunsItsStartUpAndSoDoesContinuingTheDrawnHill()
         {
-            using var s = DrawPlay.Start(chapter: 7, shapes: Session.Drawn(801, 802, 803));
+            using var s = DrawPlay.Start(chapter: 7, shapes: Session.Drawn(801, 802));
             void StartedUp(bool yes)
             {
                 Assert.Equal(yes, Session.Find("Kite").GetComponent<Animator>().played.Contains("0:kite_fly"));
@@ -128,7 +138,7 @@ namespace Game.Tests
                 Assert.Equal(yes, Session.Find("Lookout Zone").GetComponent<ZoomZone>().isLinkedToBubble);
             }
             StartedUp(false);
-            Draw(s, "Coach shapes");
+            Draw(s, "Bus shapes");
             StartedUp(true);
 
             s.Restart();

@@ -42,5 +42,31 @@ namespace Game.Tests
             Assert.False(Session.Find("LoadingPanel").activeSelf);
             Assert.Empty(UnityEngine.Engine.Exceptions);
         }
+
+        static bool[] Destinations(Session s)
+        {
+            s.Run("click ShowMapButton", "wait 0.8");
+            var shown = Enumerable.Range(1, 5).Select(i => Session.Find("Dest_" + i).activeSelf).ToArray();
+            s.Run("click MapClose", "wait 0.5");
+            return shown;
+        }
+
+        [Fact]
+        public void TheMapOffersOneDestinationForEachChapterDrawn()
+        {
+            // Chapters 1 and 2 drawn; every object of the Farm drawn here: three chapters.
+            using var s = DrawPlay.Start(chapter: 2, shapes: Session.Drawn(101, 102, 201));
+            foreach (var sod in ChapterManager.instance.currentChapter.shapes.ToList()) MachineTests.Draw(s, sod.name);
+            StoreTests.BuyPaid(s);
+            s.Run("click SuccessOk", "click OpenButton", "wait 0.5");
+            Assert.Equal(new[] { true, true, true, false, false }, Destinations(s));
+
+            // On to the Road, where the car is drawn: four.
+            s.Run(WorldKit.Run(true, 12));
+            Assert.Equal(4, ChapterManager.instance.currentChapter.id);
+            MachineTests.Draw(s, "Car shapes");
+            Assert.Equal(new[] { true, true, true, true, false }, Destinations(s));
+            Assert.Empty(UnityEngine.Engine.Exceptions);
+        }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.Analytics;
 using UnityEngine.UI;
@@ -83,7 +84,7 @@ namespace Game.Tests
             using var s = new Session();
             PlayerPrefs.SetInt("firstTimePauseMenu", 1);
             PlayerPrefs.SetInt("tutorialHintFloor", 1);
-            ES2.Save(new ShapesObjectDataSaveFile { id = 201, shapeDrawn = true }, "Shape201.shape");
+            foreach (int id in Host.Scenes.ShapeIds) ES2.Save(new ShapesObjectDataSaveFile { id = id, shapeDrawn = true }, "Shape" + id + ".shape");
             ES2.Save(new CrystalState { shapeID = 201, collectedCrystal = true }, "Crystal201.crystal");
             ES2.Save(new GameState { currentLevel = Host.Scenes.Chapters[1] }, "GameState.artie");
             ES2.Save("", "Freemium_Android_v1.buildtype");
@@ -93,7 +94,8 @@ namespace Game.Tests
             s.Run("click ParentsButton", "type AgeInput 1980", "click ResetButton");
             Assert.True(Session.Find("ConfirmPanel").activeSelf);
             s.Run("click ConfirmYes", "wait 6");
-            foreach (var file in new[] { "Shape201.shape", "Crystal201.crystal", "GameState.artie" }) Assert.False(ES2.Exists(file), file);
+            foreach (var file in Host.Scenes.ShapeIds.Select(id => "Shape" + id + ".shape").Concat(new[] { "Crystal201.crystal", "GameState.artie" }))
+                Assert.False(ES2.Exists(file), file);
             Assert.True(ES2.Exists("Freemium_Android_v1.buildtype"));
             Assert.False(PlayerPrefs.HasKey("tutorialHintFloor"));
             Assert.Equal(1, ChapterManager.instance.currentChapter.id);

@@ -46,7 +46,9 @@ namespace Game.Tests
             s.Run("pause", "resume");
             Assert.True(ES2.Load<GameState>("GameState.artie").artieHasUmbrella);
 
-            // After a new start he has it; the celebration of a redraw under it ends with the pencil put away.
+            // After a new start he has it; with the tractor drawn too, the celebration of a redraw under it
+            // ends with the pencil put away.
+            ES2.Save(new ShapesObjectDataSaveFile { id = 601, shapeDrawn = true, reDrawable = true }, "Shape601.shape");
             s.Restart();
             s.Run("wait 6");
             Assert.True(ArtieMotorController.instance.hasUmbrella);

@@ -61,7 +61,7 @@ namespace Game.Tests
         [Fact]
         public void ATapOnADrawnObjectPausesItsAIPlaysAWeightedAnimationAndSendsTheClickEvents()
         {
-            using var s = Session.ContinuedIn(4, false, Session.Drawn(203));
+            using var s = Session.ContinuedIn(4, false, Session.Drawn(501));
             var image = Session.Find("Dog shapes");
             var dog = Session.Find("DogBody").GetComponent<DogController>();
             Assert.Equal(DogState.Idle, dog.currentState);

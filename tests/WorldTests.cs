@@ -122,7 +122,7 @@ namespace Game.Tests
         public void TheMonsterPopupShowsAfterThirtySecondsShakesTheCameraAndScaresTheCharacters()
         {
             // Level 2 (a chapter-2 drawing saved); the drawn dog waits in chapter 5.
-            using var s = Session.ContinuedIn(4, false, Session.Drawn(201, 203));
+            using var s = Session.ContinuedIn(4, false, Session.Drawn(201, 501));
             var button = Session.Find("MonsterPopupButton");
             var camera = Session.Find("Main Camera").transform;
             var dog = Session.Find("DogBody").GetComponent<DogController>();

@@ -174,13 +174,16 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        public float startSize = 1, startSpeed = 5;
+        public float startSize = 1, startSpeed = 5, duration = 5;
+        public bool loop = true;
         [NonSerialized] bool playing;
-        public bool isPlaying => playing;
+        [NonSerialized] float started;
+        /// <summary>One that does not loop stops once its duration is over.</summary>
+        public bool isPlaying => playing && (loop || Time.time - started < duration);
 
         IEnumerable<ParticleSystem> With(bool withChildren) =>
             withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this };
-        public void Play(bool withChildren = true) { foreach (var p in With(withChildren)) p.playing = true; }
+        public void Play(bool withChildren = true) { foreach (var p in With(withChildren)) { p.playing = true; p.started = Time.time; } }
         public void Stop(bool withChildren = true) { foreach (var p in With(withChildren)) p.playing = false; }
     }
 }
