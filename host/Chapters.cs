@@ -241,6 +241,7 @@ namespace Host
         static void BuildIntro(Transform chapter, float x0)
         {
             var rays = Obj("GodRays", chapter, 10, 20);
+            rays.transform.localRotation = Quaternion.Euler(0, 0, -20); // slanted, as the sunlight falls
             Add<MeshFilter>(rays, f => f.sharedMesh = new Mesh
             {
                 vertices = new[] { new Vector3(-5, 0), new Vector3(5, 0), new Vector3(8, -20), new Vector3(-8, -20) },

@@ -136,10 +136,8 @@ public class GodRayController : MonoBehaviour {
 		for(int i = 0; i < 4; i++)
 		{
 			basePoints[i] = new Vector3(mf.mesh.vertices[i].x, mf.mesh.vertices[i].y, 0);
-			// The result of TransformPoint is discarded, so points are the local vertices offset
-			// by the position only. Rotation and scale are ignored.
-			transform.TransformPoint(basePoints[i]);
-			points[i] = basePoints[i] + transform.position;
+			// The ray's corners in world space, with its position, rotation and scale.
+			points[i] = transform.TransformPoint(basePoints[i]);
 		}
 		
 		for(int j = 0; j < particlePrefabs.Length; j++)

@@ -89,7 +89,7 @@ public class ParticleController : MonoBehaviour {
 
 			if (transitionTime >= 1f) {
 
-				active = false;
+				active = true;
 				waiting = true;
 				SetNewTransitionSpeedWaiting();
 			}
@@ -99,7 +99,7 @@ public class ParticleController : MonoBehaviour {
 			sr.color = new Color(sr.color.r, sr.color.g, sr.color.b, Mathf.Lerp(0, 1f, transitionTime));
 			if (transitionTime >= 1f) {
 				
-				active = true;
+				active = false;
 				waiting = true;
 				SetNewTransitionSpeedWaiting();
 			}

@@ -44,5 +44,36 @@ namespace Game.Tests
             Assert.True(Session.Find("IngamePanel").activeSelf);
             Assert.False(Session.Find("PausePanel").activeSelf);
         }
+
+        [Fact]
+        public void TheGodRaysParticlesStayInsideTheSlantedRayAndPulseWithoutJumping()
+        {
+            using var s = Session.Continued();
+            var rays = Session.Find("GodRays").transform;
+            var c = rays.GetComponent<MeshFilter>().sharedMesh.vertices.Select(v => rays.TransformPoint(v)).ToArray();
+            var last = new System.Collections.Generic.Dictionary<ParticleController, (float alpha, int aliveFrames)>();
+            int jumps = 0;
+            for (int f = 0; f < 1800; f++)
+            {
+                s.Run("wait 0.01");
+                foreach (var p in rays.GetComponentsInChildren<ParticleController>())
+                {
+                    float alpha = p.GetComponent<SpriteRenderer>().color.a;
+                    // Past its first second alive, a particle fades in and out: its alpha never jumps.
+                    last.TryGetValue(p, out var was);
+                    if (was.aliveFrames > 60 && p.state == ParticleState.Alive && Mathf.Abs(alpha - was.alpha) > 0.2f) jumps++;
+                    last[p] = (alpha, p.state == ParticleState.Alive ? was.aliveFrames + 1 : 0);
+                    // A live particle lies on the inner side of each edge of the ray's quad (corners clockwise), give or take a frame's drift.
+                    if (p.state == ParticleState.Waking || p.state == ParticleState.Alive)
+                        for (int k = 0; k < 4; k++)
+                        {
+                            Vector3 e = c[(k + 1) % 4] - c[k], d = p.transform.position - c[k];
+                            Assert.True((e.x * d.y - e.y * d.x) / e.magnitude < 0.05f, "particle outside the ray at " + p.transform.position);
+                        }
+                }
+            }
+            Assert.Equal(0, jumps);
+            Assert.Empty(Engine.Exceptions);
+        }
     }
 }
