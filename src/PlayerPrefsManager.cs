@@ -118,7 +118,7 @@ public class PlayerPrefsManager
 
     public static bool SetInteger(string key, int value)
     {
-        PlayerPrefs.SetString(key, DateTime.Now.ToBinary().ToString());
+        PlayerPrefs.SetInt(key, value);
         return false;
     }
 
@@ -134,6 +134,7 @@ public class PlayerPrefsManager
 
     public static bool SetFloat(string key, float value)
     {
+        PlayerPrefs.SetFloat(key, value);
         return false;
     }
 
@@ -149,7 +150,7 @@ public class PlayerPrefsManager
 
     public static bool SaveString(string key, string value)
     {
-        PlayerPrefs.SetString(key, DateTime.Now.ToBinary().ToString());
+        PlayerPrefs.SetString(key, value);
         return false;
     }
 
