@@ -81,7 +81,7 @@ public class LunarConsole : MonoBehaviour
 
 		/// <summary>
 		/// args3 is shared by every call, so filling and sending it stay under one lock. The log
-		/// type travels as its integer value.
+		/// type travels as its integer value; the two Java strings are released after the call.
 		/// </summary>
 		public void OnLogMessageReceived(string message, string stackTrace, LogType type)
 		{
@@ -91,6 +91,8 @@ public class LunarConsole : MonoBehaviour
 				args3[1] = jval(stackTrace);
 				args3[2] = jval((int)type);
 				CallStaticVoidMethod(methodLogMessage, args3);
+				AndroidJNI.DeleteLocalRef(args3[0].l);
+				AndroidJNI.DeleteLocalRef(args3[1].l);
 			}
 		}
 

@@ -29,6 +29,7 @@ namespace UnityEngine
     public static class AndroidJNI
     {
         public static IntPtr NewStringUTF(string s) => throw new PlatformNotSupportedException("No Java runtime");
+        public static void DeleteLocalRef(IntPtr obj) => throw new PlatformNotSupportedException("No Java runtime");
         public static void CallStaticVoidMethod(IntPtr clazz, IntPtr method, jvalue[] args) => throw new PlatformNotSupportedException("No Java runtime");
         public static bool CallStaticBooleanMethod(IntPtr clazz, IntPtr method, jvalue[] args) => throw new PlatformNotSupportedException("No Java runtime");
     }
