@@ -125,8 +125,8 @@ public class BackgroundAmbienceController : MonoBehaviour {
 	public void ChangeAudio(AudioTrackType newAudioType)
 	{
 		// Asking for the track that is already active does nothing, so it is not faded out and
-		// back in.
-		if (activeAudioSourceController != null && activeAudioSourceController.trackType == newAudioType) {
+		// back in; one faded out by an unmatched type is faded in again.
+		if (activeAudioSourceController != null && activeAudioSourceController.trackType == newAudioType && activeAudioSourceController.active) {
 			return;
 		}
 

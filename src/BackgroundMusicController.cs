@@ -70,11 +70,11 @@ public class BackgroundMusicController : MonoBehaviour {
 
 	/// <summary>
 	/// Unlike the ambience controller, there is no None branch: an unmatched type fades the current
-	/// track out and keeps the old controller as active.
+	/// track out and keeps the old controller as active, so asking for it again fades it back in.
 	/// </summary>
 	public void ChangeAudio(AudioTrackType newAudioType)
 	{
-		if (activeAudioSourceController != null && activeAudioSourceController.trackType == newAudioType) {
+		if (activeAudioSourceController != null && activeAudioSourceController.trackType == newAudioType && activeAudioSourceController.active) {
 			return;
 		}
 

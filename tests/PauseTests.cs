@@ -69,6 +69,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheChapterMusicAskedForAgainAfterATrackWithNoSourceFadesBackIn()
+        {
+            using var s = Session.Continued();
+            BackgroundMusicController.instance.ChangeAudio(AudioTrackType.City);
+            s.Run("wait 1");
+            Assert.False(Playing("Music", "music Start"));
+            BackgroundMusicController.instance.ChangeAudio(AudioTrackType.Start);
+            s.Run("wait 1");
+            Assert.Contains(Session.Find("Music").GetComponents<AudioSource>(), a => a.isPlaying && a.clip.name == "music Start" && a.volume > 0);
+        }
+
+        [Fact]
         public void TheBackKeyStepsFromAParentsPageToTheParentsAreaThenToTheMenuThenCloses()
         {
             using var s = Session.Continued();
