@@ -186,8 +186,9 @@ public class PausePanelController : MonoBehaviour
     {
             PlayerPrefsManager.SetBoolean("firstTimePauseMenu", true);
 
-            // Sends the character walking toward the latest touch, converted to world space.
-            ArtieMotorController.instance.MovementInput(ArtieInputState.Walk, Camera.main.ScreenToWorldPoint(Input.touches[Input.touchCount-1].position));
+            // Sends the character walking toward the latest touch, or the mouse when no touch is
+            // active, converted to world space.
+            ArtieMotorController.instance.MovementInput(ArtieInputState.Walk, Camera.main.ScreenToWorldPoint(Input.touchCount > 0 ? (Vector3)Input.touches[Input.touchCount-1].position : Input.mousePosition));
             
             this.Close();
         }

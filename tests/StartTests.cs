@@ -29,6 +29,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheCutscenePanelClosesOnAClickWithNoTouch()
+        {
+            using var s = new Session();
+            s.Run("wait 8");
+            Session.Find("PausePanel").GetComponent<PausePanelController>().OnCloseCutscene();
+            s.Run("wait 1");
+            Assert.False(Session.Find("PausePanel").activeSelf);
+            Assert.True(Session.Find("IngamePanel").activeSelf);
+            Assert.Empty(UnityEngine.Engine.Exceptions);
+        }
+
+        [Fact]
         public void ContinueStartsInTheSavedChapterWithItsNeighboursAndSkipsTheIntro()
         {
             using var s = new Session();

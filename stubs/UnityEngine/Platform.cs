@@ -119,6 +119,7 @@ namespace UnityEngine
 
         public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
         public static bool GetMouseButton(int button) => button == 0 && down;
+        public static Vector3 mousePosition => pointer;
         public static int touchCount => touches.Length;
         public static Touch GetTouch(int i) => touches[i];
         public static Touch[] touches
