@@ -130,6 +130,7 @@ public class AgeTestPanel : MonoBehaviour
     public void InitializeAndShow(GameObject targetPanel)
     {
         openPanel = true;
+        isParentalGate = false;
         this.targetPanel = targetPanel;
         pausePanelController.EnableWidget(gameObject);
     }
@@ -144,6 +145,7 @@ public class AgeTestPanel : MonoBehaviour
     public void InitializeAndOpenLink(string link)
     {
         openPanel = false;
+        isParentalGate = false;
         this.link = link;
         pausePanelController.EnableWidget(gameObject);
     }
@@ -151,6 +153,7 @@ public class AgeTestPanel : MonoBehaviour
     public void InitializeAndSetupCrosspromotion()
     {
         openPanel = false;
+        isParentalGate = false;
         // The link comes from `ParentalGateData`, not from the caller.
         link = ParentalGateData.AstroCatGooglePlayLink;
         pausePanelController.EnableWidget(gameObject);

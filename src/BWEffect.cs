@@ -16,6 +16,11 @@ public class BWEffect : MonoBehaviour
 		material = new Material(Shader.Find("Hidden/BWDiffuse"));
 	}
 
+	void OnDestroy ()
+	{
+		DestroyImmediate(material);
+	}
+
 	void OnRenderImage (RenderTexture source, RenderTexture destination)
 	{
 		// At zero intensity the material pass is skipped and the frame is copied unchanged.

@@ -33,9 +33,8 @@ public class CutsceneController : MonoBehaviour {
 			else
 				lerpTime = Mathf.Clamp (lerpTime -= Time.deltaTime, 0f, 1f);
 			cameraRect.height = Mathf.Lerp (1f, maxEffect, lerpTime);
-			// Centres the shrunken viewport vertically; e.g. height 0.5 gives y 0.25. This reads
-			// the previous frame's rect height.
-			cameraRect.y = (1f - thisCamera.rect.height) / 2.0f;
+			// Centres the shrunken viewport vertically; e.g. height 0.5 gives y 0.25.
+			cameraRect.y = (1f - cameraRect.height) / 2.0f;
 			thisCamera.rect = cameraRect;
 		}
 	}

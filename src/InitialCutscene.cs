@@ -53,9 +53,8 @@ public class InitialCutscene : MonoBehaviour {
 
 				fadeInTimer += Time.deltaTime;
 
-				// The timer is added to opacity every frame, so the fill reaches full opacity
-				// before the 0.25 second timer ends.
-				lwFill.opacity = Mathf.Clamp (lwFill.opacity + fadeInTimer / fadeInTime, 0, 1);
+				// The fill reaches full opacity as the 0.25 second timer ends.
+				lwFill.opacity = Mathf.Clamp (fadeInTimer / fadeInTime, 0, 1);
 				if (fadeInTimer >= fadeInTime) {
 					ArtieCameraController.instance.panYOffset = 0;
 					ArtieMotorController.instance.SetRestrictedMovementState (false);

@@ -132,7 +132,9 @@ public class MonsterPopupManager : MonoBehaviour
 
     IEnumerator TimerRestoreDuration()
     {
-        previousTweenDuration = buttonTween.GetAnimationDuration();
+        // A restore still pending has zeroed the duration: the saved one is kept.
+        if (buttonTween.GetAnimationDuration() != 0)
+            previousTweenDuration = buttonTween.GetAnimationDuration();
         buttonTween.SetAnimatioDuration(0);
         yield return new WaitForEndOfFrame();
         yield return new WaitForEndOfFrame();

@@ -51,7 +51,7 @@ public class TimeMachineButton : MonoBehaviour {
 
 		icon.SetActive(false);	
 		
-		questionMark.SetActive(false);
+		questionMark.SetActive(true);
 
 		transform.GetChild(0).localScale = Vector3.one * 0.75f;
 

@@ -83,6 +83,7 @@ public class UICarousel : MonoBehaviour
     {
         timer = 0;
         currentState = CarouselState.Waiting;
+        image1Active = true;
 
         // Set the first image which will be out in the first transition
         image1.sprite = carouselImages[0];
