@@ -47,6 +47,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AFullHoldCutShortByTheMonstersArrivalLeavesThePauseButtonWorking()
+        {
+            using var s = DrawPlay.Start(chapter: 1, shapes: Session.Drawn(101, 102));
+            float x = Session.Find("MonsterTrigger").transform.position.x;
+            s.Run("tap " + DrawPlay.P(Camera.main.WorldToScreenPoint(new Vector3(x + 8, 1))));
+            for (int i = 0; i < 600 && DrawPlay.Artie.x < x - 5; i++) s.Run("wait 0.01");
+            // The fill is full just before the bars come down and hide the panel.
+            s.Run("press PauseButton 2.1");
+            Assert.Equal(1f, Session.Find("BorderPauseButton").GetComponent<Image>().fillAmount);
+            s.Run("wait 8");
+            Assert.False(PauseMenuManager.pauseActive);
+            s.Run("press PauseButton 2.1", "wait 1");
+            Assert.True(PauseMenuManager.pauseActive);
+            Assert.Empty(Engine.Exceptions);
+        }
+
+        [Fact]
         public void TheMusicSwitchMutesTheMusicAndStaysOffAfterARestart()
         {
             using var s = Session.Continued();
