@@ -326,11 +326,14 @@ public class DrawingInputController : MonoBehaviour
             
 
             // The swipe trail starts even when the touch misses a corner. The start sound plays
-            // either way, but dragging only begins when a corner is hit.
+            // either way, but dragging only begins when a corner is hit. The corner is looked up
+            // first, so the trail starts at this touch's corner.
+            bool insideCorner = IsInsideAnyCorner();
             swipeLineManager.StartSwipe(currentGesture.position, shapeData.colors[0], cornerPositionAux);
             BackgroundAmbienceController.instance.PlayOneShotClipDrawingMode(startClip);
-            if (IsInsideAnyCorner())
+            if (insideCorner)
             {
+                countTries++;
                 dragging = true;
             }
         }
@@ -661,7 +664,8 @@ public class DrawingInputController : MonoBehaviour
     public float GetAccuracy()
     {
         // Percentage of started drags that did not fail; for example 10 tries with 3 failures
-        // gives 70. Tries are counted only in HandleStartingDrag, failures in both input paths.
+        // gives 70. Tries are counted where a drag starts (a touch on a corner, and
+        // HandleStartingDrag), failures in both input paths.
         return (countTries - countFailedTries) * 100.0f / countTries;
     }
 

@@ -188,6 +188,8 @@ namespace Game.Tests
             Assert.False(DrawPlay.LineDrawn(sod, 3));
             Assert.False(input.dragging);
             Assert.Equal(32, DrawingManager.GetInstance().dotsList.Count(d => d.gameObject.activeSelf));
+            // The failed drag from a corner was a try.
+            Assert.Equal(0f, input.GetAccuracy());
 
             // Lines 0 and 2, then line 1 ends on corner 2, where both lines are drawn (G15).
             DrawPlay.Drag(s, DrawPlay.Corner(sod, 0), DrawPlay.Corner(sod, 1));
@@ -200,8 +202,8 @@ namespace Game.Tests
 
             DrawPlay.Drag(s, DrawPlay.Corner(sod, 3), DrawPlay.Corner(sod, 0));
             Assert.True(DrawingManager.GetInstance().isCustomizingMode);
-            // Four line ends, one failed drag.
-            Assert.Equal(75f, input.GetAccuracy(), 1);
+            // Five drags from a corner and four line ends, one failed drag.
+            Assert.Equal(800f / 9, input.GetAccuracy(), 1);
             Assert.Empty(Engine.Exceptions);
         }
 
