@@ -265,6 +265,13 @@ public class CustomizeInputController : MonoBehaviour
 		inputActived = false;
 		helperActived = false;
 
+		// Finishing before the demo was copied ends the simulation, and its hand, too.
+		if (simulatingMode)
+		{
+			FinishSimulation();
+			tutorialController.FinishCustomizing_Simulated();
+		}
+
 		if (objectData.name.CompareTo("Butterfly shapes") != 0)
 		{
 			tutorialController.DisableArrows();
@@ -336,6 +343,7 @@ public class CustomizeInputController : MonoBehaviour
 							objectData.ScrollPattern(-1);
 							objectData.gameObject.GetComponent<EnvironmentItemController>().Bounce(BounceDirection.Down);
 							waitingFirstResponse = false;
+							waintingResponse = false;
 							// The simulation ends only after the last pattern swipe. Earlier
 							// pattern steps just hand back to the tutorial.
 							if (countSimulatedSwipes >= tutorialController.timesSimulatedSwipeColor + tutorialController.timesSimulatedSwipePattern)
@@ -349,6 +357,7 @@ public class CustomizeInputController : MonoBehaviour
 							objectData.ScrollPattern(1);
 							objectData.gameObject.GetComponent<EnvironmentItemController>().Bounce(BounceDirection.Up);
 							waitingFirstResponse = false;
+							waintingResponse = false;
 							if (countSimulatedSwipes >= tutorialController.timesSimulatedSwipeColor + tutorialController.timesSimulatedSwipePattern)
 							{
 								FinishSimulation();

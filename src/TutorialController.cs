@@ -324,8 +324,8 @@ public class TutorialController : MonoBehaviour
     }
     /// <summary>
     /// Requires a non-empty candidate list. Not flipped, it takes the first candidate at or after
-    /// the start; flipped, the first candidate below it. Example: start 3, candidates [0,1,4] gives
-    /// 4, or 0 when flipped.
+    /// the start; flipped, the last candidate below it. Example: start 3, candidates [0,1,4] gives
+    /// 4, or 1 when flipped.
     /// </summary>
     private int GetIndexLine(Transform[] locators, List<int> candidateIndicesList)                                // best line by using getIndexBestMatch 
     {
@@ -340,7 +340,10 @@ public class TutorialController : MonoBehaviour
             {
                 newIndex = candidateIndicesList[i];
                 foundIndex = true;
-                break;
+                // Flipped, the search runs on to the last candidate below the start, the nearest
+                // in reverse order.
+                if (!isFlipped)
+                    break;
             }
         }
 
@@ -401,6 +404,9 @@ public class TutorialController : MonoBehaviour
     private IEnumerator FinishCustomizing_SimulatedPattern()
     {
         yield return new WaitForSeconds(delaySimulatedSwipePattern);
+        // If customizing ended or the state changed during the wait, the pattern demo is skipped.
+        if (currentState != State.Customizing_Simulated || !DrawingManager.GetInstance().isCustomizingMode)
+            yield break;
         // Passes the same true flag as the vertical helper.
         helperHand.InitializeAndActiveAutomatic(DrawingManager.GetInstance().drawingCamera, objectData.transform.position.z, true);
     }

@@ -58,6 +58,26 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void FinishingTheCustomisingDemoUncopiedEndsItAndKeepsTheSavedColour()
+        {
+            using var s = DrawPlay.Start(tutorialDone: false);
+            var sod = DrawPlay.WalkToObject(s, "Butterfly shapes");
+            DrawPlay.TapBubble(s, sod);
+            var tc = TutorialController.instance;
+            Until(s, () => tc.currentState == TutorialController.State.Drawing_TutorialPart2, 5);
+            DrawPlay.DrawOutline(s, sod, 1);
+
+            // The finish button comes back while the colour demo runs on.
+            Until(s, () => Session.Find("CustomizingCanvas").activeInHierarchy, 15);
+            s.Run("click FinishButton", "wait 1");
+            Assert.False(Session.Find("DrawingRig").GetComponent<CustomizeInputController>().simulatingMode);
+            Assert.False(tc.helperHand.activated);
+            s.Run("wait 5");
+            Assert.Equal(ES2.Load<ShapesObjectDataSaveFile>("Shape101.shape").colourIndex, sod.indexColorStyle);
+            Assert.Empty(Engine.Exceptions);
+        }
+
+        [Fact]
         public void IdleDrawingBringsTheHelperHandAndCustomisingTheArrowsAndASidewaysHand()
         {
             using var s = DrawPlay.Start(chapter: 1);
