@@ -555,8 +555,8 @@ public class DrawingManager : MonoBehaviour
             cameraTransitioning = true;
         }
 
-        // The camera still sits at targetCameraPos at this point, so this measures from there.
-        distanceToTarget = Vector3.Distance(drawingCamera.transform.position, targetCameraPos);
+        // The length of the transition, from the previous framing that GoNextPhase restores.
+        distanceToTarget = Vector3.Distance(initialCameraPos, targetCameraPos);
 
     }
 
@@ -645,7 +645,7 @@ public class DrawingManager : MonoBehaviour
             // Curved lines get 80% of the dots a straight line of the same length would get.
             // Example: length 10, spacing 1 gives 8 dots.
             totalDots = (int)((lineData.distance / fixedDistanceBetweenDots) * safetyMarginPercent);
-            if (fixedDistanceBetweenDots * safetyMarginPercent / 2 < lineData.distance - fixedDistanceBetweenDots * safetyMarginPercent * totalDots)
+            if (fixedDistanceBetweenDots / safetyMarginPercent / 2 < lineData.distance - fixedDistanceBetweenDots / safetyMarginPercent * totalDots)
             {
                 totalDots++;
             }

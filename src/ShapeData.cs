@@ -296,8 +296,8 @@ public class ShapeData : MonoBehaviour, IComparable<ShapeData> {
         }
         else if (shapeType == ShapeManager.ShapeTypes.EQUILATERAL_TRIANGLE)
         {
-            // The point halfway from the pivot to locator 1.
-            Vector3 pivot = transform.localPosition;
+            // The point halfway from the pivot, the local origin, to locator 1.
+            Vector3 pivot = Vector3.zero;
             return pivot + (locators[1].localPosition - pivot) / 2;
         }
         else if (shapeType ==  ShapeManager.ShapeTypes.RECTANGLE || shapeType == ShapeManager.ShapeTypes.CIRCLE)
