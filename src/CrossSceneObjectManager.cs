@@ -44,8 +44,7 @@ public class CrossSceneObjectManager : MonoBehaviour {
 
     /// <summary>
     /// Same as the first overload, but it also wires the spawned shape into the zoom zone and into
-    /// the chapter's shapes list. It assumes an instance now exists and that the zone's parent
-    /// holds the ChapterController.
+    /// the chapter's shapes list. It assumes that the zone's parent holds the ChapterController.
     /// </summary>
     public void CheckForObjectsToLoad(int chapterID, Vector3 position, CrossSceneObjectType objectType, ZoomZone spawningZoneZoom)
     {
@@ -64,6 +63,11 @@ public class CrossSceneObjectManager : MonoBehaviour {
                    
                 }
                 crossSceneObjects[i].curentScenePosition = chapterID;
+                // A fixed object saved in another chapter was not spawned, so there is nothing to wire.
+                if (crossSceneObjects[i].activeGameObject == null)
+                {
+                    continue;
+                }
                 spawningZoneZoom.shapeObjectdata = crossSceneObjects[i].activeGameObject.GetComponentInChildren<ShapesObjectData>();
                 spawningZoneZoom.onClick.AddListener(spawningZoneZoom.shapeObjectdata.StartDrawMode);
                

@@ -104,6 +104,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ACarSavedFixedInAnotherChapterIsNotSpawnedAtTheRoadsDrawingPlace()
+        {
+            using var s = new Session();
+            PlayerPrefs.SetInt("firstTimePauseMenu", 1);
+            var state = new GameState { currentLevel = Scenes.Chapters[3] };
+            state.crossSceneObjects.Add(new CrossSceneObject { objectType = CrossSceneObjectType.Car, savedScenePosition = 5, fixedInPlace = true });
+            ES2.Save(state, "GameState.artie");
+            s.Run("wait 6");
+            Assert.Null(Entry(CrossSceneObjectType.Car).activeGameObject);
+            Assert.Null(Session.Find("Car Zone").GetComponent<ZoomZone>().shapeObjectdata);
+            DrawPlay.WalkTo(s, Session.Find("Car Zone").transform.position.x);
+            Assert.Equal(Session.Find("Car Zone").transform.position.x, WorldKit.ArtieX, 0);
+            Assert.Empty(Engine.Exceptions);
+        }
+
+        [Fact]
         public void TheDogLeftInTheNextChapterIsThereAndFollowsAfterARestart()
         {
             // Both chapter-1 objects drawn: the pause saves the game.
