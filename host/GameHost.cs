@@ -47,7 +47,7 @@ namespace Host
             {
                 case "wait": Engine.Run(F(1)); return true;
                 case "tap": Touch(new Vector2(F(1), F(2)), new Vector2(F(1), F(2)), 0.1f); return true;
-                case "hold": Touch(new Vector2(F(1), F(2)), new Vector2(F(1), F(2)), F(3)); return true;
+                case "hold": Touch(new[] { new Vector2(F(1), F(2)), new Vector2(F(1), F(2)) }, F(3), a.Length > 5 ? new Vector2(F(4), F(5)) : (Vector2?)null); return true;
                 case "drag": Touch(Enumerable.Range(0, (a.Length - 2) / 2).Select(i => new Vector2(F(1 + 2 * i), F(2 + 2 * i))).ToArray(), F(a.Length - 1)); return true;
                 case "click": Click(Rest(1)); return true;
                 case "press": Press(string.Join(" ", a.Skip(1).Take(a.Length - 2)), F(a.Length - 1)); return true;
@@ -66,8 +66,9 @@ namespace Host
         void Touch(Vector2 from, Vector2 to, float seconds) => Touch(new[] { from, to }, seconds);
 
         /// <summary>A finger down at the first point, moved through the others at an even speed over
-        /// the seconds (a path of several points traces a curve), then lifted at the last.</summary>
-        void Touch(Vector2[] path, float seconds)
+        /// the seconds (a path of several points traces a curve), then lifted at the last; with a
+        /// second point, a second finger taps there (0.1 s) halfway through.</summary>
+        void Touch(Vector2[] path, float seconds, Vector2? second = null)
         {
             float length = 0;
             for (int k = 1; k < path.Length; k++) length += (path[k] - path[k - 1]).magnitude;
@@ -84,9 +85,12 @@ namespace Host
                     left -= step;
                 }
                 inputThisFrame.Add(() => Input.SetPointer(p, true));
+                int tap = i - frames / 2;
+                if (second != null && tap >= 0 && tap <= 6) inputThisFrame.Add(() => Input.SetPointer(1, second.Value, tap < 6));
                 Engine.Frame();
             }
             inputThisFrame.Add(() => Input.SetPointer(path[path.Length - 1], false));
+            if (second != null) inputThisFrame.Add(() => Input.SetPointer(1, second.Value, false));
             Engine.Frame();
         }
 

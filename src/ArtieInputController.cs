@@ -61,8 +61,8 @@ public class ArtieInputController : MonoBehaviour
 	
 	void On_Up(Gesture gesture)
 	{
-		// Only a touch that began off the interface sends a release to the motor.
-		if (canTouch)
+		// Only the followed touch, begun off the interface, sends a release to the motor.
+		if (canTouch && gesture.fingerIndex == currentFingerIndex)
 		{
 			ArtieMotorController.instance.TouchUp ();
 		}
@@ -131,7 +131,7 @@ public class ArtieInputController : MonoBehaviour
 			}
 			// Once a touch started off the interface, dragging over interface elements keeps
 			// moving the character.
-			if (NotTouchingAnything (Camera.main.ScreenToWorldPoint (gesture.position), gesture.fingerIndex) || (gesture.type == EasyTouch.EvtType.On_Swipe && !startedOnUI))
+			if (NotTouchingAnything (Camera.main.ScreenToWorldPoint (gesture.position), gesture.fingerIndex) || (gesture.type == EasyTouch.EvtType.On_TouchDown && !startedOnUI))
 			{
 				if (gesture.type != EasyTouch.EvtType.On_SimpleTap && gesture.type != EasyTouch.EvtType.None && !tapOccuring)
 				{
@@ -161,11 +161,10 @@ public class ArtieInputController : MonoBehaviour
 	
 	void On_Tap(Gesture gesture)
 	{
-		// A tap takes the followed finger even when it lands on the interface.
-		currentFingerIndex = gesture.fingerIndex;
-		
 		if (NotTouchingAnything (Camera.main.ScreenToWorldPoint (gesture.position), gesture.fingerIndex) && canTouch)
 		{
+			// A tap off the interface takes the followed finger; one on it leaves the finger held.
+			currentFingerIndex = gesture.fingerIndex;
 			tapOccuring = true;
 			ArtieMotorController.instance.MovementInput(ArtieInputState.Walk, Camera.main.ScreenToWorldPoint(gesture.position));	
 		}

@@ -1,4 +1,4 @@
-// Stand-in for the EasyTouch plug-in (HedgehogTeam.EasyTouch): turns the host's one pointer into
+// Stand-in for the EasyTouch plug-in (HedgehogTeam.EasyTouch): turns the host's fingers into
 // touch, tap and swipe events, and QuickTap, the component that sends a tap on a world object to
 // its onTap listeners. Written from the game's calls; not the plug-in.
 using System;
@@ -38,56 +38,60 @@ namespace HedgehogTeam.EasyTouch
 
         /// <summary>Movement past this many pixels makes a touch a swipe.</summary>
         public static float swipeThreshold = 10;
-        static Vector2 start, last;
-        static float startTime;
-        static bool swiping;
+        class Finger { public Vector2 start, last; public float startTime; public bool swiping; }
+        static readonly Finger[] fingers = { new Finger(), new Finger() };
 
-        internal static void Reset() { On_TouchStart = On_TouchDown = On_TouchUp = On_SimpleTap = On_SwipeStart = On_Swipe = On_SwipeEnd = null; current = new Gesture(); swiping = false; }
+        internal static void Reset() { On_TouchStart = On_TouchDown = On_TouchUp = On_SimpleTap = On_SwipeStart = On_Swipe = On_SwipeEnd = null; current = new Gesture(); foreach (var f in fingers) f.swiping = false; }
 
-        /// <summary>One frame of the pointer: start, down while held, swipe, up and tap.</summary>
+        /// <summary>One frame of each finger: start, down while held, swipe, up and tap.</summary>
         internal static void Process()
         {
-            bool down = Input.pressed, was = Input.pressedLastFrame;
-            Vector2 p = Input.position;
+            for (int i = 0; i < fingers.Length; i++) Process(i, fingers[i]);
+            if (!Enumerable.Range(0, fingers.Length).Any(Input.Touching)) current = new Gesture();
+        }
+
+        static void Process(int index, Finger f)
+        {
+            bool down = Input.Pressed(index), was = Input.PressedLastFrame(index);
+            Vector2 p = Input.Position(index);
             if (down && !was)
             {
-                start = last = p;
-                startTime = Time.realtimeSinceStartup;
-                swiping = false;
-                Send(On_TouchStart, EvtType.On_TouchStart, p);
+                f.start = f.last = p;
+                f.startTime = Time.realtimeSinceStartup;
+                f.swiping = false;
+                Send(On_TouchStart, EvtType.On_TouchStart, p, index, f);
             }
             else if (down)
             {
-                if (!swiping && (p - start).magnitude > swipeThreshold)
+                if (!f.swiping && (p - f.start).magnitude > swipeThreshold)
                 {
-                    swiping = true;
-                    Send(On_SwipeStart, EvtType.On_SwipeStart, p);
+                    f.swiping = true;
+                    Send(On_SwipeStart, EvtType.On_SwipeStart, p, index, f);
                 }
-                if (swiping && p != last) Send(On_Swipe, EvtType.On_Swipe, p);
-                Send(On_TouchDown, EvtType.On_TouchDown, p);
+                if (f.swiping && p != f.last) Send(On_Swipe, EvtType.On_Swipe, p, index, f);
+                Send(On_TouchDown, EvtType.On_TouchDown, p, index, f);
             }
             else if (was)
             {
-                if (swiping) Send(On_SwipeEnd, EvtType.On_SwipeEnd, p);
-                Send(On_TouchUp, EvtType.On_TouchUp, p);
-                if (!swiping && Time.realtimeSinceStartup - startTime < 1f)
+                if (f.swiping) Send(On_SwipeEnd, EvtType.On_SwipeEnd, p, index, f);
+                Send(On_TouchUp, EvtType.On_TouchUp, p, index, f);
+                if (!f.swiping && Time.realtimeSinceStartup - f.startTime < 1f)
                 {
-                    Send(On_SimpleTap, EvtType.On_SimpleTap, p);
+                    Send(On_SimpleTap, EvtType.On_SimpleTap, p, index, f);
                     QuickTap.Tapped(p);
                 }
-                swiping = false;
+                f.swiping = false;
             }
-            else current = new Gesture();
-            last = p;
+            f.last = p;
         }
 
-        static void Send(TouchStartHandler handler, EvtType type, Vector2 p)
+        static void Send(TouchStartHandler handler, EvtType type, Vector2 p, int index, Finger f)
         {
-            Vector2 d = p - start;
+            Vector2 d = p - f.start;
             var g = new Gesture
             {
-                fingerIndex = 0, position = p, startPosition = start, deltaPosition = p - last, type = type,
-                actionTime = Time.realtimeSinceStartup - startTime, deltaTime = Time.unscaledDeltaTime,
+                fingerIndex = index, position = p, startPosition = f.start, deltaPosition = p - f.last, type = type,
+                actionTime = Time.realtimeSinceStartup - f.startTime, deltaTime = Time.unscaledDeltaTime,
                 swipeVector = d, swipeLength = d.magnitude, swipe = Direction(d), pickedObject = Picked(p)
             };
             current = g;

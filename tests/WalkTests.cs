@@ -78,5 +78,24 @@ namespace Game.Tests
             Assert.Equal(x, motor.transform.position.x);
             Assert.Empty(UnityEngine.Engine.Exceptions);
         }
+
+        [Fact]
+        public void HeFollowsAFingerHeldOnTheGroundThroughASecondFingersTapOnAButtonAndADragOverOne()
+        {
+            using var s = Session.ContinuedIn(3, false);
+            var marker = Session.Find("DestinationMarker").transform;
+            DrawPlay.ClearSounds();
+
+            // Halfway through the hold a second finger taps the pause button: only the first one's
+            // release places the marker, under it where it was lifted.
+            s.Run("hold 1200 200 3 70 650");
+            Assert.Equal(Camera.main.ScreenToWorldPoint(new Vector3(1200, 200)).x, marker.position.x, 0.5);
+            Assert.Single(DrawPlay.Sounds, "touchSound");
+
+            // A drag from the ground onto the pause button leads him on to the point under it.
+            s.Run("drag 640 650 70 650 1");
+            Assert.Equal(Camera.main.ScreenToWorldPoint(new Vector3(70, 650)).x, marker.position.x, 1.0);
+            Assert.Empty(UnityEngine.Engine.Exceptions);
+        }
     }
 }

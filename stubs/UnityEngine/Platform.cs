@@ -94,46 +94,53 @@ namespace UnityEngine
     /// <summary>One pointer (finger or mouse) and the back key, set by the host each frame.</summary>
     public static class Input
     {
-        static bool down, wasDown;
-        static Vector2 pointer, lastPointer;
+        // Finger 0 is the host's pointer (also the mouse); finger 1 a second finger on the screen.
+        static readonly bool[] down = new bool[2], wasDown = new bool[2];
+        static readonly Vector2[] pointer = new Vector2[2], lastPointer = new Vector2[2];
         static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
         public static bool backButtonLeavesApp { get; set; }
 
         /// <summary>The host's pointer for this frame: where it is and whether it is pressed.</summary>
-        public static void SetPointer(Vector2 position, bool pressed)
+        public static void SetPointer(Vector2 position, bool pressed) => SetPointer(0, position, pressed);
+        /// <summary>A finger of the host's for this frame (0 the pointer, 1 a second finger).</summary>
+        public static void SetPointer(int finger, Vector2 position, bool pressed)
         {
-            pointer = position;
-            down = pressed;
+            pointer[finger] = position;
+            down[finger] = pressed;
         }
         /// <summary>The host's key press, seen by GetKeyDown in this frame only.</summary>
         public static void PressKey(KeyCode key) => keysDown.Add(key);
 
-        internal static void Reset() { down = wasDown = false; pointer = lastPointer = Vector2.zero; keysDown.Clear(); }
+        internal static void Reset()
+        {
+            for (int f = 0; f < fingers; f++) { down[f] = wasDown[f] = false; pointer[f] = lastPointer[f] = Vector2.zero; }
+            keysDown.Clear();
+        }
 
         internal static void EndFrame()
         {
             keysDown.Clear();
-            wasDown = down;
-            lastPointer = pointer;
+            for (int f = 0; f < fingers; f++) { wasDown[f] = down[f]; lastPointer[f] = pointer[f]; }
         }
 
         public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
-        public static bool GetMouseButton(int button) => button == 0 && down;
+        public static bool GetMouseButton(int button) => button == 0 && down[0];
         public static int touchCount => touches.Length;
         public static Touch GetTouch(int i) => touches[i];
-        public static Touch[] touches
-        {
-            get
+        public static Touch[] touches =>
+            Enumerable.Range(0, fingers).Where(Touching).Select(f => new Touch
             {
-                if (!down && !wasDown) return new Touch[0];
-                var phase = down && !wasDown ? TouchPhase.Began : !down ? TouchPhase.Ended
-                    : pointer == lastPointer ? TouchPhase.Stationary : TouchPhase.Moved;
-                return new[] { new Touch { fingerId = 0, position = pointer, deltaPosition = pointer - lastPointer, phase = phase, tapCount = 1 } };
-            }
-        }
-        internal static bool pressed => down;
-        internal static bool pressedLastFrame => wasDown;
-        internal static Vector2 position => pointer;
+                fingerId = f, position = pointer[f], deltaPosition = pointer[f] - lastPointer[f], tapCount = 1,
+                phase = down[f] && !wasDown[f] ? TouchPhase.Began : !down[f] ? TouchPhase.Ended
+                    : pointer[f] == lastPointer[f] ? TouchPhase.Stationary : TouchPhase.Moved
+            }).ToArray();
+        internal const int fingers = 2;
+        /// <summary>Whether the finger is on the screen this frame or was lifted in it.</summary>
+        internal static bool Touching(int finger) => down[finger] || wasDown[finger];
+        internal static bool Pressed(int finger) => down[finger];
+        internal static bool PressedLastFrame(int finger) => wasDown[finger];
+        internal static Vector2 Position(int finger) => pointer[finger];
+        internal static Vector2 position => pointer[0];
     }
 
     /// <summary>A key/value file under the data folder, written on every change.</summary>

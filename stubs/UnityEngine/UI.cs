@@ -195,9 +195,11 @@ namespace UnityEngine.EventSystems
         }
 
         /// <summary>Whether the pointer is over an active UI element (a RectTransform with a raycast
-        /// target graphic or a selectable under a canvas).</summary>
+        /// target graphic or a selectable under a canvas); the mouse (-1) and touch 0 are the host's
+        /// pointer, touch 1 its second finger while on the screen.</summary>
         public bool IsPointerOverGameObject() => IsPointerOverGameObject(-1);
-        public bool IsPointerOverGameObject(int pointerId) => UIAt(Input.position) != null;
+        public bool IsPointerOverGameObject(int pointerId) =>
+            pointerId == 1 ? Input.Touching(1) && UIAt(Input.Position(1)) != null : UIAt(Input.position) != null;
 
         /// <summary>The topmost active UI element under a screen point, or null.</summary>
         public static GameObject UIAt(Vector2 p)
