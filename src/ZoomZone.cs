@@ -49,9 +49,9 @@ public class ZoomZone : MonoBehaviour
 		bc2D = GetComponent<BoxCollider2D>();
 		// Example: bottomLeftOuter (-5, -2) and topRightOuter (5, 3) give a 10 x 5 collider.
 		bc2D.size = new Vector3(topRightOuter.x - bottomLeftOuter.x, topRightOuter.y - bottomLeftOuter.y, bc2D.bounds.size.z);
-		// Reads bounds.size after the size is set, so the offset centres the box on the outer
-		// rectangle. For the 10 x 5 example the offset is (0, 0.5).
-		bc2D.offset = new Vector3(bottomLeftOuter.x + bc2D.bounds.size.x / 2, bottomLeftOuter.y + bc2D.bounds.size.y / 2, bc2D.bounds.center.z);
+		// Reads the local size just set, so the offset centres the box on the outer rectangle.
+		// For the 10 x 5 example the offset is (0, 0.5).
+		bc2D.offset = new Vector3(bottomLeftOuter.x + bc2D.size.x / 2, bottomLeftOuter.y + bc2D.size.y / 2, bc2D.bounds.center.z);
 	}
 
 	void OnDrawGizmos()
@@ -204,6 +204,8 @@ public class ZoomZone : MonoBehaviour
     public void SetDrawMode()
     {
         isDrawingZone = true;
+        // The entry has already bound OnClick; removed first so a click fires it once.
+        ArtieMotorController.instance.gameObject.GetComponent<SpeechBubbleController>().onClick.RemoveListener(OnClick);
         ArtieMotorController.instance.gameObject.GetComponent<SpeechBubbleController>().onClick.AddListener(OnClick);
         artieSBC = ArtieMotorController.instance.gameObject.GetComponent<SpeechBubbleController>();
     }
@@ -212,7 +214,8 @@ public class ZoomZone : MonoBehaviour
 	{
 		// in State is used in the speech bubbble controller
 		// in state things like if the bubble is close stay in sight
-        if (isVillageZone && ableToRedrawInVillage)
+        // artieSBC is null while the player is outside, or his entry bound no bubble.
+        if (isVillageZone && ableToRedrawInVillage && artieSBC != null)
         {
             artieSBC.SetStateReDraw(true);
         }
