@@ -171,10 +171,11 @@ public class DrawObjectNPC : MonoBehaviour {
     //call the next state when the animation is finished
     private IEnumerator StartNextStateTimer(float delay) {
         // Fires 0.1 s before the clip ends. Scared falls back to neutral or negative depending on
-        // the drawing. Celebrate only flags readiness for the scare in Update.
+        // the drawing (neutral without a shape object, as it starts). Celebrate only flags
+        // readiness for the scare in Update.
         yield return new WaitForSeconds(delay - 0.1f);
         if (currentState == AnimState.scared) {
-            if (shapesObject.alreadyDrawn) {
+            if (shapesObject == null || shapesObject.alreadyDrawn) {
                 PlayState(AnimState.neutral);
             } else {
                 PlayState(AnimState.negative);
