@@ -88,6 +88,9 @@ public class ArtieAnimationController : MonoBehaviour
 												ChangeAnimation( animationList.celebrateRDrawingEnd.animationName );
 										}
 								}
+								// The return skips the layer-2 code below, so the rain reaction is turned off
+								// here, as that code does during a celebration.
+								artieAnimator.SetLayerWeight( 2, 0 );
 								return;
 						}
 
@@ -134,7 +137,8 @@ public class ArtieAnimationController : MonoBehaviour
 						//Check Upper Body
 						if ( (lastUpperBodyState != upperBodyState || lastDirection != ArtieMotorController.instance.moveDirection) && !pencilTransitioning || ( wasInUmbrellaZone != ArtieMotorController.instance.inUmbrellaZone || forceAnimUpdate ) )
 						{
-								HandleUpperBodyAnimationDirection();
+								// A draw or stow clip under way is replayed from where it is, not from its end.
+								HandleUpperBodyAnimationDirection( artieAnimator.GetCurrentAnimatorStateInfo(0).normalizedTime );
 								lastUpperBodyState = upperBodyState;
 						}
 

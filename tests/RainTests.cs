@@ -21,12 +21,17 @@ namespace Game.Tests
             Assert.True(amc.inUmbrellaZone);
             Assert.False(amc.hasUmbrella);
             Assert.Equal("artie_rainR", ArtieAnimator.CurrentState(2));
+            Assert.Equal(1, ArtieAnimator.GetLayerWeight(2));
 
-            // Drawn here, short of the stop point: it is passed and does not stop him.
+            // Drawn here, short of the stop point: it is passed and does not stop him. The celebration
+            // turns the rain reaction off.
             var sod = Session.Find("Umbrella shapes").GetComponent<ShapesObjectData>();
             DrawPlay.TapBubble(s, sod);
             DrawPlay.DrawOutline(s, sod);
-            s.Run("click FinishButton", "wait 4");
+            s.Run("click FinishButton", "wait 0.5");
+            Assert.True(ArtieAnimationController.instance.isCelebratingDrawing);
+            Assert.Equal(0, ArtieAnimator.GetLayerWeight(2));
+            s.Run("wait 3.5");
             Assert.True(amc.hasUmbrella);
             Assert.Equal("artie_idleUmbrellaR", ArtieAnimator.CurrentState());
             Assert.Equal("artie_monsterReact", ArtieAnimator.CurrentState(2));

@@ -95,6 +95,7 @@ namespace UnityEngine
         public void SetFloat(string n, float v) => parameters[n] = v;
         public float GetFloat(string n) => parameters.TryGetValue(n, out var v) && v is float f ? f : 0;
         public void SetLayerWeight(int layer, float w) => weights[layer] = w;
+        public float GetLayerWeight(int layer) => weights.TryGetValue(layer, out var w) ? w : layer == 0 ? 1 : 0;
         public int layerCount => Math.Max(1, states.Keys.DefaultIfEmpty(0).Max() + 1);
         /// <summary>Stops every layer where it is; nothing plays, not even the default state, until the next Play.</summary>
         public void StopPlayback()
