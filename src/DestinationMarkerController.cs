@@ -96,8 +96,8 @@ public class DestinationMarkerController : MonoBehaviour
     {
         if(marker.activeSelf)
         {
-            // Hides the marker when its layer-0 animation reports a normalized time of 1.
-            if(animator.GetCurrentAnimatorStateInfo(0).normalizedTime == 1f)
+            // Hides the marker once its layer-0 animation reaches a normalized time of 1.
+            if(animator.GetCurrentAnimatorStateInfo(0).normalizedTime >= 1f)
             {
                 marker.SetActive(false);
             }

@@ -60,6 +60,11 @@ public class DogController : BaseAI
         currentState = DogState.Restricted;
         rb2D = GetComponent<Rigidbody2D>();
         moveDirection = MoveDirection.Right;
+    }
+
+    void OnEnable()
+    {
+        // Subscribed on every enable, as OnDisable removes it.
         MonsterPopupManager.Instance.OnShowPopup += ReactToMonsterPopup;
     }
 
@@ -281,14 +286,15 @@ public class DogController : BaseAI
 
     private void DogIdle()
     {
-        // Halves x speed each physics step while it is above 1, then snaps to zero.
+        // Halves x speed each physics step while it is above 1, then snaps it to zero; vertical
+        // velocity is kept so gravity still acts.
         if (Mathf.Pow(rb2D.velocity.x, 2) > 1)
         {
             rb2D.velocity = new Vector2(rb2D.velocity.x / 2, rb2D.velocity.y);
         }
         else
         {
-            rb2D.velocity = Vector2.zero;
+            rb2D.velocity = new Vector2(0, rb2D.velocity.y);
         }
     }
 

@@ -37,8 +37,9 @@ public class FlowerAI : MonoBehaviour
 	}
 
 	/// <summary>
-	/// State true means stand up, false means duck. A reversal mid-transition mirrors
-	/// transitionTime so the lerp resumes from the current point instead of jumping.
+	/// State true means stand up, false means duck. A reversal mid-duck mirrors transitionTime so
+	/// the lerp resumes from the current point instead of jumping; one mid-rise ducks from the
+	/// current height.
 	/// </summary>
 	private void SetState(bool state)
 	{
@@ -58,11 +59,10 @@ public class FlowerAI : MonoBehaviour
 		else if (!this.active && this.transitioning && !state)
 		{
 			this.active = true;
-			// Records the current height so the rise starts from wherever the duck was
-			// interrupted.
+			// Records the current height so the duck starts from wherever the rise was
+			// interrupted; its lerp starts there, so its time starts at 0.
 			this.midScaleSize = base.transform.localScale.y;
-			float num2 = this.transitionTime;
-			this.transitionTime = 1f - num2;
+			this.transitionTime = 0f;
 			if (this.currentState == FlowerTransitionState.Down)
 			{
 				this.currentState = FlowerTransitionState.InHigh;
