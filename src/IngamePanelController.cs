@@ -100,6 +100,7 @@ public class IngamePanelController : MonoBehaviour
             rect_BorderPauseButton.localScale = Vector3.one * finalScale_BorderPauseButton;
         }
     }
+
     // Hiding the panel stops the open sequence's coroutine, so the button answers again once shown.
     void OnDisable()
     {
