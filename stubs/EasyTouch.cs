@@ -39,7 +39,7 @@ namespace HedgehogTeam.EasyTouch
         /// <summary>Movement past this many pixels makes a touch a swipe.</summary>
         public static float swipeThreshold = 10;
         class Finger { public Vector2 start, last; public float startTime; public bool swiping; }
-        static readonly Finger[] fingers = { new Finger(), new Finger() };
+        static readonly Finger[] fingers = Enumerable.Range(0, Input.fingers).Select(_ => new Finger()).ToArray();
 
         internal static void Reset() { On_TouchStart = On_TouchDown = On_TouchUp = On_SimpleTap = On_SwipeStart = On_Swipe = On_SwipeEnd = null; current = new Gesture(); foreach (var f in fingers) f.swiping = false; }
 

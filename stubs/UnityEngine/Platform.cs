@@ -141,7 +141,6 @@ namespace UnityEngine
         internal static bool Pressed(int finger) => down[finger];
         internal static bool PressedLastFrame(int finger) => wasDown[finger];
         internal static Vector2 Position(int finger) => pointer[finger];
-        internal static Vector2 position => pointer[0];
     }
 
     /// <summary>A key/value file under the data folder, written on every change.</summary>

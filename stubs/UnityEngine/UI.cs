@@ -199,7 +199,7 @@ namespace UnityEngine.EventSystems
         /// pointer, touch 1 its second finger while on the screen.</summary>
         public bool IsPointerOverGameObject() => IsPointerOverGameObject(-1);
         public bool IsPointerOverGameObject(int pointerId) =>
-            pointerId == 1 ? Input.Touching(1) && UIAt(Input.Position(1)) != null : UIAt(Input.position) != null;
+            pointerId == 1 ? Input.Touching(1) && UIAt(Input.Position(1)) != null : UIAt(Input.Position(0)) != null;
 
         /// <summary>The topmost active UI element under a screen point, or null.</summary>
         public static GameObject UIAt(Vector2 p)
