@@ -340,17 +340,14 @@ public class ShapeData : MonoBehaviour, IComparable<ShapeData> {
                 maxWorldSize.y = Mathf.Max(maxWorldSize.y, locators[i].position.y);
             }
 
-            Vector3 middlePos = Vector3.zero;
-
-            Vector3 middleUpPos = minWorldSize;
+            Vector3 minCorner = minWorldSize;
 
             maxWorldSize -= transform.position;
             minWorldSize -= transform.position;
             maxWorldSize /= 2;
             minWorldSize /= 2;
-            Vector3 center = middleUpPos + maxWorldSize - minWorldSize;
 
-            return center;
+            return minCorner + maxWorldSize - minWorldSize;
         }
         else if (shapeType == ShapeManager.ShapeTypes.RECTANGLE || shapeType == ShapeManager.ShapeTypes.CIRCLE)
         {
