@@ -369,10 +369,10 @@ public class TutorialController : MonoBehaviour
     {
         float lineSizePercentage;
 
-        Vector3 a = DrawingManager.GetInstance().drawingCamera.WorldToScreenPoint(pointALine);
-        Vector3 b = DrawingManager.GetInstance().drawingCamera.WorldToScreenPoint(pointBLine);
+        Vector3 screenPointA = DrawingManager.GetInstance().drawingCamera.WorldToScreenPoint(pointALine);
+        Vector3 screenPointB = DrawingManager.GetInstance().drawingCamera.WorldToScreenPoint(pointBLine);
 
-        lineSizePercentage = (Vector2.Distance(new Vector2(b.x, b.y), new Vector2(a.x, a.y))*100) / Screen.width;
+        lineSizePercentage = (Vector2.Distance(new Vector2(screenPointB.x, screenPointB.y), new Vector2(screenPointA.x, screenPointA.y))*100) / Screen.width;
 
         if (minSizeLineHandPercent <= lineSizePercentage)
             return true;
