@@ -235,20 +235,20 @@ public class ArtieCameraController : MonoBehaviour
 	{
 		if (outlineActive)
 		{
-			Vector3 currentCurrentPosition = transform.position;
+			Vector3 currentPosition = transform.position;
 			Vector3[] verticesStandard = new Vector3[]
 			{
-				new Vector3(playerCamera.ScreenToWorldPoint(Vector3.zero).x + bottomLeftStandard.x*CameraScale(), playerCamera.ScreenToWorldPoint(Vector3.zero).y + bottomLeftStandard.y*CameraScale(), currentCurrentPosition.z),
-				new Vector3(playerCamera.ScreenToWorldPoint(Vector3.zero).x + bottomLeftStandard.x*CameraScale(), playerCamera.ScreenToWorldPoint(Vector3.zero).y + topRightStandard.y*CameraScale(), currentCurrentPosition.z),
-				new Vector3(playerCamera.ScreenToWorldPoint(Vector3.zero).x + topRightStandard.x*CameraScale(), playerCamera.ScreenToWorldPoint(Vector3.zero).y + topRightStandard.y*CameraScale(), currentCurrentPosition.z),
-				new Vector3(playerCamera.ScreenToWorldPoint(Vector3.zero).x +  topRightStandard.x*CameraScale(), playerCamera.ScreenToWorldPoint(Vector3.zero).y + bottomLeftStandard.y*CameraScale(), currentCurrentPosition.z)
+				new Vector3(playerCamera.ScreenToWorldPoint(Vector3.zero).x + bottomLeftStandard.x*CameraScale(), playerCamera.ScreenToWorldPoint(Vector3.zero).y + bottomLeftStandard.y*CameraScale(), currentPosition.z),
+				new Vector3(playerCamera.ScreenToWorldPoint(Vector3.zero).x + bottomLeftStandard.x*CameraScale(), playerCamera.ScreenToWorldPoint(Vector3.zero).y + topRightStandard.y*CameraScale(), currentPosition.z),
+				new Vector3(playerCamera.ScreenToWorldPoint(Vector3.zero).x + topRightStandard.x*CameraScale(), playerCamera.ScreenToWorldPoint(Vector3.zero).y + topRightStandard.y*CameraScale(), currentPosition.z),
+				new Vector3(playerCamera.ScreenToWorldPoint(Vector3.zero).x +  topRightStandard.x*CameraScale(), playerCamera.ScreenToWorldPoint(Vector3.zero).y + bottomLeftStandard.y*CameraScale(), currentPosition.z)
 			};
 			Vector3[] verticesFreeMove = new Vector3[]
 			{
-				new Vector3(playerCamera.ScreenToWorldPoint(Vector3.zero).x + bottomLeftFreeMove.x*CameraScale(), playerCamera.ScreenToWorldPoint(Vector3.zero).y + bottomLeftFreeMove.y*CameraScale(), currentCurrentPosition.z),
-				new Vector3(playerCamera.ScreenToWorldPoint(Vector3.zero).x + bottomLeftFreeMove.x*CameraScale(), playerCamera.ScreenToWorldPoint(Vector3.zero).y + topRightFreeMove.y*CameraScale(), currentCurrentPosition.z),
-				new Vector3(playerCamera.ScreenToWorldPoint(Vector3.zero).x + topRightFreeMove.x*CameraScale(), playerCamera.ScreenToWorldPoint(Vector3.zero).y + topRightFreeMove.y*CameraScale(), currentCurrentPosition.z),
-				new Vector3(playerCamera.ScreenToWorldPoint(Vector3.zero).x +  topRightFreeMove.x*CameraScale(), playerCamera.ScreenToWorldPoint(Vector3.zero).y + bottomLeftFreeMove.y*CameraScale(), currentCurrentPosition.z)
+				new Vector3(playerCamera.ScreenToWorldPoint(Vector3.zero).x + bottomLeftFreeMove.x*CameraScale(), playerCamera.ScreenToWorldPoint(Vector3.zero).y + bottomLeftFreeMove.y*CameraScale(), currentPosition.z),
+				new Vector3(playerCamera.ScreenToWorldPoint(Vector3.zero).x + bottomLeftFreeMove.x*CameraScale(), playerCamera.ScreenToWorldPoint(Vector3.zero).y + topRightFreeMove.y*CameraScale(), currentPosition.z),
+				new Vector3(playerCamera.ScreenToWorldPoint(Vector3.zero).x + topRightFreeMove.x*CameraScale(), playerCamera.ScreenToWorldPoint(Vector3.zero).y + topRightFreeMove.y*CameraScale(), currentPosition.z),
+				new Vector3(playerCamera.ScreenToWorldPoint(Vector3.zero).x +  topRightFreeMove.x*CameraScale(), playerCamera.ScreenToWorldPoint(Vector3.zero).y + bottomLeftFreeMove.y*CameraScale(), currentPosition.z)
 			};
 
 			Gizmos.color = Color.cyan;
