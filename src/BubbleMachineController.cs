@@ -58,7 +58,7 @@ public class BubbleMachineController : MonoBehaviour
 
         for (int i = 0; i < countBubblesPwerSpawn; i++)
         {
-            GameObject bubbleClone = (GameObject)Instantiate(bubblePrefab, spawnTransform.position, Quaternion.identity);
+            GameObject bubbleClone = Instantiate(bubblePrefab, spawnTransform.position, Quaternion.identity);
 
             Vector3 dir;
 
@@ -96,8 +96,6 @@ public class BubbleMachineController : MonoBehaviour
     /// </summary>
     private Color GetRandomColor()
     {
-        int random = Random.Range(0, possibleColors.Length);
-        Color color = possibleColors[random];
-        return color;
+        return possibleColors[Random.Range(0, possibleColors.Length)];
     }
 }
