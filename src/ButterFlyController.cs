@@ -157,7 +157,7 @@ public class ButterFlyController : BaseAI
 
     #region Position Calculation
 
-    private Vector3 changeThisFrame, tempPos;
+    private Vector3 changeThisFrame, nextPosition;
 
     private Vector3 playerPosDiff;
     private Vector3 ArtieTopOfHead;
@@ -179,17 +179,17 @@ public class ButterFlyController : BaseAI
         // one, so it keeps wandering and never settles.
         if (Vector3.Distance(this.transform.position, butterflyDestinationMain + ArtieTopOfHead) > 5)
         {
-            tempPos = new Vector3(this.transform.position.x + changeThisFrame.x, this.transform.position.y + changeThisFrame.y, this.transform.position.z);
+            nextPosition = new Vector3(this.transform.position.x + changeThisFrame.x, this.transform.position.y + changeThisFrame.y, this.transform.position.z);
 
             // Within 10 units of the head it also takes the player's movement for this frame, so
             // it keeps up instead of falling behind.
             if (Vector3.Distance(this.transform.position, ArtieTopOfHead) < 10)
             {
-                tempPos = tempPos + playerPosDiff;
+                nextPosition = nextPosition + playerPosDiff;
             }                
 
             // Only x is clamped between the limit transforms; y follows the target freely.
-            this.transform.position = new Vector3(Mathf.Clamp(tempPos.x,leftLimit.transform.position.x,rightLimit.transform.position.x),tempPos.y, tempPos.z);
+            this.transform.position = new Vector3(Mathf.Clamp(nextPosition.x,leftLimit.transform.position.x,rightLimit.transform.position.x),nextPosition.y, nextPosition.z);
         }
         else
         {
@@ -218,20 +218,20 @@ public class ButterFlyController : BaseAI
 
     private void PickNewDestinationMain()
     {
-        Vector2 temp = Random.insideUnitCircle;
-        if (temp.y < 0)
+        Vector2 randomPoint = Random.insideUnitCircle;
+        if (randomPoint.y < 0)
         {
             // Flipping negative y keeps the target in the upper half circle, above the head, up to
             // 10 units away.
-            temp.y = temp.y * -1;
+            randomPoint.y = randomPoint.y * -1;
         }
-        butterflyDestinationMain = new Vector3(temp.x, temp.y, 0) * maxRangeDistanceMain;
+        butterflyDestinationMain = new Vector3(randomPoint.x, randomPoint.y, 0) * maxRangeDistanceMain;
     }
 
     private void PickNewDestinationBounce()
     {
-        Vector2 temp = Random.insideUnitCircle;
-        butterflyDestinationBounce = new Vector3(temp.x, temp.y, 0) * maxRangeDistanceBounce;
+        Vector2 randomPoint = Random.insideUnitCircle;
+        butterflyDestinationBounce = new Vector3(randomPoint.x, randomPoint.y, 0) * maxRangeDistanceBounce;
         // The duration scales with distance, so the speed stays the same: with range .3 the full
         // 0.6 units across take .6 s, and .3 units take .3 s.
         timeToLerpBounce = (timeToLerpBounceMax / (maxRangeDistanceBounce * 2)) * Vector3.Distance(butterflyOriginBounce, butterflyDestinationBounce);
