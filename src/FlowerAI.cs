@@ -46,10 +46,9 @@ public class FlowerAI : MonoBehaviour
 		if (this.active && this.transitioning && state)
 		{
 			this.active = false;
-			float num = this.transitionTime;
 			// Example: 0.3 of the way down becomes 0.7, so the reversed lerp starts near the same
 			// scale.
-			this.transitionTime = 1f - num;
+			this.transitionTime = 1f - this.transitionTime;
 			if (this.currentState == FlowerTransitionState.Up)
 			{
 				this.currentState = FlowerTransitionState.Down;
@@ -143,14 +142,14 @@ public class FlowerAI : MonoBehaviour
 		}
 		else
 		{
-			FlowerTransitionState flowerTransitionState2 = this.currentState;
-			if (flowerTransitionState2 != FlowerTransitionState.Up)
+			FlowerTransitionState flowerTransitionState = this.currentState;
+			if (flowerTransitionState != FlowerTransitionState.Up)
 			{
-				if (flowerTransitionState2 != FlowerTransitionState.InHigh)
+				if (flowerTransitionState != FlowerTransitionState.InHigh)
 				{
-					if (flowerTransitionState2 != FlowerTransitionState.InLow)
+					if (flowerTransitionState != FlowerTransitionState.InLow)
 					{
-						if (flowerTransitionState2 == FlowerTransitionState.Down)
+						if (flowerTransitionState == FlowerTransitionState.Down)
 						{
 							// Example: from 0 to 1.2 at speed 5 takes 0.24 seconds, then 1.2 to
 							// 0.8 takes 0.08 and 0.8 to 1 takes 0.04.
