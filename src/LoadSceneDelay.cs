@@ -10,14 +10,14 @@ public class LoadSceneDelay : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        StartCoroutine(PlaySoundTimer());
+        StartCoroutine(LoadSceneTimer());
     }
 
     /// <summary>
     /// Loads the scene at build index 1 after the delay, 4.5 s by default. It is not cancelled if
     /// the object is destroyed first, since the coroutine stops with it.
     /// </summary>
-    IEnumerator PlaySoundTimer()
+    IEnumerator LoadSceneTimer()
     {
         yield return new WaitForSeconds(delay);
         SceneManager.LoadScene(1);
