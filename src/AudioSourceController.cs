@@ -13,8 +13,7 @@ public class AudioSourceController : MonoBehaviour
 	/// </summary>
 	public void Play(AudioClip clip)
 	{
-		bool booleanSound = PlayerPrefsManager.GetBooleanSound("SFX");
-		if (!booleanSound)
+		if (!PlayerPrefsManager.GetBooleanSound("SFX"))
 		{
 			return;
 		}

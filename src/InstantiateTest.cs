@@ -11,9 +11,9 @@ public class InstantiateTest : MonoBehaviour {
     {
         // Creates the object and moves it into the named scene. That scene must already be loaded,
         // or the move fails.
-        GameObject lol = Instantiate(objectToCreate);
+        GameObject createdObject = Instantiate(objectToCreate);
         Debug.Log(this.transform.root.name);
-        SceneManager.MoveGameObjectToScene(lol, SceneManager.GetSceneByName(sceneName));
+        SceneManager.MoveGameObjectToScene(createdObject, SceneManager.GetSceneByName(sceneName));
 		
 	}
 	
