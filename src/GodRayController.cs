@@ -21,8 +21,8 @@ public class GodRayController : MonoBehaviour {
 	private float randomWidth;
 	private float randomHeight;
 	public float speed = 0.05f;
-	private float maxSize = 0.1f;
-	private float minSize = 0.3f;
+	private float maxSize = 0.3f;
+	private float minSize = 0.1f;
 	private LW_Fill lwFill;
 	private bool particlesRunning = true;
 	public bool disableAtStart;
@@ -151,8 +151,6 @@ public class GodRayController : MonoBehaviour {
 				
 				tempParticle.GetComponent<ParticleController>().velocity = new Vector3(GetSpeed(), GetSpeed(), 0);
 				
-				// minSize is larger than maxSize. Random.Range still returns a value between 0.1
-				// and 0.3.
 				float tempSize = UnityEngine.Random.Range(minSize, maxSize);
 				tempParticle.transform.localScale = new Vector3(tempSize, tempSize, tempSize);
 				tempParticle.GetComponent<ParticleController>().Activate();
