@@ -27,12 +27,12 @@ public class CrossSceneObjectManager : MonoBehaviour {
             {
                 if (crossSceneObjects[i].savedScenePosition == chapterID)
                 {
-                    crossSceneObjects[i].activeGameObject = Instantiate(crossSceneObjects[i].objectPrefab, position, Quaternion.identity) as GameObject;
+                    crossSceneObjects[i].activeGameObject = Instantiate(crossSceneObjects[i].objectPrefab, position, Quaternion.identity);
                     
                 }
                 else if(!crossSceneObjects[i].fixedInPlace)
                 {
-                    crossSceneObjects[i].activeGameObject = Instantiate(crossSceneObjects[i].objectPrefab, position, Quaternion.identity) as GameObject;
+                    crossSceneObjects[i].activeGameObject = Instantiate(crossSceneObjects[i].objectPrefab, position, Quaternion.identity);
                   
                 }
                 // This is set even when nothing was spawned, which leaves a fixed object tied to
@@ -54,12 +54,12 @@ public class CrossSceneObjectManager : MonoBehaviour {
             {
                 if (crossSceneObjects[i].savedScenePosition == chapterID)
                 {
-                    crossSceneObjects[i].activeGameObject = Instantiate(crossSceneObjects[i].objectPrefab, position, Quaternion.identity) as GameObject;
+                    crossSceneObjects[i].activeGameObject = Instantiate(crossSceneObjects[i].objectPrefab, position, Quaternion.identity);
                     
                 }
                 else if (!crossSceneObjects[i].fixedInPlace)
                 {
-                    crossSceneObjects[i].activeGameObject = Instantiate(crossSceneObjects[i].objectPrefab, position, Quaternion.identity) as GameObject;
+                    crossSceneObjects[i].activeGameObject = Instantiate(crossSceneObjects[i].objectPrefab, position, Quaternion.identity);
                    
                 }
                 crossSceneObjects[i].curentScenePosition = chapterID;
