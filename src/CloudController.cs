@@ -52,20 +52,20 @@ public class CloudController : MonoBehaviour
         clouds = new List<Cloud>();
         for (int i = 0; i < maxClouds; ++i)
         {
-            Cloud returnCloud;
+            Cloud newCloud;
             // The first half of the pool uses prefab 1: with 35 clouds, 17 from prefab 1 and 18
             // from prefab 2.
             if (i < maxClouds / 2)
             {
-                returnCloud = new Cloud(Instantiate(cloudPrefab1), 1);
+                newCloud = new Cloud(Instantiate(cloudPrefab1), 1);
             }
             else
             {
-                returnCloud = new Cloud(Instantiate(cloudPrefab2), 1);
+                newCloud = new Cloud(Instantiate(cloudPrefab2), 1);
             }
-            clouds.Add(returnCloud);
+            clouds.Add(newCloud);
             float scaleSize = Random.Range(1f, 2f);
-            returnCloud.cloud.transform.localScale = new Vector3(scaleSize, scaleSize, scaleSize);
+            newCloud.cloud.transform.localScale = new Vector3(scaleSize, scaleSize, scaleSize);
         }
 
         // The height band scales with the camera's largest size, so clouds stay in view when the

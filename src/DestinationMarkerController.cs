@@ -26,7 +26,7 @@ public class DestinationMarkerController : MonoBehaviour
         // Hidden during the search; the marker is shown again only once it is positioned.
         marker.SetActive(false);
 
-        bool foundGo = false;
+        bool foundGround = false;
 
         // Of all ground hits within 50 units below, the highest one wins.
         hits = Physics2D.RaycastAll(transform.position, transform.up * -1, 50f);
@@ -38,10 +38,10 @@ public class DestinationMarkerController : MonoBehaviour
         {
             if(hit.transform.CompareTag("ground"))
             {
-                if(!foundGo)
+                if(!foundGround)
                 {
                     Debug.DrawLine(transform.position, hit.point);
-                    foundGo = true;
+                    foundGround = true;
                     transform.position = new Vector3(transform.position.x, hit.point.y, transform.position.z);
                 }
                 else
@@ -56,7 +56,7 @@ public class DestinationMarkerController : MonoBehaviour
 
         // No ground below: searches 50 units upward and again keeps the highest ground hit. With
         // no ground either way, y stays at the tap.
-        if(!foundGo)
+        if(!foundGround)
         {
             hits = Physics2D.RaycastAll(transform.position, transform.up, 50f);
 
@@ -64,10 +64,10 @@ public class DestinationMarkerController : MonoBehaviour
             {
                 if(hit.transform.CompareTag("ground"))
                 {
-                    if(!foundGo)
+                    if(!foundGround)
                     {
                         Debug.DrawLine(transform.position, hit.point);
-                        foundGo = true;
+                        foundGround = true;
                         transform.position = new Vector3(transform.position.x, hit.point.y, transform.position.z);
                     }
                     else

@@ -35,7 +35,7 @@ public class DogController : BaseAI
     /// The distances are nested: it stops within 5.5, leaves Idle past 8.5, and speeds up past 10
     /// and 16.
     /// </summary>
-    private float maxRangeFromPlayer2 = 5.5f;
+    private float maxRangeToStopMove = 5.5f;
     private float maxRangeFromPlayer = 8.5f;
     private float maxRangeToStartRun = 10f;
     private float maxRangeToStartSprint = 16f;
@@ -217,7 +217,7 @@ public class DogController : BaseAI
             {
                 playerSpeedMultiplyer = Mathf.Lerp(playerSpeedMultiplyer, 0.6f, Time.deltaTime);
             }
-            else if (Mathf.Abs(PlayerPosition.playerTransform.position.x - transform.position.x) < maxRangeFromPlayer2)
+            else if (Mathf.Abs(PlayerPosition.playerTransform.position.x - transform.position.x) < maxRangeToStopMove)
             {
                 moving = false;
             }
@@ -317,7 +317,7 @@ public class DogController : BaseAI
 
     private bool InRangeStopMove()
     {
-        if (Mathf.Abs(PlayerPosition.playerTransform.position.x - transform.position.x) > maxRangeFromPlayer2)
+        if (Mathf.Abs(PlayerPosition.playerTransform.position.x - transform.position.x) > maxRangeToStopMove)
         {
             return false;
         }
