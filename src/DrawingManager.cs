@@ -621,7 +621,7 @@ public class DrawingManager : MonoBehaviour
 
     }
 
-    void DrawDotsLine(ShapeData.LineData lineData,int lastCountDots,int index)
+    void DrawDotsLine(ShapeData.LineData lineData,int lastCountDots,int indexLine)
     {
         int totalDots;
 
@@ -660,9 +660,9 @@ public class DrawingManager : MonoBehaviour
         {
             dotsList.Add(Instantiate(dotPrefab).GetComponent<DrawingDot>());
 
-            // dotsLineList[index] holds the same DrawingDot instances as dotsList, grouped per
+            // dotsLineList[indexLine] holds the same DrawingDot instances as dotsList, grouped per
             // line in lineDataList order. Both are rebuilt together in SetupDots.
-            dotsLineList[index].Add(dotsList[dotsList.Count - 1]);
+            dotsLineList[indexLine].Add(dotsList[dotsList.Count - 1]);
 
             dotsList[lastCountDots + i].transform.parent = this.transform;
 
@@ -699,12 +699,12 @@ public class DrawingManager : MonoBehaviour
                     // The arc is centred on the shape's own transform position, with the radius
                     // set by locatorA's distance from it.
                     float radius = Vector3.Distance(lineData.locatorA.position, currentShapeData.transform.position);
-                    Quaternion q = Quaternion.Euler(0, 0, 90 - angle - angleInterval);
-                    Vector3 w = q * Vector3.up * radius;
+                    Quaternion rotation = Quaternion.Euler(0, 0, 90 - angle - angleInterval);
+                    Vector3 arcOffset = rotation * Vector3.up * radius;
 
 
 
-                    dotsList[lastCountDots + i].transform.position = currentShapeData.transform.position + w + Vector3.forward * -0.1f ;
+                    dotsList[lastCountDots + i].transform.position = currentShapeData.transform.position + arcOffset + Vector3.forward * -0.1f ;
 
                     break;
             }
@@ -1141,11 +1141,11 @@ public class DrawingManager : MonoBehaviour
 
                 Gizmos.color = Color.yellow;
 
-                Vector3 worldSizeTL = drawingCamera.ScreenToWorldPoint(Vector3.zero);
-                Gizmos.DrawSphere(worldSizeTL + Vector3.forward * distanceObject, (float)(drawingCamera.pixelHeight / 5));
+                Vector3 worldSizeBL = drawingCamera.ScreenToWorldPoint(Vector3.zero);
+                Gizmos.DrawSphere(worldSizeBL + Vector3.forward * distanceObject, (float)(drawingCamera.pixelHeight / 5));
 
-                Vector3 worldSizeBR = drawingCamera.ScreenToWorldPoint(new Vector2(drawingCamera.pixelWidth, drawingCamera.pixelHeight));
-                Gizmos.DrawSphere(worldSizeBR + Vector3.forward * distanceObject, (float)(drawingCamera.pixelHeight / 5));
+                Vector3 worldSizeTR = drawingCamera.ScreenToWorldPoint(new Vector2(drawingCamera.pixelWidth, drawingCamera.pixelHeight));
+                Gizmos.DrawSphere(worldSizeTR + Vector3.forward * distanceObject, (float)(drawingCamera.pixelHeight / 5));
             }
 
             if (currentShapeData != null)
