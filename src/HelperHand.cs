@@ -154,8 +154,7 @@ public class HelperHand : MonoBehaviour
     float GetMultiplierSizeCamera()
     {
         float orthoSize = DrawingManager.GetInstance().drawingCamera.orthographicSize;
-        float mult = orthoSize / 5f;
-        return mult;
+        return orthoSize / 5f;
     }
 
     void DrawingSwipe_Helper()
@@ -406,7 +405,6 @@ public class HelperHand : MonoBehaviour
 
             float d1 = Vector3.Distance(pointB, centerShape);
             float d2 = Vector3.Distance(positionWithoutCurveY, centerShape);
-            float _dist = d1 - d2;
 
             // When the tracker sits exactly on centerShape, the normalized vector is zero and no
             // offset is applied.
@@ -437,9 +435,9 @@ public class HelperHand : MonoBehaviour
 
         // The side offset peaks at 15% of the swipe length times the curve value. For example, a
         // length of 4 gives 0.6.
-        float speedX = initialDistance * (.15f);
+        float sideOffset = initialDistance * (.15f);
 
-        transform.position = positionWithoutCurveY + dir * speedX * repositionCurve.Evaluate(normalizedDist);
+        transform.position = positionWithoutCurveY + dir * sideOffset * repositionCurve.Evaluate(normalizedDist);
 
         RotateAxisZ();
 
