@@ -112,8 +112,7 @@ public class SaveLoadManager : MonoBehaviour {
     {
         if (ES2.Exists("awh" + id + ".awh"))
         {
-            ArtieWaitHelper awh = ES2.Load<ArtieWaitHelper>("awh" + id + ".awh");
-            return awh;
+            return ES2.Load<ArtieWaitHelper>("awh" + id + ".awh");
         }else{
             return null;
         }
@@ -126,7 +125,7 @@ public class SaveLoadManager : MonoBehaviour {
         // Saves only after both of the two listed shape files exist.
         if (paused)
         {
-            if (ES2.Exists("Shape" + (int)1 + "01.shape") && ES2.Exists("Shape" + (int)1 + "02.shape"))
+            if (ES2.Exists("Shape" + 1 + "01.shape") && ES2.Exists("Shape" + 1 + "02.shape"))
             {
                 SaveGameState();
             }
