@@ -186,8 +186,7 @@ public class PlayerPrefsManager
     /// </summary>
     public static DateTime GetDate(string key)
     {
-        long temp = Convert.ToInt64(PlayerPrefs.GetString(key));
-        DateTime value = DateTime.FromBinary(temp);
+        DateTime value = DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString(key)));
         if (showLog)
         {
             Debug.LogError("Key: " + key + " returns value: " + value);
