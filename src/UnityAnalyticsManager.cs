@@ -24,7 +24,7 @@ public class UnityAnalyticsManager : MonoBehaviour
     static void Initialize()
     {
         countCallsEvents = new Dictionary<string, int>();
-        for (int i = 0; i < 12; i++)
+        for (int i = 0; i < (int)UnityAnalytics.ID.LENGHT; i++)
         {
             countCallsEvents.Add(((UnityAnalytics.ID)i).ToString(), 0);
         }
@@ -38,10 +38,9 @@ public class UnityAnalyticsManager : MonoBehaviour
         // Throws KeyNotFoundException unless eventID is one of the names seeded in Initialize;
         // callers must pass a UnityAnalytics.ID name.
         countCallsEvents[eventID] += 1;
-        int count = countCallsEvents[eventID];
         // Counting happens before this check, so an event type keeps counting after its cap; only
         // its first 15 calls reach the global counter and the service.
-        if (count >= 16)
+        if (countCallsEvents[eventID] >= 16)
             return;
         globalCountEvents += 1;
         // The 100th counted call sends the summary instead of its own event; from the 101st on,
@@ -114,8 +113,7 @@ public class UnityAnalyticsManager : MonoBehaviour
         {
             if (kv.Value is string)
             {
-                string value = FormatEventText((string)kv.Value);
-                formatedDictionary.Add(kv.Key, value);
+                formatedDictionary.Add(kv.Key, FormatEventText((string)kv.Value));
             }
             else if (kv.Value is float)
             {
