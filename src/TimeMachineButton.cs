@@ -18,14 +18,14 @@ public class TimeMachineButton : MonoBehaviour {
 
 		tmUI.Disable();
 
-		int totalDrawings = ChapterManager.instance.GetLatestLevel();
+		int latestLevel = ChapterManager.instance.GetLatestLevel();
 
 		UnityAnalyticsManager.SendEvent(
 			this.gameObject, 
 			UnityAnalytics.ID.Select_Level_Map.ToString(), 
 			new Dictionary<string, object>() {
 				{ "Map Name", sceneName },
-				{ "Chapters finished", totalDrawings }
+				{ "Chapters finished", latestLevel }
 			});
 
 

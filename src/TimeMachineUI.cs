@@ -74,13 +74,13 @@ public class TimeMachineUI : MonoBehaviour {
 
 		helperMapButton.SetActive(false);
 
-		int totalDrawings = ChapterManager.instance.GetLatestLevel();
+		int latestLevel = ChapterManager.instance.GetLatestLevel();
 
 		UnityAnalyticsManager.SendEvent(
 			this.gameObject, 
 			UnityAnalytics.ID.Select_Map.ToString(), 
 			new Dictionary<string, object>() {
-				{ "Chapters finished", totalDrawings }
+				{ "Chapters finished", latestLevel }
 			});
 	}
 
