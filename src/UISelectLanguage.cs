@@ -60,12 +60,12 @@ public class UISelectLanguage : MonoBehaviour
     /// </summary>
     void InitializeButtons()
     {
-        int i = 0;       
+        int languageIndex = 0;       
         for (int j = 0; j < languageButtons.Length; j++)
         {
-            if (i == selectedIndex) i++;
-            languageButtons[j].SetButton(i,itemLanguageList[i].key);
-			i++;
+            if (languageIndex == selectedIndex) languageIndex++;
+            languageButtons[j].SetButton(languageIndex,itemLanguageList[languageIndex].key);
+			languageIndex++;
         }
     }
 
@@ -106,8 +106,7 @@ public class UISelectLanguage : MonoBehaviour
             actived = false;
             selectedIndex = index;
             I2.Loc.LocalizationManager.CurrentLanguageCode = itemLanguageList[index].language;
-            int rateApp = PlayerPrefs.GetInt("rateApp") - 1;
-            PlayerPrefs.SetInt("rateApp", rateApp);
+            PlayerPrefs.SetInt("rateApp", PlayerPrefs.GetInt("rateApp") - 1);
             StartCoroutine(LoadLevelTimer());
         }
         
