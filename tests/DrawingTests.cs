@@ -191,7 +191,7 @@ namespace Game.Tests
             // The failed drag from a corner was a try.
             Assert.Equal(0f, input.GetAccuracy());
 
-            // Lines 0 and 2, then line 1 ends on corner 2, where both lines are drawn (G15).
+            // Lines 0 and 2, then line 1 ends on corner 2, where both lines are drawn.
             DrawPlay.Drag(s, DrawPlay.Corner(sod, 0), DrawPlay.Corner(sod, 1));
             DrawPlay.Drag(s, DrawPlay.Corner(sod, 2), DrawPlay.Corner(sod, 3));
             DrawPlay.ClearSounds();
@@ -239,7 +239,7 @@ namespace Game.Tests
             Assert.True(Session.Find("Piece201").activeSelf);
             Assert.Equal("idle_off", sod.attachedCrystal.animator.CurrentState());
             Assert.NotEqual(ArtieMoveState.Restricted, ArtieMotorController.instance.moveState);
-            // A tap on the new object is a tap on it, not a walk there (G17).
+            // A tap on the new object is a tap on it, not a walk there.
             float x = DrawPlay.Artie.x;
             s.Run("tap " + DrawPlay.P(Camera.main.WorldToScreenPoint(sod.colliders[0].transform.position + new Vector3(1.2f, 0))), "wait 1");
             Assert.Equal(x, DrawPlay.Artie.x);
@@ -266,7 +266,7 @@ namespace Game.Tests
             DrawPlay.Drag(s, DrawPlay.Corner(sod, 0), DrawPlay.Corner(sod, 1));
             Assert.True(DrawPlay.LineDrawn(sod, 0));
 
-            // A second exit press before the first is done does not finish it again (G11): a walk
+            // A second exit press before the first is done does not finish it again: a walk
             // begun once the drawing is left goes on.
             s.Run("click ExitButton", "wait 0.2", "key Escape", "wait 0.1");
             Assert.Equal("Pressed", Session.Find("ExitButton").GetComponent<Animator>().CurrentState());

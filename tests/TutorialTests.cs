@@ -101,7 +101,7 @@ namespace Game.Tests
             Assert.True(arrow.gameObject.activeInHierarchy);
             Assert.True(arrow.color.a > 0.5f);
 
-            // Idle in customising: the hand shows a colour swipe, sideways (G12).
+            // Idle in customising: the hand shows a colour swipe, sideways.
             s.Run("wait " + tc.delay_HelperCustomizing);
             Assert.Equal(TutorialController.State.Customizing_HorizontalHelper, tc.currentState);
             s.Run("wait 0.2");
