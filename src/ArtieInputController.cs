@@ -26,9 +26,9 @@ public class ArtieInputController : MonoBehaviour
 	
 	void OnEnable()
 	{
-		// TouchDown and TouchStart both go to On_Swipe, which tells them apart by gesture.type.
-		EasyTouch.On_TouchDown += On_Swipe;
-		EasyTouch.On_TouchStart += On_Swipe;
+		// TouchDown and TouchStart both go to On_Touch, which tells them apart by gesture.type.
+		EasyTouch.On_TouchDown += On_Touch;
+		EasyTouch.On_TouchStart += On_Touch;
 		EasyTouch.On_SimpleTap += On_Tap;
 		EasyTouch.On_TouchUp += On_Up;
 	}
@@ -45,8 +45,8 @@ public class ArtieInputController : MonoBehaviour
 	
 	void UnsubscribeEvent()
 	{
-		EasyTouch.On_TouchDown -= On_Swipe;
-		EasyTouch.On_TouchStart -= On_Swipe;
+		EasyTouch.On_TouchDown -= On_Touch;
+		EasyTouch.On_TouchStart -= On_Touch;
 		EasyTouch.On_SimpleTap -= On_Tap;
 		EasyTouch.On_TouchUp -= On_Up;
 	}
@@ -81,7 +81,7 @@ public class ArtieInputController : MonoBehaviour
 		canTouch = false;
 	}
 	
-	void On_Swipe(Gesture gesture)
+	void On_Touch(Gesture gesture)
 	{
 		// Car mode drops any active touch and ignores new ones.
 		if (ArtieMotorController.instance.setCarMode)

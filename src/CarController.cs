@@ -54,7 +54,7 @@ public class CarController : MonoBehaviour
         artiePP = ArtieMotorController.instance.gameObject.GetComponent<PlayerPosition>();
 
         // EasyTouch keeps raising TouchDown while a finger is held, which keeps dir alive.
-        EasyTouch.On_TouchDown += On_Swipe;
+        EasyTouch.On_TouchDown += On_TouchDown;
     }
 
     private void OnDisable()
@@ -64,7 +64,7 @@ public class CarController : MonoBehaviour
 
     void UnsubscribeEvent()
     {
-        EasyTouch.On_TouchDown -= On_Swipe;
+        EasyTouch.On_TouchDown -= On_TouchDown;
     }
 
     private void Awake()
@@ -187,7 +187,7 @@ public class CarController : MonoBehaviour
         }
     }
 
-    void On_Swipe(Gesture gesture)
+    void On_TouchDown(Gesture gesture)
     {
         if(ArtieMotorController.instance.setCarMode)
         {
