@@ -125,7 +125,7 @@ public class SaveLoadManager : MonoBehaviour {
         // Saves only after both of the two listed shape files exist.
         if (paused)
         {
-            if (ES2.Exists("Shape" + 1 + "01.shape") && ES2.Exists("Shape" + 1 + "02.shape"))
+            if (ES2.Exists("Shape101.shape") && ES2.Exists("Shape102.shape"))
             {
                 SaveGameState();
             }
